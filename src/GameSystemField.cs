@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class GameSystemField
+{
+    public GameSystem prefab;
+    public string name = "NewGameSystem";
+    public bool includeInGame = true;
+}

@@ -1,0 +1,39 @@
+using Localization;
+
+/// <summary>
+/// Error-popup interlude between levels that hands off through the tunnels.
+/// </summary>
+public class MenuAfterBallroom : ConsoleScriptBase
+{
+	public MenuAfterBallroom()
+	{
+	}
+
+	private void Start()
+	{
+		SHGUIcommanderview menu = this.AddMenuWithExploitSuggestion("",0.1f ,false, null,null);
+		menu.AddSubView(new SHGUIqueuepop(0f));
+
+		// Zero skips: dismissing the error skips no queued views.
+		var message = new APPErrorMessage("ERROR").SetQueueSkips(0);
+
+
+		MonoBehaviourSingleton<SHGUI>.Instance.AddViewToQueue(message);
+
+
+		APPscrollconsole console = new APPscrollconsole();
+
+		SHGUI.Instance.AddViewToQueue(console);
+
+		AddNextNevelWithTunnels(true);
+
+
+
+		SHGUI.Instance.AddViewToQueue(new APPnextlevel(""));
+	}
+
+	private void Update()
+	{
+
+	}
+}

@@ -1,0 +1,110 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Rendering;
+
+public class ThrowableItemWeapon : Weapon
+{
+	[Header("ThrowableItemWeapon")]
+	public Pickup groundObject;
+	public Material fovIndependentMaterial;
+
+	private Material[] tempMaterials;
+
+	protected bool startRecordingOnPickup = true;
+
+	protected override void Awake() {
+		base.Awake();
+		throwAwaySpawnDistance = 0.075f;
+	}
+
+	public override void Attack(Ray ray, LayerMask mask) {
+		if (isWeaponReady()) {
+			Throw();
+			AnalProbe.ActionListBuilder.Append("t");
+			MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(SFXAttack);
+		}
+	}
+
+	public override Pickup GetThrowawayGameObject() {
+		// The ground object was hidden while held; it is shown again here and marked so picking it
+		// up later skips its pickup animation callback.
+		groundObject.gameObject.SetActive(true);
+		ThrowableItem component = groundObject.GetComponent<ThrowableItem>();
+		if (component != null) {
+			component.SkipOnWeaponPickupAnimationComplete = true;
+		}
+		return groundObject;
+	}
+
+	public override void Pickup(GunPickup pickup, bool silent = false) {
+		base.Pickup(pickup, silent);
+		if (pickup.gameObject.layer == LayerMask.NameToLayer("DeadEnemies")) {
+			pickup.DetachFromEnemy();
+		}
+		Crosshair2D.Instance.SetCrosshairType(CrosshairType.Gun, force: false);
+		groundObject = pickup;
+		throwawayModel = groundObject;
+		MonoBehaviourSingleton<MaterialDefinitions>.Instance.IgnoreNoMaterialDefinitionError = true;
+		// The flag stays raised only while the copy is instantiated, so the copy's missing
+		// material definitions are not reported and later lookups still are.
+		Pickup pickup2 = Object.Instantiate(groundObject);
+		MonoBehaviourSingleton<MaterialDefinitions>.Instance.IgnoreNoMaterialDefinitionError = false;
+		Renderer[] componentsInChildren = pickup2.GetComponentsInChildren<Renderer>();
+		foreach (Renderer renderer in componentsInChildren) {
+			renderer.shadowCastingMode = ShadowCastingMode.Off;
+			Material[] sharedMaterials = renderer.sharedMaterials;
+			for (int j = 0; j < renderer.sharedMaterials.Length; j++) {
+				// Every slot of the held copy gets the same shared material from the definitions
+				// table; the array is written back whole because sharedMaterials returns a copy.
+				sharedMaterials[j] = MonoBehaviourSingleton<MaterialDefinitions>.Instance.Definitions[3].Material;
+			}
+			renderer.sharedMaterials = sharedMaterials;
+			// The held copy's renderers lose their wrapper so only the ground object keeps one.
+			RendererWrapper component = renderer.GetComponent<RendererWrapper>();
+			if (component != null) {
+				component.Destroy();
+			}
+		}
+		ThrowableItem throwableItem = pickup as ThrowableItem;
+		// The held copy becomes a kinematic, colliderless child on the Weapon layer, so it follows
+		// the weapon and takes no physics hits.
+		pickup2.transform.parent = base.transform;
+		pickup2.transform.localPosition = throwableItem.weaponContainerPosition;
+		pickup2.transform.localRotation = Quaternion.Euler(throwableItem.weaponContainerRotationEuler);
+		pickup2.name = "Container";
+		Rigidbody component2 = pickup2.GetComponent<Rigidbody>();
+		if (component2 != null) {
+			component2.isKinematic = true;
+		}
+		pickup2.gameObject.GetComponent<GunPickup>().StripToUseAsAWeapon();
+		Object.Destroy(pickup2.gameObject.GetComponent<GunPickup>());
+		Object.Destroy(pickup2.gameObject.GetComponent<Collider>());
+		pickup2.gameObject.layer = LayerMask.NameToLayer("Weapon");
+		// Spin and throw-rotation settings come from the picked item, so the thrown object keeps
+		// the behaviour set on that item.
+		UseCustomAngularVelocity = throwableItem.UseCustomAngularVelocity;
+		CustomAngularVelocity = throwableItem.CustomAngularVelocity;
+		UseCustomThrowRotation = throwableItem.UseCustomThrowRotation;
+		CustomThrowRotationAxis = throwableItem.CustomThrowRotationAxis;
+		pickup2.gameObject.SetActive(true);
+		SetupContainer();
+	}
+
+	protected override void LaunchDrawingAnimation(Vector3 finalPosition, Quaternion finalRotation) {
+		if (weaponDrawSequence != null) {
+			weaponDrawSequence.Kill();
+		}
+		Transform standardCameraTransform = CameraManager.Instance.StandardCameraTransform;
+		// The weapon starts below-left of the camera and eases back to its final local pose,
+		// overshooting slightly through OutBack.
+		base.transform.position = standardCameraTransform.position + standardCameraTransform.rotation * new Vector3(-0.7f, -0.2f, 0.65f);
+		base.transform.rotation = standardCameraTransform.transform.rotation * Quaternion.Euler(-10f, -30f, -30f);
+		weaponDrawSequence = DOTween.Sequence().OnStart(OnWeaponDrawStart).OnUpdate(OnWeaponDrawUpdate);
+		weaponDrawSequence.Append(base.transform.DOLocalMove(finalPosition, pickupDuration).SetEase(Ease.OutBack));
+		weaponDrawSequence.Join(base.transform.DOLocalRotateQuaternion(finalRotation, pickupDuration).SetEase(Ease.OutBack));
+		weaponDrawTimescale = 1f;
+		// The weapon is left inactive after the draw sequence is built.
+		base.gameObject.SetActive(value: false);
+	}
+}
