@@ -2,7 +2,6 @@ using UnityEngine;
 using System.IO;
 using System;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 
 using System.Collections.Generic;
 

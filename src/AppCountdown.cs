@@ -1,4 +1,3 @@
-using Assets.Scripts.Helper;
 using UnityEngine;
 
 /// <summary>

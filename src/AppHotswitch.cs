@@ -3,7 +3,6 @@ using Assets.Scripts.Helper;
 using Assets.Scripts.Utilities;
 using Utilities.CameraEffects;
 using UnityEngine;
-using UnityEngine.CLI;
 using InControl;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Utilities.CameraEffects;
 using System.Linq;
-using DigitalRuby.PyroParticles;
 
 /// <summary>
 /// Elevator level that hands over a throwable, runs two fights and a last wave, then leaves through

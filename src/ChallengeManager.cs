@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DigitalRuby.PyroParticles;
-using MarkLight;
 using UnityEngine;
 using System.Linq;
 using System.Reflection;
 using DG.Tweening;
-using FistVR;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,3 @@
-using FistVR;
 using UnityEngine;
 
 public class ChoiceShootingGuy : MonoBehaviour

@@ -6,7 +6,6 @@ using Assets.Scripts.UI;
 using DG.Tweening;
 using UnityEngine;
 using Utilities.CameraEffects;
-using UnityEngine.PostProcessing;
 using UnityStandardAssets.ImageEffects;
 using Utilities.Replays;
 using Object = UnityEngine.Object;

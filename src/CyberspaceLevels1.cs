@@ -1,4 +1,3 @@
-using CoreMod;
 using Utilities;
 using Utilities.CameraEffects;
 using UnityEngine;

@@ -1,7 +1,4 @@
 using DG.Tweening;
-using SpeedUI;
-using SUPERCrossplatform;
-using Toolbox;
 using UnityEngine;
 
 /// <summary>

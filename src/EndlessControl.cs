@@ -9,8 +9,6 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Assets.Scripts;
 using Assets.Scripts.Utilities;
-using NodeCanvas;
-using NodeCanvas.Actions;
 using InControl;
 using Assets.Scripts.Utilities.Replays;
 using Assets.Scripts.GUI;

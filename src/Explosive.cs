@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using FMODUnity;
 using UnityEngine;
 using UnityEngine.Audio;
 

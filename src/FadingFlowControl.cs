@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Assets.Scripts;
 using NodeCanvas;
-using NodeCanvas.Actions;
 
 public class FadingFlowControl : MonoBehaviour
 {

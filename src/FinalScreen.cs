@@ -1,7 +1,5 @@
 using UnityEngine;
 using Assets.Scripts;
-using Assets.Scripts.Steam;
-using Assets.Scripts.GUI;
 
 public class FinalScreen : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using DecalSystem;
 using UnityEngine;
 using Utilities.CameraEffects;
 

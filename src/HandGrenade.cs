@@ -1,6 +1,5 @@
 using Assets.Scripts.Utilities;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Grenade weapon held in hand; its Explosive state and timer travel between the held object and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts;
-using Assets.Scripts.GUI;
 
 public class IntermissionScreen : MonoBehaviour {
 

@@ -1,9 +1,6 @@
 using System;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
-using Steamworks;
 using UnityEngine;
-using UnityEngine.Events;
 
 public class Katana : MeleeWeapon
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Utilities;
-using UnityEngine.Events;
 
 /// <summary>
 /// Katana pickup: plays bounce sounds until it settles, can be slowed once, and shatters the body

@@ -1,8 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Lean.Touch;
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
 
 /// <summary>
 /// Queues the scripted flashback from Start: every call below appends a step to the timeline in

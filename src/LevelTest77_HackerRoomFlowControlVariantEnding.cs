@@ -1,5 +1,3 @@
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
 using UnityEngine;
 using Utilities.CameraEffects;
 

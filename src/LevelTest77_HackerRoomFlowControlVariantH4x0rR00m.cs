@@ -1,9 +1,5 @@
-using Lean.Touch;
 using UnityEngine;
 using NodeCanvas;
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
-using UnityEngine.XR;
 using Utilities.CameraEffects;
 
 /// <summary>

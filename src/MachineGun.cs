@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Lorromex.ListExtensions;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Localization;
 
 /// <summary>
 /// Error-popup interlude between levels that hands off through the tunnels.

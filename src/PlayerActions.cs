@@ -7,7 +7,6 @@ using UnityEngine.Audio;
 using UnityStandardAssets.ImageEffects;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.EventSystems;
 using UnityEngine.AI;
 using Utilities.CameraEffects;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Assets.Scripts.Utilities;
 using Utilities.CameraEffects;
-using Controls;
 using InControl;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using NEP_Extensions;
 
 /// <summary>
 /// Points the player's CameraLook rigs at a position, either instantly or with a tween.

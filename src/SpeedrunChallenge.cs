@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CoreDLL;
-using FistVR;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,8 +1,5 @@
-using Assets;
 using System.Collections.Generic;
-using Assets.Editor.HackingEnd;
 using UnityEngine;
-using Assets.Scripts.ApplicationLine.ScreenScramble;
 using Utilities.CameraEffects;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime;
 using Assets.Scripts.Utilities;
 using UnityEngine;
 

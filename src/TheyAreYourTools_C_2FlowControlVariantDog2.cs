@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BehaviorDesigner.Runtime;
 using Assets.Scripts.Utilities;
 using System.Linq;
 using UnityEngine;

@@ -1,13 +1,7 @@
-using NodeCanvas.Tasks.Actions;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using ProBuilder2.Common;
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
-using NodeCanvas.Tasks.Actions;
-using NodeCanvas.Tasks.Conditions;
 using Utilities.CameraEffects;
 
 public class TheyAreYourTools_C_2FlowControlVariantDog4 : LevelTimeline

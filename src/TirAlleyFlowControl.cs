@@ -1,15 +1,9 @@
-using NodeCanvas.Tasks.Actions;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using ProBuilder2.Common;
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
-using NodeCanvas.Tasks.Actions;
-using NodeCanvas.Tasks.Conditions;
 using Utilities.CameraEffects;
 
 public class TirAlleyFlowControl : LevelTimeline

@@ -1,4 +1,3 @@
-using Valve.VR.InteractionSystem;
 using UI = UnityEngine.UI;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Utilities;
-using CurvedTextMesh;
 using System.Collections.Generic;
 using UnityEngine;
 using Utilities.CameraEffects;

@@ -1,10 +1,8 @@
-using CoreMod;
 using Utilities;
 using Utilities.CameraEffects;
 using UnityEngine;
 using InControl;
 using DG.Tweening;
-using Quantum;
 
 /// <summary>
 /// A block the eraser can target. A static count of live blocks lets level phases detect that one

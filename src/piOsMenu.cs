@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Xml.Linq;
 using System.IO;
-using SuperHotSharedCode;
 using Random = UnityEngine.Random;
 
 public class piOsMenu : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Utilities.CameraEffects;
 using DG.Tweening;
-using FMODUnity;
 using Assets.Scripts.Utilities;
 
 namespace Utilities.CameraEffects

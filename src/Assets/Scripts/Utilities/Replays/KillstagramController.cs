@@ -4,7 +4,6 @@ using Assets.Scripts.Utilities.Replays;
 using ParadoxNotion.Serialization;
 using UnityEngine;
 using Utilities.Replays;
-using UnityEngine.Assertions;
 using System.Net;
 
 namespace Assets.Scripts.Utilities.Replays

@@ -1,0 +1,381 @@
+// Stand-in for the engine's rendering components and assets (Renderer, Material, Shader, textures, Camera, Light, Screen,
+// QualitySettings, Graphics): they hold their values and draw nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Behaviour
+    {
+        private Material[] _materials = { new Material((Shader)null) };
+        public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
+
+        public Material material
+        {
+            get { return _materials[0]; }
+            set { _materials[0] = value; }
+        }
+
+        public Material sharedMaterial
+        {
+            get { return _materials[0]; }
+            set { _materials[0] = value; }
+        }
+
+        public Material[] materials
+        {
+            get { return _materials; }
+            set { _materials = value; }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return _materials; }
+            set { _materials = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh;
+        public Mesh sharedMesh;
+    }
+
+    public class Mesh : Object
+    {
+    }
+
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
+        internal static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
+
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+
+        public static int PropertyToID(string name)
+        {
+            if (!_ids.TryGetValue(name, out int id))
+                _ids[name] = id = _ids.Count + 1;
+            return id;
+        }
+
+        public static void SetGlobalFloat(string name, float value)
+        {
+            globalFloats[name] = value;
+        }
+
+        public static void SetGlobalFloat(int nameID, float value)
+        {
+            globalFloats["#" + nameID] = value;
+        }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        public Shader shader;
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            _values = new Dictionary<string, object>(source._values);
+        }
+
+        private static string Key(int id)
+        {
+            return "#" + id;
+        }
+
+        private T Get<T>(string name)
+        {
+            return _values.TryGetValue(name, out object v) ? (T)v : default(T);
+        }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            _values[name] = value;
+        }
+
+        public void SetFloat(int nameID, float value)
+        {
+            _values[Key(nameID)] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            return Get<float>(name);
+        }
+
+        public void SetInt(string name, int value)
+        {
+            _values[name] = (float)value;
+        }
+
+        public void SetColor(string name, Color value)
+        {
+            _values[name] = value;
+        }
+
+        public void SetColor(int nameID, Color value)
+        {
+            _values[Key(nameID)] = value;
+        }
+
+        public Color GetColor(string name)
+        {
+            return Get<Color>(name);
+        }
+
+        public void SetTexture(string name, Texture value)
+        {
+            _values[name] = value;
+        }
+
+        public void SetTexture(int nameID, Texture value)
+        {
+            _values[Key(nameID)] = value;
+        }
+
+        public Texture GetTexture(string name)
+        {
+            return Get<Texture>(name);
+        }
+    }
+
+    public class Texture : Object
+    {
+        public int width;
+        public int height;
+    }
+
+    public class Texture2D : Texture
+    {
+        private Color32[] _pixels = new Color32[0];
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            _pixels = new Color32[width * height];
+        }
+
+        private Texture2D() : this(1, 1)
+        {
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+        }
+
+        public Color32[] GetPixels32()
+        {
+            return _pixels;
+        }
+
+        public void Apply()
+        {
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active;
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public bool Create()
+        {
+            return true;
+        }
+
+        public void Release()
+        {
+        }
+    }
+
+    public class MovieTexture : Texture
+    {
+        public bool isPlaying;
+        public bool loop;
+        public AudioClip audioClip;
+
+        public bool isReadyToPlay
+        {
+            get { return true; }
+        }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+
+        public void Pause()
+        {
+            isPlaying = false;
+        }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go != null ? go.GetComponent<Camera>() : null;
+            }
+        }
+
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public int cullingMask = -1;
+        public float depth;
+        public RenderTexture targetTexture;
+
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float aspect = (float)Screen.width / Screen.height;
+            var dir = new Vector3((position.x * 2f - 1f) * tan * aspect, (position.y * 2f - 1f) * tan, 1f);
+            return new Ray(transform.position, transform.rotation * dir.normalized);
+        }
+    }
+
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1f;
+        public float range = 10f;
+        public LightShadows shadows;
+    }
+
+    public enum LightShadows
+    {
+        None,
+        Hard,
+        Soft
+    }
+
+    public static class Screen
+    {
+        public static int width = 1280;
+        public static int height = 720;
+        public static bool lockCursor;
+    }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+        public static CursorLockMode lockState;
+    }
+
+    public enum CursorLockMode
+    {
+        None,
+        Locked,
+        Confined
+    }
+
+    public static class QualitySettings
+    {
+        private static int _level = 2;
+        public static float shadowDistance = 50f;
+        public static int pixelLightCount = 4;
+        public static int masterTextureLimit;
+        public static int antiAliasing;
+        public static AnisotropicFiltering anisotropicFiltering;
+        public static readonly string[] names = { "Low", "Medium", "High" };
+
+        public static int GetQualityLevel()
+        {
+            return _level;
+        }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
+        {
+            _level = index;
+        }
+    }
+
+    public enum AnisotropicFiltering
+    {
+        Disable,
+        Enable,
+        ForceEnable
+    }
+
+    public static class SystemInfo
+    {
+        public static readonly string operatingSystem = System.Environment.OSVersion.ToString();
+        public static readonly string processorType = "CPU";
+        public static readonly string graphicsDeviceName = "stand-in";
+        public static readonly int systemMemorySize = 4096;
+        public static readonly string deviceUniqueIdentifier = System.Environment.MachineName;
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+        }
+
+        public static void Blit(Texture source, RenderTexture dest, Material mat)
+        {
+        }
+
+        public static void DrawTexture(Rect screenRect, Texture texture)
+        {
+        }
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode
+    {
+        Off,
+        On
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.Resources and TextAsset: text files under src/Resources (copied to the output) load as TextAsset;
+// missing art loads as a blank placeholder of the asked type.
+using System;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly string _root = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string dir = Path.Combine(_root, Path.GetDirectoryName(path) ?? "");
+            string file = Directory.Exists(dir)
+                ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault()
+                : null;
+            if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+                return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || systemTypeInstance.IsAbstract)
+                return null;
+            var placeholder = (Object)Activator.CreateInstance(systemTypeInstance, true);
+            placeholder.name = Path.GetFileName(path);
+            return placeholder;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public readonly byte[] bytes;
+
+        public TextAsset(byte[] bytes)
+        {
+            this.bytes = bytes;
+        }
+
+        public string text
+        {
+            get { return System.Text.Encoding.UTF8.GetString(bytes); }
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+}

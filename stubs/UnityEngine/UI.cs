@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.UI: the on-screen widgets hold their values and draw nothing.
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Button : Behaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Toggle : Behaviour
+    {
+        public bool isOn;
+    }
+}
