@@ -21,13 +21,14 @@ public static class Program
         {
             while (_keys.TryDequeue(out var typed))
             {
-                if (typed.key == KeyCode.Escape)
+                if (typed.key == KeyCode.Escape && (SHGUI.Instance == null || SHGUI.Instance.GetInteractableView() == null))
                     Application.Quit();
                 Input.Press(typed.key, typed.ch);
             }
             double now = clock.Elapsed.TotalSeconds;
             EngineLoop.Frame((float)(now - last));
             last = now;
+            Terminal.Draw();
             Thread.Sleep(16);
         }
     }

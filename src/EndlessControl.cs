@@ -38,7 +38,9 @@ public class EndlessControl : MonoBehaviour
     {
         Standard = 0,
         TimedLimited,
-        RaceToKillCount
+        RaceToKillCount,
+        Timed,
+        None
     }
 
     public EndlessMode CurrentMode;

@@ -795,7 +795,7 @@ public class LevelSetup : MonoBehaviour
     public static void LoadNextLevelInternal()
     {
         CurrentLevelInfo = GetNextLevelInfo();
-        LoadLevel(GetNextLevelInfo().SceneFileName);
+        LoadLevel(CurrentLevelInfo.SceneFileName);
     }
 
     /// <summary>
@@ -1029,6 +1029,8 @@ public class LevelSetup : MonoBehaviour
 
     public static void LoadLevel(string sceneName)
     {
+        PrepareForLoadingLevel();
+        Instance.StartCoroutine(Instance.Open(sceneName));
     }
 
     public static void LoadLevel(int id)

@@ -42,7 +42,7 @@ public class ThrowableItemWeapon : Weapon
 		if (pickup.gameObject.layer == LayerMask.NameToLayer("DeadEnemies")) {
 			pickup.DetachFromEnemy();
 		}
-		Crosshair2D.Instance.SetCrosshairType(CrosshairType.Gun, force: false);
+		Crosshair2D.Instance.SetCrosshairType(CrosshairType.Gun, forcePunch: false);
 		groundObject = pickup;
 		throwawayModel = groundObject;
 		MonoBehaviourSingleton<MaterialDefinitions>.Instance.IgnoreNoMaterialDefinitionError = true;

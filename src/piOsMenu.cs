@@ -105,6 +105,9 @@ public class piOsMenu : MonoBehaviour
 
     private void CreateDirectoryStructure(List<int> allowedTags, List<int> downloadedTags, float downloadSpeed = 1f)
     {
+        DATA = XDocument.Parse((Resources.Load("FolderStructure") as TextAsset).text);
+        GameData = XDocument.Parse((Resources.Load("GameData") as TextAsset).text);
+        CreateViewFromNode(null, allowedTags, downloadedTags, downloadSpeed);
     }
 
     bool ShouldBeShown(XElement node, List<int> allowedTags)

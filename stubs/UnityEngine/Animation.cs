@@ -8,6 +8,10 @@ namespace UnityEngine
     {
     }
 
+    public abstract class StateMachineBehaviour : Object
+    {
+    }
+
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
@@ -50,7 +54,31 @@ namespace UnityEngine
             _layerWeights[layerIndex] = weight;
         }
 
+        // Without a controller there are no layers; with one, the base layer plus every layer given a weight.
+        public int layerCount
+        {
+            get
+            {
+                if (runtimeAnimatorController == null)
+                    return 0;
+                int count = 1;
+                foreach (int layerIndex in _layerWeights.Keys)
+                    count = System.Math.Max(count, layerIndex + 1);
+                return count;
+            }
+        }
+
+        // The stand-in controller has no states, so it has no state machine behaviours.
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+        {
+            return new T[0];
+        }
+
         public void Play(string stateName)
+        {
+        }
+
+        public void StopPlayback()
         {
         }
     }
@@ -61,10 +89,20 @@ namespace UnityEngine
         ClampForever = 8
     }
 
+    public enum AnimationBlendMode
+    {
+        Blend = 0,
+        Additive = 1
+    }
+
     public class AnimationState
     {
         public WrapMode wrapMode;
         public float normalizedSpeed = 1f;
+        public int layer;
+        public bool enabled;
+        public AnimationBlendMode blendMode;
+        public float weight;
     }
 
     public class Animation : Behaviour
@@ -122,6 +160,11 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = keys;
+        }
+
+        public int length
+        {
+            get { return keys.Length; }
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)

@@ -64,6 +64,12 @@ namespace UnityEngine
             EngineLoop.quitRequested = true;
         }
 
+        // No browser here: the address is only written to the log.
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Open URL: " + url);
+        }
+
         public static void CancelQuit()
         {
             EngineLoop.quitRequested = false;

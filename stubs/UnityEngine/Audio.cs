@@ -16,6 +16,7 @@ namespace UnityEngine
         public float spatialBlend;
         public float time;
         public int priority = 128;
+        public bool ignoreListenerPause;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         private bool _playing;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngineLoop.Component and Behaviour: the owner object and its shortcuts, enabled with OnEnable/OnDisable.
+// Stand-in for UnityEngine.Component and Behaviour: the owner object and its shortcuts, enabled with OnEnable/OnDisable.
 using System;
 
 namespace UnityEngine
@@ -53,6 +53,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return _gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, System.Collections.Generic.List<T> result)
+        {
+            _gameObject.GetComponentsInChildren(includeInactive, result);
         }
 
         public T GetComponentInParent<T>()

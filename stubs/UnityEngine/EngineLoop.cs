@@ -41,8 +41,12 @@ namespace UnityEngine
             get { return quitRequested; }
         }
 
+        // The program's start: everything left from a former start is dropped, then the scene loads.
         public static void LoadFirstScene(string name)
         {
+            foreach (GameObject go in Objects.ToArray())
+                go.keptOnLoad = false;
+            quitRequested = false;
             pendingScene = name;
             LoadPendingScene();
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngineLoop.GameObject: components, tags, layers, activation (Awake/OnEnable/OnDisable in the engine's order),
+// Stand-in for UnityEngine.GameObject: components, tags, layers, activation (Awake/OnEnable/OnDisable in the engine's order),
 // messages and the scene queries.
 using System;
 using System.Collections.Generic;
@@ -142,6 +142,12 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            result.Clear();
+            CollectInChildren(result, includeInactive);
+        }
+
         private void CollectInChildren<T>(List<T> found, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -222,8 +228,10 @@ namespace UnityEngine
             if (activeInHierarchy)
                 Deactivate();
             foreach (Component c in components.ToArray())
-                c.DestroyNow();
+                if (!ReferenceEquals(c, _transform))
+                    c.DestroyNow();
             _transform.SetParent(null, false);
+            _transform.destroyed = true;
             base.DestroyNow();
             EngineLoop.Objects.Remove(this);
         }

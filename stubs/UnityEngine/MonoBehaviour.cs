@@ -1,4 +1,4 @@
-// Stand-in for UnityEngineLoop.MonoBehaviour: engine messages found by name through reflection, coroutines and Invoke.
+// Stand-in for UnityEngine.MonoBehaviour: engine messages found by name through reflection, coroutines and Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,6 +65,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             return StartCoroutine((IEnumerator)FindMessage(GetType(), methodName).Invoke(this, null));
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            return StartCoroutine((IEnumerator)FindMessage(GetType(), methodName).Invoke(this, new[] { value }));
         }
 
         public void StopAllCoroutines()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngineLoop.Object: names, the engine's "destroyed equals null" rule, Destroy at the end of the frame,
+// Stand-in for UnityEngine.Object: names, the engine's "destroyed equals null" rule, Destroy at the end of the frame,
 // Instantiate (clones an object tree with its components' fields) and the object queries.
 using System;
 using System.Collections;

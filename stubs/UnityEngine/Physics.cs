@@ -110,8 +110,13 @@ namespace UnityEngine
                     continue;
                 if (body.useGravity)
                     body.velocity += gravity * dt;
+                ConstantForce constantForce = body.GetComponent<ConstantForce>();
+                if (constantForce != null && constantForce.enabled)
+                    body.velocity += constantForce.force / body.mass * dt;
                 body.transform.position += body.velocity * dt;
             }
+            foreach (FixedJoint joint in Object.FindObjectsOfType<FixedJoint>())
+                joint.Hold();
             Collider[] all = Colliders().ToArray();
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Length; i++)
@@ -142,11 +147,17 @@ namespace UnityEngine
 
         private static void Notify(Collider self, Collider other, bool trigger, string phase)
         {
-            object arg = trigger ? (object)other : new Collision { collider = other, relativeVelocity = Velocity(other) - Velocity(self) };
+            object arg = trigger ? (object)other : new Collision { collider = other, relativeVelocity = Velocity(other) - Velocity(self), contacts = new[] { new ContactPoint { point = Overlap(self, other) } } };
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
             foreach (MonoBehaviour b in self.gameObject.GetComponents<MonoBehaviour>())
                 if (b.enabled && b.started)
                     b.CallMessage(message, arg);
+        }
+
+        // The middle of the box where the two colliders' bounds overlap.
+        private static Vector3 Overlap(Collider a, Collider b)
+        {
+            return (Vector3.Max(a.bounds.min, b.bounds.min) + Vector3.Min(a.bounds.max, b.bounds.max)) * 0.5f;
         }
 
         private static Vector3 Velocity(Collider c)
@@ -183,6 +194,7 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 relativeVelocity;
+        public ContactPoint[] contacts;
 
         public GameObject gameObject
         {
@@ -309,6 +321,50 @@ namespace UnityEngine
     {
         None = 0,
         Below = 4
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point;
+    }
+
+    // Holds its object at the pose it had relative to the connected body when that was connected.
+    public class FixedJoint : Component
+    {
+        private Rigidbody _connectedBody;
+        private Vector3 _localPosition;
+        private Quaternion _localRotation;
+        public bool autoConfigureConnectedAnchor = true;
+
+        public Rigidbody connectedBody
+        {
+            get { return _connectedBody; }
+            set
+            {
+                _connectedBody = value;
+                if (value == null)
+                    return;
+                _localPosition = value.transform.InverseTransformPoint(transform.position);
+                _localRotation = Quaternion.Inverse(value.transform.rotation) * transform.rotation;
+            }
+        }
+
+        internal void Hold()
+        {
+            if (_connectedBody == null)
+                return;
+            transform.position = _connectedBody.transform.TransformPoint(_localPosition);
+            transform.rotation = _connectedBody.transform.rotation * _localRotation;
+            Rigidbody body = GetComponent<Rigidbody>();
+            if (body != null)
+                body.velocity = _connectedBody.velocity;
+        }
+    }
+
+    // Pushes the Rigidbody on the same object by force every physics step.
+    public class ConstantForce : Behaviour
+    {
+        public Vector3 force;
     }
 
     public class PhysicMaterial : Object

@@ -47,6 +47,26 @@ namespace UnityEngine
         public float time = 5f;
     }
 
+    public class LineRenderer : Renderer
+    {
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        private Vector3[] _positions = new Vector3[0];
+
+        public int numPositions
+        {
+            get { return _positions.Length; }
+            set { System.Array.Resize(ref _positions, System.Math.Max(value, 0)); }
+        }
+
+        public void SetPositions(Vector3[] positions)
+        {
+            System.Array.Copy(positions, _positions, System.Math.Min(positions.Length, _positions.Length));
+        }
+    }
+
     public class MeshFilter : Component
     {
         public Mesh mesh;
@@ -67,6 +87,14 @@ namespace UnityEngine
             return new Shader { name = name };
         }
 
+        internal static string NameOf(int id)
+        {
+            foreach (KeyValuePair<string, int> pair in _ids)
+                if (pair.Value == id)
+                    return pair.Key;
+            return null;
+        }
+
         public static int PropertyToID(string name)
         {
             if (!_ids.TryGetValue(name, out int id))
@@ -82,6 +110,13 @@ namespace UnityEngine
         public static void SetGlobalFloat(int nameID, float value)
         {
             globalFloats["#" + nameID] = value;
+        }
+
+        internal static readonly Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
+
+        public static void SetGlobalTexture(string name, Texture value)
+        {
+            globalTextures[name] = value;
         }
     }
 
@@ -101,9 +136,10 @@ namespace UnityEngine
             _values = new Dictionary<string, object>(source._values);
         }
 
+        // A property set by ID and read by name (or the other way) is the same property.
         private static string Key(int id)
         {
-            return "#" + id;
+            return Shader.NameOf(id) ?? "#" + id;
         }
 
         private T Get<T>(string name)
@@ -143,6 +179,11 @@ namespace UnityEngine
             _values[name] = (float)value;
         }
 
+        public void SetVector(string name, Vector4 value)
+        {
+            _values[name] = value;
+        }
+
         public void SetColor(string name, Color value)
         {
             _values[name] = value;
@@ -172,12 +213,55 @@ namespace UnityEngine
         {
             return Get<Texture>(name);
         }
+
+        public float GetFloat(int nameID)
+        {
+            return Get<float>(Key(nameID));
+        }
+
+        public Color GetColor(int nameID)
+        {
+            return Get<Color>(Key(nameID));
+        }
+
+        public Vector4 GetVector(int nameID)
+        {
+            return Get<Vector4>(Key(nameID));
+        }
+
+        public Texture GetTexture(int nameID)
+        {
+            return Get<Texture>(Key(nameID));
+        }
+
+        public Matrix4x4 GetMatrix(int nameID)
+        {
+            return _values.TryGetValue(Key(nameID), out object v) ? (Matrix4x4)v : Matrix4x4.identity;
+        }
     }
 
     public class Texture : Object
     {
         public int width;
         public int height;
+        public FilterMode filterMode = FilterMode.Bilinear;
+    }
+
+    public enum FilterMode
+    {
+        Point,
+        Bilinear
+    }
+
+    public enum TextureFormat
+    {
+        RGB24 = 3,
+        RGBA32 = 4
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0
     }
 
     public class Texture2D : Texture
@@ -192,6 +276,10 @@ namespace UnityEngine
         }
 
         private Texture2D() : this(1, 1)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
         {
         }
 
@@ -217,6 +305,10 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
+        }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
+        {
         }
 
         public bool Create()
@@ -273,6 +365,8 @@ namespace UnityEngine
         public int cullingMask = -1;
         public float depth;
         public RenderTexture targetTexture;
+        public Rect rect = new Rect(0f, 0f, 1f, 1f);
+        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public Ray ViewportPointToRay(Vector3 position)
         {

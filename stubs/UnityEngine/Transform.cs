@@ -1,4 +1,4 @@
-// Stand-in for UnityEngineLoop.Transform: the parent/child hierarchy with local and world position, rotation and scale.
+// Stand-in for UnityEngine.Transform: the parent/child hierarchy with local and world position, rotation and scale.
 using System.Collections;
 using System.Collections.Generic;
 

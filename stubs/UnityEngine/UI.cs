@@ -4,6 +4,11 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
+
+        public bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
     }
 
     public class Image : Graphic

@@ -60,6 +60,16 @@ namespace UnityEngine
             return a > b ? a : b;
         }
 
+        public static int Min(int a, int b)
+        {
+            return a < b ? a : b;
+        }
+
+        public static int Max(int a, int b)
+        {
+            return a > b ? a : b;
+        }
+
         // 1 for zero and positive values, -1 for negative ones.
         public static float Sign(float f)
         {
@@ -75,6 +85,12 @@ namespace UnityEngine
         public static int FloorToInt(float f)
         {
             return (int)Math.Floor(f);
+        }
+
+        // Halves round to the even neighbour, as Round does.
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f);
         }
 
         public static float Clamp(float value, float min, float max)

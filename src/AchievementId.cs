@@ -1,0 +1,13 @@
+public enum AchievementId
+{
+    SliceAndDice,
+    Butterhands,
+    NewPerspective,
+    FitnessClub,
+    ChosenOne,
+    YouAreNowFree,
+    WhatsWrongWithYou,
+    Faster,
+    TakeYourTime,
+    GgEz
+}

@@ -1,0 +1,4 @@
+// piOsMenu imports this namespace; nothing in it is used.
+namespace Assets.SHScripts.Utilities.Replays
+{
+}

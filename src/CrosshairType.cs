@@ -1,0 +1,8 @@
+public enum CrosshairType
+{
+    None,
+    Gun,
+    Hand,
+    Katana,
+    Takedown
+}

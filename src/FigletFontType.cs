@@ -1,0 +1,5 @@
+public enum FigletFontType
+{
+    Banner3,
+    Alphabet
+}

@@ -1,0 +1,5 @@
+public enum OperationHandling
+{
+    SingleHanded,
+    DualHanded
+}

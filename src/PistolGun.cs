@@ -1,0 +1,6 @@
+/// <summary>
+/// The pistol: a plain Gun, one bullet per shot.
+/// </summary>
+public class PistolGun : Gun
+{
+}

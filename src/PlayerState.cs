@@ -1,0 +1,8 @@
+public enum PlayerState
+{
+    None,
+    Dying,
+    Dead,
+    FadeOut,
+    LevelWin
+}

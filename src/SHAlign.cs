@@ -1,0 +1,6 @@
+public enum SHAlign
+{
+    Left,
+    Center,
+    Right
+}

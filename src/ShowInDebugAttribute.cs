@@ -1,0 +1,6 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+public class ShowInDebugAttribute : Attribute
+{
+}

@@ -1,0 +1,5 @@
+public enum VrDevice
+{
+    OculusRift,
+    HtcVive
+}

@@ -1,0 +1,7 @@
+public enum WeaponState
+{
+    None,
+    Drawing,
+    Ready,
+    Thrown
+}
