@@ -1,5 +1,5 @@
 // The start: creates the engine's frame loop, loads the first scene and ticks frames until the program quits,
-// feeding typed keys to Input.
+// feeding typed keys to Input, one a frame.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -19,7 +19,7 @@ public static class Program
         double last = 0;
         while (!EngineLoop.QuitRequested)
         {
-            while (_keys.TryDequeue(out var typed))
+            if (_keys.TryDequeue(out var typed))
             {
                 if (typed.key == KeyCode.Escape && (SHGUI.Instance == null || SHGUI.Instance.GetInteractableView() == null))
                     Application.Quit();
