@@ -123,7 +123,7 @@ public class APPplayrecordedtext : SHGUIview
     }
 
     // Reads a single string stored in the binary serialization format without deserializing arbitrary types.
-    private static string ReadSerializedString(Stream stream)
+    internal static string ReadSerializedString(Stream stream)
     {
         using (BinaryReader reader = new BinaryReader(stream, System.Text.Encoding.UTF8))
         {

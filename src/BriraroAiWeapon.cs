@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -55,5 +56,38 @@ public class BriraroAiWeapon : MonoBehaviour
     {
         lastAttackTime = Time.time;
         ShootHappened = true;
+    }
+
+    private BriraroAiAnimator owner;
+
+    /// <summary>
+    /// For hand-held weapons: after an attack, the player within attackRange is hurt once, in the
+    /// first frame the owner's animator has its damage window open.
+    /// </summary>
+    protected void HurtPlayerInDamageWindow(ref bool hitDone, Func<BriraroAiAnimator, bool> damageWindow)
+    {
+        if (hitDone)
+        {
+            return;
+        }
+        if (owner == null)
+        {
+            owner = GetComponentInParent<BriraroAiAnimator>();
+            if (owner == null)
+            {
+                return;
+            }
+        }
+        if (!damageWindow(owner))
+        {
+            return;
+        }
+
+        hitDone = true;
+        PlayerActionsBase player = MonoBehaviourSingleton<PlayerActionsBase>.Instance;
+        if (player != null && Vector3.Distance(owner.transform.position, player.transform.position) <= attackRange)
+        {
+            player.Kill(transform.position);
+        }
     }
 }

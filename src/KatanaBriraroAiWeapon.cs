@@ -12,8 +12,6 @@ public class KatanaBriraroAiWeapon : BriraroAiWeapon
 
     public bool IsOneHanded;
 
-    private BriraroAiAnimator owner;
-
     private bool hitDone = true;
 
     public override void Attack(Vector3 target)
@@ -24,28 +22,6 @@ public class KatanaBriraroAiWeapon : BriraroAiWeapon
 
     private void Update()
     {
-        if (hitDone)
-        {
-            return;
-        }
-        if (owner == null)
-        {
-            owner = GetComponentInParent<BriraroAiAnimator>();
-            if (owner == null)
-            {
-                return;
-            }
-        }
-        if (!owner.MeleeWeaponDamage)
-        {
-            return;
-        }
-
-        hitDone = true;
-        PlayerActionsBase player = MonoBehaviourSingleton<PlayerActionsBase>.Instance;
-        if (player != null && Vector3.Distance(owner.transform.position, player.transform.position) <= attackRange)
-        {
-            player.Kill(transform.position);
-        }
+        HurtPlayerInDamageWindow(ref hitDone, owner => owner.MeleeWeaponDamage);
     }
 }

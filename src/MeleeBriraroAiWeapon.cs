@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class MeleeBriraroAiWeapon : BriraroAiWeapon
 {
-    private BriraroAiAnimator owner;
-
     private bool hitDone = true;
 
     public override void Attack(Vector3 target)
@@ -19,28 +17,6 @@ public class MeleeBriraroAiWeapon : BriraroAiWeapon
 
     private void Update()
     {
-        if (hitDone)
-        {
-            return;
-        }
-        if (owner == null)
-        {
-            owner = GetComponentInParent<BriraroAiAnimator>();
-            if (owner == null)
-            {
-                return;
-            }
-        }
-        if (!owner.MeleeDamage)
-        {
-            return;
-        }
-
-        hitDone = true;
-        PlayerActionsBase player = MonoBehaviourSingleton<PlayerActionsBase>.Instance;
-        if (player != null && Vector3.Distance(owner.transform.position, player.transform.position) <= attackRange)
-        {
-            player.Kill(transform.position);
-        }
+        HurtPlayerInDamageWindow(ref hitDone, owner => owner.MeleeDamage);
     }
 }

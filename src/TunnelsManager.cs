@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -57,8 +56,7 @@ public class TunnelsManager
     }
 
     /// <summary>
-    /// Reads a recording resource: the binary-serialized string record (a zero header byte, 16
-    /// header bytes, record type 6, a 4-byte id) holding the frames' JSON.
+    /// Reads a recording resource in the layout APPplayrecordedtext reads.
     /// </summary>
     private static List<TextFrame> LoadRecording(string resourceName)
     {
@@ -69,19 +67,6 @@ public class TunnelsManager
             throw new FileNotFoundException("No recorded text resource", resourceName);
         }
 
-        using (BinaryReader reader = new BinaryReader(new MemoryStream(asset.bytes), Encoding.UTF8))
-        {
-            if (reader.ReadByte() != 0)
-            {
-                throw new InvalidDataException("Unexpected serialization header");
-            }
-            reader.ReadBytes(16);
-            if (reader.ReadByte() != 6)
-            {
-                throw new InvalidDataException("Serialized data is not a string");
-            }
-            reader.ReadInt32();
-            return JsonConvert.DeserializeObject<List<TextFrame>>(reader.ReadString());
-        }
+        return JsonConvert.DeserializeObject<List<TextFrame>>(APPplayrecordedtext.ReadSerializedString(new MemoryStream(asset.bytes)));
     }
 }
