@@ -13,15 +13,50 @@ public static class Scenes
     {
         BuildSystems();
         new GameObject("LevelSetup").AddComponent<LevelSetup>();
-        if (sceneName == "PCFirst")
+        if (sceneName == "PCFirst" || sceneName == "SHMenu")
         {
             new GameObject("piOsMenuLauncher").AddComponent<piOsMenuLauncher>();
             return;
+        }
+        if (sceneName == "Lua")
+        {
+            new GameObject("LuaManager").AddComponent<LuaManager>().LuaFileToLoad = "example.lua";
+            return;
+        }
+        // A scene named after a terminal app opens that app, as the menu does.
+        if (_gameTypes.Any(t => t.Name == sceneName && typeof(SHGUIview).IsAssignableFrom(t)))
+        {
+            SHGUI.Instance.LaunchAppByName(sceneName);
+            return;
+        }
+        // The hacker room keeps its flow controls, switched off, under LevelFlowControls; an Origins script switches
+        // its own on.
+        if (sceneName.StartsWith("Origins"))
+        {
+            var flowControls = new GameObject("LevelFlowControls");
+            for (int i = 1; i <= 3; i++)
+            {
+                var flowControl = new GameObject("LevelFlowControlOrigins_" + i);
+                flowControl.transform.SetParent(flowControls.transform, false);
+                flowControl.SetActive(false);
+            }
         }
         Type script = _gameTypes.FirstOrDefault(t => t.Name == sceneName && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
         if (script != null)
         {
             new GameObject(sceneName).AddComponent(script);
+            return;
+        }
+        // A tunnel intermission holds no tunnel recording here: it hands straight on to the level it was launched
+        // for (after an intermission level, to the next one; from outside the story, to the new game's level).
+        LevelInfo level = LevelSetup.CurrentLevelInfo;
+        if (sceneName.StartsWith("INTER") && level != null)
+        {
+            if (level.ID < 0)
+                level = LevelSetup.GetNewLevelInfo();
+            else if (level.IsIntermission)
+                level = LevelSetup.GetNextLevelInfo();
+            SHGUI.Instance.AddViewOnTop(new APPlaunchlevel(level, "INTERnone"));
             return;
         }
         Debug.LogWarning("Scene " + sceneName + " holds nothing here.");
@@ -38,10 +73,13 @@ public static class Scenes
         systems.AddComponent<DelayedInvokeMarshal>();
         systems.AddComponent<AudioManager>();
         systems.AddComponent<CameraEffectsManager>();
-        systems.AddComponent<TextManager>();
+        var textOverlay = new GameObject("_TextOverlay");
+        textOverlay.transform.SetParent(systems.transform, false);
+        textOverlay.AddComponent<TextManager>();
         systems.AddComponent<GameplayModifiers>();
         systems.AddComponent<GlobalShaderValueControl>();
         systems.AddComponent<TutorialManager>();
         systems.AddComponent<SHGUI>();
+        systems.AddComponent<SHGame>();
     }
 }

@@ -47,6 +47,7 @@ public class APPShClicker2 : SHGUIview
 
 	public override void Update()
 	{
+		base.Update();
 		if (base.fadingOut)
 		{
 			TextManager.ClearSubtitleQueue();

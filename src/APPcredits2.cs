@@ -89,8 +89,9 @@ public class APPcredits2 : SHGUIview {
         console.AddEmptyLine(0.1f);
         console.AddWait(3f);
 
-        // Loads the "backerlist" text resource; one backer entry per line.
-        AddBackers(Resources.Load("backerlist").ToString());
+        // Loads the "backerlist" text resource; one backer entry per line, none when it is missing.
+        TextAsset backers = Resources.Load("backerlist") as TextAsset;
+        AddBackers(backers != null ? backers.text : string.Empty);
 
         console.AddEmptyLine(0.5f);
         console.AddEmptyLine(0.5f);

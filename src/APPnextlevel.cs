@@ -7,6 +7,12 @@ public class APPnextlevel : SHGUIview
     private readonly string inter;
     private bool launched;
 
+    // Apps launched by name (SHGUI.LaunchAppByName) are made through their parameterless constructor.
+    public APPnextlevel()
+        : this(string.Empty)
+    {
+    }
+
     public APPnextlevel(string inter = "")
     {
         Init();

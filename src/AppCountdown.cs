@@ -19,7 +19,7 @@ public class AppCountdown : SHGUIappbase
         {
             return;
         }
-        base.Redraw(x, y);
+        base.Redraw(offx, offy);
         // Only the first character of the float text is drawn, so 4.7 shows 4; once below 1 it
         // shows 0.
         MonoBehaviourSingleton<SHGUI>.Instance.SetPixelFront(timer.ToString()[0], 5, 5, 'z');

@@ -4,7 +4,7 @@ using Assets.Scripts.Helper;
 using UnityEngine;
 
 /// <summary>
-/// Animated frame screen; Update only counts down timeout, and the animation offset advances inside
+/// Animated frame screen; Update counts down timeout, and the animation offset advances inside
 /// Redraw.
 /// </summary>
 public class AppFrame : SHGUIappbase
@@ -55,6 +55,7 @@ public class AppFrame : SHGUIappbase
 
     public override void Update()
     {
+        base.Update();
         this.timeout -= Time.unscaledDeltaTime;
     }
 
@@ -77,6 +78,7 @@ public class AppFrame : SHGUIappbase
                 var distanceVector = new Vector2((pixelX - tOriginalX), (pixelY - tOriginalY) * 2);
                 distanceInPixels = (int)distanceVector.magnitude;
                 var pixelCharacter = this.pattern[this.GetPatternIndex(distanceInPixels)];
+                MonoBehaviourSingleton<SHGUI>.Instance.SetPixelFront(pixelCharacter, pixelX, pixelY, 'z');
             }
         }
         this.timer -= Time.unscaledDeltaTime;

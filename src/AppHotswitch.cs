@@ -206,8 +206,8 @@ public class AppHotswitch : SHGUIview
         }
     }
 
-    public void SetFillWithTransparency(bool fill)
+    public void SetFillWithTransparency(bool value)
     {
-        Scramble.FillGapsWithTransparency = fill;
+        Scramble.FillGapsWithTransparency = value;
     }
 }

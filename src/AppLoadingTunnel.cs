@@ -57,6 +57,7 @@ public class AppLoadingTunnel : SHGUIappbase
 
     public override void Update()
     {
+        base.Update();
     }
 
     public override void Redraw(int offx, int offy)

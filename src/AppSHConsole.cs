@@ -120,9 +120,9 @@ public class AppSHConsole : SHGUIappbase
 			autocompleteCommand = string.Empty;
 		}
 
-		// Runs only when the first word exactly matches the completed command; otherwise Enter
-		// fills in the completion instead.
-		if (execute && !string.IsNullOrEmpty(inputCommand) && inputCommand.Split(' ')[0].Equals(autocompleteCommand))
+		// Runs when the first word exactly matches the completed command, or when nothing completes
+		// it (an unknown command gets its error line); otherwise Enter fills in the completion instead.
+		if (execute && !string.IsNullOrEmpty(inputCommand) && (inputCommand.Split(' ')[0].Equals(autocompleteCommand) || autocompleteCommand.Length == 0))
 		{
 			AppendLine(inputCommand);
 			SHConsoleCommands.ExecutionResult result = SHGame.Instance.ConsoleCommands.Execute(inputCommand);

@@ -75,7 +75,7 @@ public class ApproachingBase : ConsoleScriptBase
 		return chat;
 	}
 
-	public void AddTalkingToMachinePhaseInstant(string content, char color, char framecolor, float delay, bool blinking = false)
+	public void AddTalkingToMachinePhaseInstant(string content, char color = 'w', char framecolor = 'w', float delay = 2f, bool blinking = false)
 	{
 		// When blinking is true the box flashes at a 0.2 second period.
 		SHGUIview view = ((!blinking) ? new SHGUIview() : new SHGUIblinkview(0.2f));

@@ -10,7 +10,7 @@ public class ApproachingPassword : ApproachingBase
         StartVoicesSequence();
         ResetVoicesSimplePositioning();
         AddChatToVoicesSimplePositioning("ApproachingPassword.01.PASSWORD_REQUIRED".T(), false);
-        AddChatToVoicesSimplePositioning("ApproachingPassword.02.".T(), true, colorOverride: 1);
+        AddChatToVoicesSimplePositioning("ApproachingPassword.02.".T(), true);
         EndVoicesSequence();
 
         AddTalkingToMachinePhaseInstant("ApproachingPassword.03.WRONG".T());
@@ -18,7 +18,7 @@ public class ApproachingPassword : ApproachingBase
         StartVoicesSequence();
         ResetVoicesSimplePositioning();
         AddChatToVoicesSimplePositioning("ApproachingPassword.01.PASSWORD_REQUIRED".T(), false);
-        AddChatToVoicesSimplePositioning("ApproachingPassword.02.".T(), true, colorOverride: 1);
+        AddChatToVoicesSimplePositioning("ApproachingPassword.02.".T(), true);
         EndVoicesSequence();
 
         AddWait(1.5f);

@@ -99,6 +99,19 @@ public class AudioManager : MonoBehaviourSingleton<AudioManager>
         StartCoroutine(FadeMixerFloat(mixerMaster.audioMixer, "BGFader", -80f, time));
     }
 
+    /// <summary>
+    /// Fades the mixer's "InterfaceBG" channel, which the terminal's background sound goes through, up to full
+    /// volume over the time (real time).
+    /// </summary>
+    public void AudioFadeInInterfaceBG(float time = 1f)
+    {
+        if (mixerMaster == null || mixerMaster.audioMixer == null)
+        {
+            return;
+        }
+        StartCoroutine(FadeMixerFloat(mixerMaster.audioMixer, "InterfaceBG", 0f, time));
+    }
+
     private static IEnumerator FadeMixerFloat(AudioMixer mixer, string name, float target, float time)
     {
         float start;

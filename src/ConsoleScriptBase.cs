@@ -13,7 +13,10 @@ public class ConsoleScriptBase : MonoBehaviour
 
     protected void FullscreenMessage(string message, float time = 3f, char frameColor = 'z', char textColor = 'w')
     {
-        SHGUI.Instance.AddViewToQueue(new APPmessage().SetTimeOut(time));
+        APPmessage fullscreen = new APPmessage(message).SetTimeOut(time);
+        if (frameColor == 'r' || textColor == 'r')
+            fullscreen.SetRed();
+        SHGUI.Instance.AddViewToQueue(fullscreen);
     }
 
     protected void IncomingMessage(bool red = false)
@@ -24,7 +27,7 @@ public class ConsoleScriptBase : MonoBehaviour
             FullscreenMessage("ConsoleScriptBase.01.INCOMING_MESSAGE".T(), 3f, 'r', 'r');
     }
 
-    protected void AsciiArtLineByLine(APPscrollconsole console, string artname, float lineDelay, char color, bool centered)
+    protected void AsciiArtLineByLine(APPscrollconsole console, string artname, float lineDelay = 0.01f, char color = 'w', bool centered = true)
     {
         string[] cubes = SHGUI.Instance.GetASCIIartByName(artname).Split('\n');
 
@@ -82,7 +85,7 @@ public class ConsoleScriptBase : MonoBehaviour
 
         SHGUIcommanderview piOsMenu = AddMenuWithExploitSuggestion(
             "EveryoneGetsSomethingDifferent.01.UPDATING_SUPERHOT_EXE_V0_51".T(),
-            0.1f, false, new List<int>() { 1 });
+            0.1f, false, allowedTags);
 
         return piOsMenu;
 

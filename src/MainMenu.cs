@@ -111,6 +111,7 @@ public class MainMenu : MonoBehaviour
         {
             if (Instance.ActiveScreen.LeftScreen != null)
             {
+                MoveLeft();
             }
         }
 
@@ -118,6 +119,7 @@ public class MainMenu : MonoBehaviour
         {
             if (Instance.ActiveScreen.RightScreen != null)
             {
+                MoveRight();
             }
         }
     }

@@ -12,12 +12,12 @@ using Utilities.CameraEffects;
 
 
 
-[SHConsoleCommand(Object = "CURRENT")]
+[SHConsoleCommand(Object = "Instance")]
 public class PlayerActions : PlayerActionsBase
 {
 	private Ray firingRay;
 	
-	public static PlayerActions Instance;
+	public static PlayerActions Instance { get { return PlayerActionsBase.Instance as PlayerActions; } }
 	/// <summary>
 	/// restrict restarting
 	/// </summary>

@@ -76,6 +76,14 @@ public class Prompter : MonoBehaviour
     }
 
     /// <summary>
+    /// True while the console's text is on the terminal (until it has decayed or been cleared).
+    /// </summary>
+    public bool IsShowingText
+    {
+        get { return view != null; }
+    }
+
+    /// <summary>
     /// Takes the console off the terminal at once, with its text and the half-typed command.
     /// </summary>
     public void ClearInstant()

@@ -307,10 +307,9 @@ public class SHGUI : MonoBehaviourSingleton<SHGUI>
         LaunchLevelViaApp(sceneName);
     }
 
-    // The Lua runtime (LuaManager and its interpreter) is not part of this build.
     public void LaunchLuaAppByScriptName(string scriptFile)
     {
-        Debug.LogError("No Lua runtime to run " + scriptFile);
+        new GameObject("LuaManager").AddComponent<LuaManager>().LuaFileToLoad = scriptFile;
     }
 
     /// <summary>
@@ -448,6 +447,61 @@ public class SHGUI : MonoBehaviourSingleton<SHGUI>
     {
         TextAsset art = Resources.Load("ASCII/" + artName) as TextAsset;
         return art != null ? art.text.Replace("\r", "") : string.Empty;
+    }
+
+    /// <summary>
+    /// The art centred on the screen as one string of resolutionX * resolutionY characters, row by row, padded with
+    /// spaces (what does not fit is cut off).
+    /// </summary>
+    public string GetPaddedAndCenteredAsciiArtByName(string artName)
+    {
+        string[] lines = GetASCIIartByName(artName).Split('\n');
+        int width = lines.Max(l => l.Length);
+        int left = (resolutionX - width) / 2;
+        int top = (resolutionY - lines.Length) / 2;
+        char[] screen = Enumerable.Repeat(' ', resolutionX * resolutionY).ToArray();
+        for (int row = 0; row < lines.Length; row++)
+            for (int col = 0; col < lines[row].Length; col++)
+            {
+                int px = left + col;
+                int py = top + row;
+                if (px >= 0 && py >= 0 && px < resolutionX && py < resolutionY)
+                    screen[py * resolutionX + px] = lines[row][col];
+            }
+        return new string(screen);
+    }
+
+    // A text view of the art with its middle at (cx, cy).
+    public SHGUItext GetCenteredAsciiArt(string artName, int cx = 32, int cy = 12)
+    {
+        SHGUItext art = new SHGUItext(GetASCIIartByName(artName), 0, 0, 'w', false);
+        art.x = cx - art.Width / 2;
+        art.y = cy - art.CountLines() / 2;
+        return art;
+    }
+
+    /// <summary>
+    /// Draws the text from (x, y) as far as progress (0..1) goes in reading order, with a ragged edge: the last
+    /// `spread` characters before the cut are drawn scattered. Spaces are not drawn, so what is behind them shows.
+    /// </summary>
+    public void DrawTextProgress(string text, int x, int y, char color, float progress, int spread)
+    {
+        string[] lines = text.Replace("\r", "").Split('\n');
+        int total = lines.Sum(l => l.Length);
+        float cut = progress * (total + spread);
+        int index = 0;
+        for (int row = 0; row < lines.Length; row++)
+        {
+            for (int col = 0; col < lines[row].Length; col++)
+            {
+                float left = cut - index++;
+                if (lines[row][col] == ' ' || left <= 0f)
+                    continue;
+                if (left < spread && SHGUItext.Scatter(col, row) >= left / spread)
+                    continue;
+                SetPixelFront(lines[row][col], x + col, y + row, color);
+            }
+        }
     }
 
     // No FIGlet font data ships with the game's files, so the text stays as it is.

@@ -59,6 +59,11 @@ public class SHGUIchoice : SHGUIview
         return this;
     }
 
+    public bool Answered
+    {
+        get { return answered; }
+    }
+
     private void RefreshOptions()
     {
         yesText.text = yesSelected ? "[" + yesLabel + "]" : " " + yesLabel + " ";

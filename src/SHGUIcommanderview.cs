@@ -31,7 +31,6 @@ public class SHGUIcommanderview : SHGUIview
     private float panelTyped;
     private float time;
     private string transferInfo;
-    private int updatedFrame = -1;
 
     public SHGUIcommanderview()
     {
@@ -58,13 +57,8 @@ public class SHGUIcommanderview : SHGUIview
         panelTyped = 0f;
     }
 
-    // A list view can be in SHGUI's stack twice (piOsMenu adds it there itself before it is put
-    // on top), so it updates only once a frame.
     public override void Update()
     {
-        if (updatedFrame == Time.frameCount)
-            return;
-        updatedFrame = Time.frameCount;
         time += Time.unscaledDeltaTime;
         panelTyped += Time.unscaledDeltaTime * PanelTypingSpeed;
         for (int i = 0; i < buttons.Count; i++)

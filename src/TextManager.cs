@@ -27,9 +27,23 @@ public class TextManager : MonoBehaviour
 
     private readonly Queue<KeyValuePair<string, float>> queue = new Queue<KeyValuePair<string, float>>();
     private readonly List<string> uptitles = new List<string>();
+    private readonly List<string> subtitleQueue = new List<string>();
+    private const float SubtitleTime = 2f;
+    private const float WordBeat = 0.4f;
+    private float nextSubtitleTime;
     private string shownText;
     private float shownUntil;
     private string subtitle = string.Empty;
+    private string subtitle2 = string.Empty;
+    private float mainTextAlpha = 1f;
+    private float mainTextTarget = 1f;
+    private float mainTextFadeSpeed;
+    private bool clearWhenFadedOut;
+
+    /// <summary>
+    /// The object the subtitle line is shown on.
+    /// </summary>
+    public GameObject Subtitle1;
     private string uptitle = string.Empty;
     private Color uptitleColor = Color.white;
     private string staticText = string.Empty;
@@ -39,6 +53,8 @@ public class TextManager : MonoBehaviour
     private void Awake()
     {
         THIS = this;
+        Subtitle1 = new GameObject("Subtitle1");
+        Subtitle1.transform.SetParent(transform, false);
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
@@ -68,7 +84,7 @@ public class TextManager : MonoBehaviour
     /// <summary>
     /// A forced subtitle is set even while text display is not allowed; an empty one always is.
     /// </summary>
-    public static void SetSubtitle(string text, bool force = false)
+    public static void SetSubtitle(string text, bool force = false, bool immediately = false)
     {
         if (THIS == null)
         {
@@ -79,6 +95,71 @@ public class TextManager : MonoBehaviour
             return;
         }
         THIS.subtitle = text;
+    }
+
+    /// <summary>
+    /// Queued subtitles take turns, one every two seconds; with LoopSubtitles each goes back to the end of the
+    /// queue after it was shown.
+    /// </summary>
+    public static void AddSubtitleToQueue(string text)
+    {
+        if (THIS == null)
+        {
+            return;
+        }
+        THIS.subtitleQueue.Add(text);
+    }
+
+    public static void ClearSubtitleQueue()
+    {
+        if (THIS == null)
+        {
+            return;
+        }
+        THIS.subtitleQueue.Clear();
+    }
+
+    /// <summary>
+    /// Queues the words after the text already queued, each for its scale of the 0.4 s beat, and plays their sounds;
+    /// onFinished is called when the last of them has been shown.
+    /// </summary>
+    public static void Display(OverlayWord[] words, System.Action onFinished = null)
+    {
+        if (THIS == null || !THIS.AllowTextDisplay)
+        {
+            return;
+        }
+        float total = THIS.shownText != null ? Mathf.Max(0f, THIS.shownUntil - Time.unscaledTime) : 0f;
+        foreach (KeyValuePair<string, float> piece in THIS.queue)
+        {
+            total += piece.Value;
+        }
+        foreach (OverlayWord word in words)
+        {
+            float duration = WordBeat * word.durationScale;
+            THIS.queue.Enqueue(new KeyValuePair<string, float>(word.text, duration));
+            total += duration;
+            if (word.audio != null && AudioManager.Instance != null)
+            {
+                AudioManager.Instance.PlayClip(word.audio, null, 1f, AudioManager.Instance.mixerInterfaceSFX);
+            }
+        }
+        if (onFinished != null)
+        {
+            Assets.Scripts.Utilities.DelayedInvokeMarshal.Instance.Enqueue(onFinished, total, true);
+        }
+    }
+
+    /// <summary>
+    /// The second subtitle line, under the first.
+    /// </summary>
+    public static void SetSubtitle2(string text)
+    {
+        if (THIS == null)
+        {
+            return;
+        }
+        THIS.subtitle2 = text;
     }
 
     public static void SetUptitle(string text)
@@ -169,6 +250,26 @@ public class TextManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Fades the main text in over the given seconds.
+    /// </summary>
+    public void FadeInMainText(float time)
+    {
+        mainTextTarget = 1f;
+        mainTextFadeSpeed = time > 0f ? 1f / time : float.MaxValue;
+        clearWhenFadedOut = false;
+    }
+
+    /// <summary>
+    /// Fades the main text out over the given seconds; with clear, the main text is removed once it is faded out.
+    /// </summary>
+    public void FadeOutMainText(float time, bool clear)
+    {
+        mainTextTarget = 0f;
+        mainTextFadeSpeed = time > 0f ? 1f / time : float.MaxValue;
+        clearWhenFadedOut = clear;
+    }
+
+    /// <summary>
     /// True when no main text is shown or waiting.
     /// </summary>
     public bool IsClean()
@@ -190,11 +291,43 @@ public class TextManager : MonoBehaviour
         return queue.Count == 0;
     }
 
+    // The overlay is drawn over the terminal: the shown text in the middle, its ';' parts on lines of their own.
+    private void LateUpdate()
+    {
+        if (shownText == null || SHGUI.Instance == null)
+        {
+            return;
+        }
+        string[] lines = shownText.Split(';');
+        int top = SHGUI.Instance.GetCenterY() - lines.Length / 2;
+        for (int i = 0; i < lines.Length; i++)
+        {
+            SHGUI.Instance.DrawText(lines[i], SHGUI.Instance.GetCenterX(lines[i]), top + i, 'w', mainTextAlpha, ' ', false, false);
+        }
+    }
+
     private void Update()
     {
+        float step = mainTextFadeSpeed * Time.unscaledDeltaTime;
+        mainTextAlpha = Mathf.Clamp(mainTextTarget, mainTextAlpha - step, mainTextAlpha + step);
+        if (clearWhenFadedOut && mainTextAlpha <= 0f)
+        {
+            clearWhenFadedOut = false;
+            ClearOnlyMainText();
+        }
         if (!Active)
         {
             return;
+        }
+        if (subtitleQueue.Count > 0 && Time.unscaledTime >= nextSubtitleTime)
+        {
+            SetSubtitle(subtitleQueue[0]);
+            if (LoopSubtitles)
+            {
+                subtitleQueue.Add(subtitleQueue[0]);
+            }
+            subtitleQueue.RemoveAt(0);
+            nextSubtitleTime = Time.unscaledTime + SubtitleTime;
         }
         if (shownText != null && Time.unscaledTime < shownUntil)
         {

@@ -1,4 +1,3 @@
-using Assets.Scripts.ApplicationLine;
 using Utilities.CameraEffects;
 using UnityEngine;
 

@@ -48,7 +48,7 @@ public class piOsMenu : MonoBehaviour
 
     public XDocument GameData;
 
-    void Start()
+    void Awake()
     {
         AnalProbe.PushEnvironmentSurvey();
         KillstagramIdManager.Instance.GetCachedKillstagramId();
@@ -894,6 +894,9 @@ public class piOsMenu : MonoBehaviour
             createdView.buttons[createdView.currentButton].OnHighlight();
         }
 
+        // The level and mod lists are already on the stack for their lock passes; added once.
+        MonoBehaviourSingleton<SHGUI>.Instance.views.Remove(createdView);
+
         // Queue mode applies to one view only and is reset after use.
         if (AddToQueueMode == false)
         {
@@ -1179,6 +1182,7 @@ public class piOsMenu : MonoBehaviour
 
     void PrepareChallengesList(SHGUIcommanderview l, XElement baseNode = null)
     {
+        LevelSetup.RefreshChallengeData();
         // Browsing the challenge list always clears any active challenge, so the progress shown is
         // not filtered by one.
         if (GameplayModifiers.CurrentChallenge != null)

@@ -17,6 +17,7 @@ public static class Run
             SaveManager.Instance.Load();
         }
         LevelSetup.CurrentLevelInfo = null;
+        AppSHConsole.Instance = null;
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.LoadFirstScene(scene);
     }

@@ -38,8 +38,10 @@ public class TerminalStartTests
     }
 
     [Fact]
-    public void FirstLaunchGoesFromMessageThroughChatAndMenuToTheTunnelLevel()
+    public void FirstLaunchGoesFromMessageThroughChatAndMenuThroughTheTunnelToTheFirstLevel()
     {
+        var loaded = new System.Collections.Generic.List<string>();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
         Run.Start("PCFirst");
         Run.Seconds(5f);
         Assert.IsType<APPmessage>(Run.Top);
@@ -60,6 +62,6 @@ public class TerminalStartTests
         Run.Seconds(9f);
         Run.Press(KeyCode.Return, '\r');
         Run.Seconds(6f);
-        Assert.Equal("INTERtunnelsInLong", Application.loadedLevelName);
+        Assert.Equal(new[] { "PCFirst", "INTERtunnelsInLong", LevelSetup.GetNewLevelInfo().SceneFileName }, loaded);
     }
 }

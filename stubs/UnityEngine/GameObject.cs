@@ -107,12 +107,32 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            if (typeof(Transform).IsAssignableFrom(componentType))
+                return ReplaceTransform(componentType);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);
             if (activeInHierarchy)
                 (c as Behaviour)?.Wake();
             return c;
+        }
+
+        // A UI object's RectTransform takes the place of its Transform, with its position and place in the hierarchy.
+        private Component ReplaceTransform(Type transformType)
+        {
+            var replacement = (Transform)Activator.CreateInstance(transformType, true);
+            replacement.gameObject = this;
+            replacement.localPosition = _transform.localPosition;
+            replacement.localRotation = _transform.localRotation;
+            replacement.localScale = _transform.localScale;
+            Transform parent = _transform.parent;
+            foreach (Transform child in _transform.children.ToArray())
+                child.SetParent(replacement, false);
+            _transform.SetParent(null, false);
+            components[components.IndexOf(_transform)] = replacement;
+            _transform = replacement;
+            replacement.SetParent(parent, false);
+            return replacement;
         }
 
         public T GetComponent<T>()
@@ -133,6 +153,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentsInChildren<Component>().FirstOrDefault(type.IsInstanceOfType);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -122,7 +122,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original);
+            return (T)Instantiate((Object)original, (Transform)null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object

@@ -75,6 +75,14 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
+        public Vector3[] vertices = new Vector3[0];
+        public int subMeshCount;
+
+        // No mesh data is loaded here: every sub-mesh has no indices.
+        public int[] GetIndices(int submesh)
+        {
+            return new int[0];
+        }
     }
 
     public class Shader : Object

@@ -197,4 +197,9 @@ namespace UnityEngine
         }
 
     }
+
+    // A UI object's transform; it holds its position like any transform and lays nothing out.
+    public class RectTransform : Transform
+    {
+    }
 }

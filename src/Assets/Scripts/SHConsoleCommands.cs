@@ -108,7 +108,7 @@ namespace Assets.Scripts
 
         public ExecutionResult Execute(string command)
         {
-            var result = new ExecutionResult(ExecutionStatus.Failure);
+            var result = new ExecutionResult(ExecutionStatus.CommandNotFound);
 
             // Consecutive duplicate inputs are stored once, so history stepping does not repeat
             // the same line.
@@ -152,7 +152,6 @@ namespace Assets.Scripts
 
             // Search command
             var commandMethod = commandMethods.Keys.Contains(invidualCommands[0]) ? commandMethods[invidualCommands[0]] : null;
-            // An unknown name keeps the Failure result rather than CommandNotFound.
             if (commandMethod != null)
             {
 
@@ -322,10 +321,10 @@ namespace Assets.Scripts
                     object type = null;
                     if (!string.IsNullOrEmpty(ObjectName))
                     {
-                        var field = ClassType.GetField(ObjectName);
-                        if (field != null)
+                        var fieldInfo = ClassType.GetField(ObjectName);
+                        if (fieldInfo != null)
                         {
-                            type = field.GetValue(null);
+                            type = fieldInfo.GetValue(null);
                         }
                         else
                         {

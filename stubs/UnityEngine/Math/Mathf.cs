@@ -129,6 +129,14 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        // Moves current toward target by at most maxDelta, without passing it.
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            if (Math.Abs(target - current) <= maxDelta)
+                return target;
+            return current + Math.Sign(target - current) * maxDelta;
+        }
+
         // Wraps t into [0, length], e.g. Repeat(-1, 3) is 2.
         public static float Repeat(float t, float length)
         {

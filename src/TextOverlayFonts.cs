@@ -1,0 +1,6 @@
+public enum TextOverlayFonts
+{
+    RobotoThin,
+    RobotoRegular,
+    RobotoBold
+}
