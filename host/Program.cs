@@ -9,16 +9,33 @@ using UnityEngine;
 public static class Program
 {
     private static readonly ConcurrentQueue<(KeyCode key, char ch)> _keys = new ConcurrentQueue<(KeyCode, char)>();
+    private static volatile bool _interrupted;
 
     public static void Main(string[] args)
     {
+        bool analytics = Array.IndexOf(args, "--analytics") >= 0;
+        args = Array.FindAll(args, a => a != "--analytics");
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.LoadFirstScene(args.Length > 0 ? args[0] : "PCFirst");
+        if (analytics)
+        {
+            new GameObject("Eltalin").AddComponent<ObdaDex.Misc.Eltalin_Basic>().QuitOnEscape = false;
+            Console.CancelKeyPress += (sender, e) =>
+            {
+                e.Cancel = true;
+                _interrupted = true;
+            };
+        }
         new Thread(ReadKeys) { IsBackground = true }.Start();
         var clock = Stopwatch.StartNew();
         double last = 0;
         while (!EngineLoop.QuitRequested)
         {
+            if (_interrupted)
+            {
+                _interrupted = false;
+                Application.Quit();
+            }
             if (_keys.TryDequeue(out var typed))
             {
                 if (typed.key == KeyCode.Escape && (SHGUI.Instance == null || SHGUI.Instance.GetInteractableView() == null))

@@ -1,6 +1,7 @@
 // The engine's part of a scene: builds the objects a scene of that name would hold, from the game's own classes.
 using System;
 using System.Linq;
+using System.Xml.Linq;
 using Assets.Scripts.Utilities;
 using UnityEngine;
 using Utilities.CameraEffects;
@@ -12,7 +13,10 @@ public static class Scenes
     public static void Build(string sceneName)
     {
         BuildSystems();
+        bool isLevel = BuildLevel(sceneName);
         new GameObject("LevelSetup").AddComponent<LevelSetup>();
+        if (isLevel)
+            return;
         if (sceneName == "PCFirst" || sceneName == "SHMenu")
         {
             new GameObject("piOsMenuLauncher").AddComponent<piOsMenuLauncher>();
@@ -60,6 +64,45 @@ public static class Scenes
             return;
         }
         Debug.LogWarning("Scene " + sceneName + " holds nothing here.");
+    }
+
+    // A story or endless level of GameData holds the player and the object tagged "FlowControl" with one child per
+    // flow control the data names for that scene ("LevelFlowControl" when it names none), each with LevelFlowControl
+    // and the level's timeline: <scene>FlowControl, or <scene>FlowControlVariant<name> for a named flow control
+    // ("LevelFlowControlLevel1" -> Variant1 or Variant_1). Named ones are built off; LevelSetup switches one on.
+    private static bool BuildLevel(string sceneName)
+    {
+        var data = XDocument.Parse(Resources.Load<TextAsset>("GameData").text);
+        string[] flowNames = data.Descendants("Level").Where(l => (string)l.Attribute("scene") == sceneName)
+            .Select(l => (string)l.Attribute("flowControl") ?? "LevelFlowControl").Distinct().ToArray();
+        Type[] timelines = flowNames.Select(flowName => TimelineOf(sceneName, flowName)).ToArray();
+        if (timelines.All(t => t == null))
+            return false;
+        PlayerRig.Build();
+        var container = new GameObject("FlowControl");
+        container.tag = "FlowControl";
+        for (int i = 0; i < flowNames.Length; i++)
+        {
+            var child = new GameObject(flowNames[i]);
+            child.SetActive(false);
+            child.transform.SetParent(container.transform, false);
+            child.AddComponent<LevelFlowControl>();
+            if (timelines[i] != null)
+                child.AddComponent(timelines[i]);
+            if (flowNames[i] == "LevelFlowControl")
+                child.SetActive(true);
+        }
+        return true;
+    }
+
+    private static Type TimelineOf(string sceneName, string flowName)
+    {
+        string variant = flowName.Substring("LevelFlowControl".Length);
+        string[] names = variant.Length == 0
+            ? new[] { sceneName + "FlowControl" }
+            : new[] { sceneName + "FlowControlVariant" + variant, sceneName + "FlowControlVariant" + variant.Replace("Level", ""),
+                sceneName + "FlowControlVariant_" + variant.Replace("Level", "") };
+        return _gameTypes.FirstOrDefault(t => names.Contains(t.Name) && typeof(LevelTimeline).IsAssignableFrom(t));
     }
 
     // The systems every scene holds (the terminal, sound, camera effects, text overlay, modifiers, tutorial), kept across

@@ -87,7 +87,7 @@ public class AppRaycast : SHGUIappbase
 
     public override void Update()
     {
-        
+        base.Update();
     }
 
     public override void Redraw(int offx, int offy)

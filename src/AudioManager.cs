@@ -86,6 +86,15 @@ public class AudioManager : MonoBehaviourSingleton<AudioManager>
         StartCoroutine(FadeMixerFloat(mixerMaster.audioMixer, "Submaster", -80f, time));
     }
 
+    public void AudioFadeInSubmasterChannel(float time = 1f)
+    {
+        if (mixerMaster == null || mixerMaster.audioMixer == null)
+        {
+            return;
+        }
+        StartCoroutine(FadeMixerFloat(mixerMaster.audioMixer, "Submaster", 0f, time));
+    }
+
     /// <summary>
     /// Fades the mixer's "BGFader" channel, which the level's background music goes through, down to silence
     /// over the time (real time).

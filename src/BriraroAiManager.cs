@@ -72,6 +72,17 @@ public class BriraroAiManager : MonoBehaviour
         }
     }
 
+    public bool AreAllSpawned()
+    {
+        spawners.RemoveAll(s => s == null);
+        return spawners.Count == 0;
+    }
+
+    public void ClearSpawnersList()
+    {
+        spawners.Clear();
+    }
+
     public int GetCurrentEnemyCount()
     {
         controllers.RemoveAll(c => c == null);

@@ -80,7 +80,10 @@ public class Gun : Weapon
 
     protected virtual void Fire(Ray ray, LayerMask mask, Gun weapon = null)
     {
-        BriraroAiManager.CURRENT.AlertInRadius(transform.position, 10f, 0f, 0f);
+        if (BriraroAiManager.CURRENT != null)
+        {
+            BriraroAiManager.CURRENT.AlertInRadius(transform.position, 10f, 0f, 0f);
+        }
         SpawnPooledBullet(ray.direction.normalized, bulletPrefab, true, weapon != null ? weapon : this, shotCounter++);
         SpawnMuzzleFlash();
         MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(SFXAttack, null, 1f, MonoBehaviourSingleton<AudioManager>.Instance.mixerGunshots);

@@ -1,8 +1,10 @@
+using NodeCanvas;
 using UnityEngine;
+using Utilities.CameraEffects;
 
 /// <summary>
 /// A level's flow: the object LevelSetup looks for in a scene (placing the default one when the
-/// scene has none). Skeleton: its members for the level timelines are not written yet.
+/// scene has none). Holds the steps and player helpers the level timelines call; Instance follows the active flow.
 /// </summary>
 public class LevelFlowControl : MonoBehaviour
 {
@@ -14,9 +16,101 @@ public class LevelFlowControl : MonoBehaviour
     [HideInInspector]
     public AppHotswitch OverlayApp;
 
+    public bool ENDINGTRIGGER;
+    public bool EndWithReplay;
+    public bool ThrowWeaponOnLevelEnding;
+
+    private bool levelEnding;
+
     private void Awake()
     {
         Instance = this;
+    }
+
+    private void OnEnable()
+    {
+        Instance = this;
+    }
+
+    /// <summary>
+    /// The level is won: the next level is unlocked (progress saved) and loaded.
+    /// </summary>
+    public Status LoadNextLevel()
+    {
+        if (!levelEnding)
+        {
+            levelEnding = true;
+            LevelSetup.UnlockNextLevel();
+            LevelSetup.LoadNextLevel();
+        }
+        return Status.Success;
+    }
+
+    public Status LoadNextLevelWithTunnels()
+    {
+        return LoadNextLevel();
+    }
+
+    public Status LoadNextLevelWithTunnelsWithoutScramble()
+    {
+        return LoadNextLevel();
+    }
+
+    public void LoadNextLevelInstant()
+    {
+        LoadNextLevel();
+    }
+
+    public Status IntroTextSegway(string text)
+    {
+        TextManager.SetSubtitle(text);
+        return Status.Success;
+    }
+
+    public Status TextSegway(string text)
+    {
+        return IntroTextSegway(text);
+    }
+
+    public void Activate(GameObject target)
+    {
+        target.SetActive(true);
+    }
+
+    public void TeleportPlayer(Transform destination)
+    {
+        Transform player = MonoBehaviourSingleton<PlayerControllerBase>.Instance.transform;
+        player.position = destination.position;
+        player.rotation = destination.rotation;
+    }
+
+    public void MakePlayerLookAt(Transform target)
+    {
+        Transform player = MonoBehaviourSingleton<PlayerControllerBase>.Instance.transform;
+        Vector3 direction = target.position - player.position;
+        direction.y = 0f;
+        if (direction.sqrMagnitude > 0f)
+        {
+            player.rotation = Quaternion.LookRotation(direction);
+        }
+    }
+
+    public void GiveWeaponToPlayer(GameObject weapon)
+    {
+        HandManager.THIS.GiveWeapon(weapon, weapon.GetComponent<GunPickup>());
+    }
+
+    public void SetHotswitchReady(bool ready, float delay)
+    {
+        if (TeleportPower.Instance != null)
+        {
+            TeleportPower.Instance.enabled = ready;
+        }
+    }
+
+    public void ReleasePlayerLookAt()
+    {
+        MonoBehaviourSingleton<PlayerActionsBase>.Instance.ReleaseLookAt();
     }
 
     /// <summary>
@@ -53,5 +147,190 @@ public class LevelFlowControl : MonoBehaviour
     public void BlockPlayerWalking(bool block)
     {
         MonoBehaviourSingleton<PlayerControllerBase>.Instance.PlayerControlled = !block;
+    }
+
+    public void LockPlayerLookAt(Transform target, bool makePlayerLookAtLookAtFasterInitially, float time = 1f)
+    {
+        PlayerActions player = FindObjectOfType<PlayerActions>();
+        if (makePlayerLookAtLookAtFasterInitially && player != null)
+        {
+            player.LockLookAtTweened(target, time);
+        }
+        else
+        {
+            LockPlayerLookAt(target);
+        }
+    }
+
+    public void AudioFadeInSubmasterChannel(float time)
+    {
+        MonoBehaviourSingleton<AudioManager>.Instance.AudioFadeInSubmasterChannel(time);
+    }
+
+    public void AudioFadeOutSubmasterChannel(float time)
+    {
+        MonoBehaviourSingleton<AudioManager>.Instance.AudioFadeOutSubmasterChannel(time);
+    }
+
+    public void PlayerAttack()
+    {
+        PlayerActions player = FindObjectOfType<PlayerActions>();
+        if (player != null)
+        {
+            player.ForceAttack();
+        }
+    }
+
+    public void RequestTutorialMessage(string message, string knowledge, float delay)
+    {
+        TutorialManager.CURRENT.RequestTutorialMessage(message, knowledge, delay, 0f);
+    }
+
+    public void RequestTutorialMessageLongDelay(string message, string knowledge, float delay)
+    {
+        TutorialManager.CURRENT.RequestTutorialMessage(message, knowledge, delay + 10f, 0f);
+    }
+
+    public void WaitForPlayerKnowledgeSomeSeconds(string knowledge)
+    {
+        TutorialManager.CURRENT.SetPlayerKnowledge(knowledge, false);
+    }
+
+    public void IncreaseAmmoCountInAllPistols()
+    {
+        foreach (Gun gun in FindObjectsOfType<Gun>())
+        {
+            gun.ammoCount = gun.ammoMax;
+        }
+    }
+
+    public void SetMaxTimescale(float value)
+    {
+        MonoBehaviourSingleton<TimeControl>.Instance.maxTimescale = value;
+    }
+
+    public void SetMinTimescale(float value)
+    {
+        MonoBehaviourSingleton<TimeControl>.Instance.minTimescale = value;
+    }
+
+    public void SetWinOnDeath()
+    {
+        MonoBehaviourSingleton<PlayerActionsBase>.Instance.WinOnDeath = true;
+    }
+
+    public void BlockPlayerAttack()
+    {
+        BlockPlayerActions(true);
+    }
+
+    public void DisplayOverlayTextIgnorePlayersDeath(string text, float duration)
+    {
+        TextManager.DisplayQuick(text, duration);
+    }
+
+    public void DestroyAllPickups()
+    {
+        foreach (GunPickup pickup in FindObjectsOfType<GunPickup>())
+        {
+            Destroy(pickup.gameObject);
+        }
+    }
+
+    public void GiveSimpleMeleeWeaponToPlayer(GunPickup weapon)
+    {
+        HandManager.THIS.GiveWeapon(weapon.gameObject, weapon);
+    }
+
+    public AudioSource PlayDisconnectingSound(int variant)
+    {
+        return MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(AudioManager.AudioClips["Disconnecting" + variant], null, 1f,
+            MonoBehaviourSingleton<AudioManager>.Instance.mixerInterfaceSFX);
+    }
+
+    /// <summary>
+    /// The enemies left vanish at once.
+    /// </summary>
+    public Status EnemiesDisappearEffect()
+    {
+        if (BriraroAiManager.CURRENT != null)
+        {
+            foreach (BriraroAiController enemy in BriraroAiManager.CURRENT.controllers.ToArray())
+            {
+                if (enemy != null)
+                {
+                    Destroy(enemy.gameObject);
+                }
+            }
+        }
+        return Status.Success;
+    }
+
+    public Status ClickToContinue()
+    {
+        return Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Return) ? Status.Success : Status.Running;
+    }
+
+    /// <summary>
+    /// The level's win chant: the given number of "SUPER HOT" words, one per click.
+    /// </summary>
+    public Status SuperHotSuperHotEndingClickThrough(int words)
+    {
+        if (chantWords < words)
+        {
+            if (chantWords == 0 || ClickToContinue() == Status.Success)
+            {
+                TextManager.DisplayQuick(chantWords % 2 == 0 ? "SUPER" : "HOT", 1f);
+                chantWords++;
+            }
+            return Status.Running;
+        }
+        return Status.Success;
+    }
+
+    public Status SuperHotSuperHotEnding()
+    {
+        return SuperHotSuperHotEndingClickThrough(2);
+    }
+
+    private int chantWords;
+
+    public void ReplaceStandardCamera(Camera camera)
+    {
+        CameraManager.Instance.ReplaceStandardCamera(camera);
+    }
+
+    public void ReturnToStandardCamera()
+    {
+        CameraManager.Instance.ReturnToStandardCamera();
+    }
+
+    public void ExternalCameraFadeIn(float time)
+    {
+        CameraEffectsInterpolator fade = CameraEffectsManager.Instance["FadeToBlack"];
+        fade.TimeScale = time > 0f ? 1f / time : float.MaxValue;
+        fade.Play(PlayMode.Reversed);
+    }
+
+    public void SetMaximumVerticalAngleOfPlayersHead(float angle)
+    {
+        if (CameraLook.CameraLookY != null)
+        {
+            CameraLook.CameraLookY.maximumY = angle;
+            CameraLook.CameraLookY.minimumY = -angle;
+        }
+    }
+
+    public AudioSource PlayAudioClip(AudioClip clip, Vector3? position, UnityEngine.Audio.AudioMixerGroup mixer)
+    {
+        return MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(clip, position, 1f, mixer);
+    }
+
+    /// <summary>
+    /// The named sound fades out over the time and is removed.
+    /// </summary>
+    public void FadeOutAudioAndLeave(string soundName, float time)
+    {
+        MonoBehaviourSingleton<AudioManager>.Instance.FindObjectAndFade(soundName, time);
     }
 }

@@ -1040,6 +1040,7 @@ public class LevelSetup : MonoBehaviour
 
     public static void GetPreviousLevel()
     {
+        CurrentLevelInfo = Levels[Mathf.Max(0, GetLevelIndexByID(CurrentLevelInfo.ID) - 1)];
     }
 
     /// <summary>

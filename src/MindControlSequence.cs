@@ -9,7 +9,7 @@ public class MindControlSequence
 		this.words = new List<MindControlWord>();
 	}
 
-	public MindControlWord AddWord(string word, float delay)
+	public MindControlWord AddWord(string word, float delay = 0f)
 	{
 		MindControlWord mindControlWord = new MindControlWord(this, word, delay);
 		this.words.Add(mindControlWord);

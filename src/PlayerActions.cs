@@ -43,7 +43,7 @@ public class PlayerActions : PlayerActionsBase
 	public static Transform lookTarget;
 	Vector3? lookLockPosition;
 
-	public void Init()
+	public override void Init()
 	{
 		
 

@@ -12,6 +12,11 @@ public class SHGame : MonoBehaviour
 
     public SHConsoleCommands ConsoleCommands;
 
+    public Assets.Scripts.SHQualitySettings.SHQualityLevel QualityLevel
+    {
+        get { return new Assets.Scripts.SHQualitySettings.SHQualityLevel(QualitySettings.GetQualityLevel()); }
+    }
+
     private void Awake()
     {
         Instance = this;

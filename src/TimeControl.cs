@@ -23,6 +23,18 @@ public class TimeControl : MonoBehaviourSingleton<TimeControl>
         forcedTimeScale = -1f;
     }
 
+    /// <summary>
+    /// The shifters belong to the scene's objects: they go with the scene's TimeControl.
+    /// </summary>
+    public override void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            TerminateAllTimeShifters();
+        }
+        base.OnDestroy();
+    }
+
     public static InstantTimeShifter GetNewInstantTimeShifter()
     {
         return Register(new InstantTimeShifter());

@@ -261,7 +261,8 @@ public class Weapon : MonoBehaviour
 			// (duration, amount).
 			TimeControl.GetNewSimplifiedTimeShifter(this.attackTimeShiftDurationAmount.x, this.attackTimeShiftDurationAmount.y);
 			this.LaunchAttackAnimation();
-			MonoBehaviourSingleton<PlayerVR>.Instance.HasShotAtLeastOnce = true;
+			if (MonoBehaviourSingleton<PlayerVR>.Instance != null)
+				MonoBehaviourSingleton<PlayerVR>.Instance.HasShotAtLeastOnce = true;
 		}
 	}
 

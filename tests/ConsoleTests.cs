@@ -133,7 +133,7 @@ public class ConsoleTests
     public void GodOneInALevelMakesThePlayerImmortal()
     {
         Run.Start(Level);
-        var player = new GameObject("Player").AddComponent<PlayerActions>();
+        var player = Object.FindObjectOfType<PlayerActions>();
         Run.Seconds(0.5f);
         OpenConsole();
         Enter("god 1");

@@ -17,6 +17,9 @@ public static class Run
             SaveManager.Instance.Load();
         }
         LevelSetup.CurrentLevelInfo = null;
+        Time.timeScale = 1f;
+        LevelSetup.eventLog.Clear();
+        UnityEngine.Random.seed = 1;
         AppSHConsole.Instance = null;
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.LoadFirstScene(scene);

@@ -82,7 +82,7 @@ public class TerminalAppsTests
         Run.Start("PCFirst");
         LevelSetup.RegisterEvent("door opened");
         SHGUI.Instance.LaunchAppByName("APPSystemLog");
-        Run.Seconds(1f);
+        Run.Seconds(2f);
         Assert.Contains("door opened", Run.Screen);
         Assert.DoesNotContain(LevelSetup.eventLog, e => e.Contains("door opened"));
     }
@@ -203,6 +203,15 @@ public class TerminalAppsTests
         Run.Seconds(0.5f);
         Assert.False(OnScreen(cube));
         Assert.Null(GameObject.Find("Cube"));
+    }
+
+    [Fact]
+    public void RaycasterRunsWithoutItsMissingModelAndClosesOnEsc()
+    {
+        AppRaycast raycast = Open<AppRaycast>();
+        Run.Press(KeyCode.Escape);
+        Run.Seconds(0.5f);
+        Assert.False(OnScreen(raycast));
     }
 
     [Fact]

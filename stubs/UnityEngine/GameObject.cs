@@ -34,6 +34,14 @@ namespace UnityEngine
                 AddComponent(t);
         }
 
+        // An object that is an asset (a prefab), not part of any scene: only copies of it are.
+        internal static GameObject Asset(string name)
+        {
+            var asset = new GameObject(name);
+            EngineLoop.Objects.Remove(asset);
+            return asset;
+        }
+
         public Transform transform
         {
             get { return _transform; }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: keys, mouse buttons and typed text, fed by the host (a typed key is down for one frame).
+// Stand-in for UnityEngine.Input: keys, mouse buttons and typed text, fed by the host (a typed key is down for one frame; a key the terminal repeats stays down while it repeats).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +9,13 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _release = new HashSet<KeyCode>();
+        private static readonly Dictionary<KeyCode, float> _lastArrival = new Dictionary<KeyCode, float>();
+        private static readonly HashSet<KeyCode> _repeating = new HashSet<KeyCode>();
+
+        // A key typed again within RepeatDelay is the terminal's key repeat of a held key: it stays down until it has
+        // not arrived for RepeatGap (unscaled seconds), instead of coming up after one frame.
+        public const float RepeatDelay = 0.6f;
+        public const float RepeatGap = 0.1f;
 
         public static string inputString = "";
 
@@ -18,6 +25,10 @@ namespace UnityEngine
             _held.Add(key);
             _down.Add(key);
             _release.Add(key);
+            float last;
+            if (_lastArrival.TryGetValue(key, out last) && Time.unscaledTime - last <= RepeatDelay)
+                _repeating.Add(key);
+            _lastArrival[key] = Time.unscaledTime;
             if (typed != '\0')
                 inputString += typed;
         }
@@ -56,12 +67,16 @@ namespace UnityEngine
         {
             _held.Clear();
             _down.Clear();
+            _repeating.Clear();
         }
 
         internal static void EndFrame()
         {
             _down.Clear();
             _up.Clear();
+            _release.UnionWith(_repeating);
+            _release.RemoveWhere(key => _repeating.Contains(key) && Time.unscaledTime - _lastArrival[key] < RepeatGap);
+            _repeating.ExceptWith(_release);
             foreach (KeyCode key in _release)
             {
                 _held.Remove(key);
@@ -90,5 +105,17 @@ namespace UnityEngine
         LeftShift = 304,
         Mouse0 = 323,
         Mouse1 = 324
+    }
+
+    // No GUI event loop runs here, so there is no current GUI event.
+    public class Event
+    {
+        public static Event current;
+        public EventType type;
+    }
+
+    public enum EventType
+    {
+        Repaint = 7
     }
 }

@@ -117,7 +117,10 @@ namespace UnityEngine
                     if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
                         found.Add(c);
             }
-            return found.ToArray();
+            // As in the engine, the array is of the type asked for, so it can be cast to that array type.
+            var typed = (Object[])System.Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         public static T Instantiate<T>(T original) where T : Object

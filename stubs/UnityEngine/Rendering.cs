@@ -133,6 +133,10 @@ namespace UnityEngine
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         public Shader shader;
 
+        private Material()
+        {
+        }
+
         public Material(Shader shader)
         {
             this.shader = shader;
@@ -167,6 +171,12 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
+        public Vector2 mainTextureScale
+        {
+            get { return _values.TryGetValue("_MainTex_Scale", out object v) ? (Vector2)v : Vector2.one; }
+            set { _values["_MainTex_Scale"] = value; }
+        }
+
         public void SetFloat(string name, float value)
         {
             _values[name] = value;
@@ -190,6 +200,11 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value)
         {
             _values[name] = value;
+        }
+
+        public void SetVector(int nameID, Vector4 value)
+        {
+            _values[Key(nameID)] = value;
         }
 
         public void SetColor(string name, Color value)
@@ -457,6 +472,16 @@ namespace UnityEngine
         public static readonly string deviceUniqueIdentifier = System.Environment.MachineName;
     }
 
+    // Editor gizmos are not drawn here; the colour is held.
+    public static class Gizmos
+    {
+        public static Color color = Color.white;
+
+        public static void DrawWireCube(Vector3 center, Vector3 size)
+        {
+        }
+    }
+
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest)
@@ -468,6 +493,10 @@ namespace UnityEngine
         }
 
         public static void DrawTexture(Rect screenRect, Texture texture)
+        {
+        }
+
+        public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
         {
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources and TextAsset: text files under src/Resources (copied to the output) load as TextAsset;
-// missing art loads as a blank placeholder of the asked type.
+// missing art loads as a blank placeholder of the asked type (a missing prefab: an empty object outside the scene).
 using System;
 using System.IO;
 using System.Linq;
@@ -28,7 +28,16 @@ namespace UnityEngine
                 : null;
             if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
                 return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || systemTypeInstance.IsAbstract)
+            if (file != null && typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
+            {
+                var asset = (Object)Activator.CreateInstance(systemTypeInstance, true);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
+                asset.name = Path.GetFileName(path);
+                return asset;
+            }
+            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
+                return GameObject.Asset(Path.GetFileName(path));
+            if (systemTypeInstance.IsAbstract)
                 return null;
             var placeholder = (Object)Activator.CreateInstance(systemTypeInstance, true);
             placeholder.name = Path.GetFileName(path);

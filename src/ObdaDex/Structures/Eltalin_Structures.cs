@@ -532,7 +532,7 @@ namespace ObdaDex.Structures
             // Device types other than the three listed are ignored.
             switch (aDeviceType)
             {
-                case TypeOfDevice.Headset:
+                case TypeOfDevice.HMD:
                     HeadMovementActivity+=aMovement;
                     break;
                 case TypeOfDevice.LeftHand:
@@ -568,7 +568,7 @@ namespace ObdaDex.Structures
         {
             switch (aDeviceType)
             {
-                case TypeOfDevice.Headset:
+                case TypeOfDevice.HMD:
                     TrackingLossHeadset += aTime;
                     break;
                 case TypeOfDevice.LeftHand:

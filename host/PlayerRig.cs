@@ -1,0 +1,154 @@
+// The engine's part of the desktop player: the objects a level scene holds for the player, as the player prefab would.
+using System;
+using Assets.Scripts.GUI;
+using UnityEngine;
+
+public static class PlayerRig
+{
+    /// <summary>
+    /// Builds the player standing on ground (a point on the floor): the "Player"-tagged body (CharacterController,
+    /// PlayerController, PlayerActions, CameraManager, HandManager holding the bare hand, the yaw CameraLook X and the
+    /// "Forward" child), the pitch rig (CameraLook Y) holding the camera container, the "_Camera" ("MainCamera"-tagged)
+    /// and "UICamera" cameras CameraManager looks up, the swept collider for bullets, the 2D crosshair, TimeControl
+    /// and the death camera clip. No level geometry ships, so when nothing lies under ground a floor is built there.
+    /// Returns the player.
+    /// </summary>
+    public static GameObject Build(Vector3 ground = default(Vector3))
+    {
+        RaycastHit hit;
+        if (!Physics.Raycast(ground + Vector3.up * 0.5f, Vector3.down, out hit, 1f))
+        {
+            var floor = new GameObject("Floor");
+            floor.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+            floor.transform.position = ground + Vector3.down * 0.5f;
+        }
+
+        if (TimeControl.Instance == null)
+            new GameObject("TimeControl").AddComponent<TimeControl>();
+
+        new GameObject("UICamera").AddComponent<Camera>();
+        var cameraObject = new GameObject("_Camera");
+        cameraObject.tag = "MainCamera";
+        Camera standardCamera = cameraObject.AddComponent<Camera>();
+        var blacknessObject = new GameObject("BlacknessCamera");
+        blacknessObject.transform.SetParent(cameraObject.transform, false);
+        StandardCameraPrefab cameraPrefab = cameraObject.AddComponent<StandardCameraPrefab>();
+        cameraPrefab.StandardCamera = standardCamera;
+        cameraPrefab.BlacknessCamera = blacknessObject.AddComponent<Camera>();
+
+        // Built switched off so that every field is set before the components' Awake runs, as in a loaded scene.
+        var player = new GameObject("Player");
+        player.SetActive(false);
+        player.tag = "Player";
+        player.layer = LayerMask.NameToLayer("Player");
+        // PlayerController keeps the body 0.11 above the ground plus its height.
+        player.transform.position = ground + Vector3.up * 1.91f;
+
+        CharacterController controller = player.AddComponent<CharacterController>();
+        controller.height = 1.8f;
+        controller.radius = 0.4f;
+        new GameObject("Forward").transform.SetParent(player.transform, false);
+
+        player.AddComponent<CameraLook>().axes = CameraLook.RotationAxes.X;
+        var pitch = new GameObject("CameraLookY");
+        pitch.transform.SetParent(player.transform, false);
+        pitch.transform.localPosition = new Vector3(0f, 0.7f, 0f);
+        pitch.AddComponent<CameraLook>().axes = CameraLook.RotationAxes.Y;
+        var container = new GameObject("CameraContainer");
+        container.transform.SetParent(pitch.transform, false);
+        container.AddComponent<CameraDeathClip>();
+
+        CameraManager cameraManager = player.AddComponent<CameraManager>();
+        cameraManager.Container = container.transform;
+        cameraManager.CameraAnimation = container.AddComponent<Animation>();
+        cameraManager.CameraLookTimeControl = player.AddComponent<CameraLookTimeControl>();
+        container.AddComponent<CameraDeathAnimationEventReciever>();
+
+        HandManager hand = player.AddComponent<HandManager>();
+        var prefabs = new GameObject("PlayerPrefabs");
+        prefabs.SetActive(false);
+        var takedown = new GameObject("TakedownWeapon");
+        takedown.transform.SetParent(prefabs.transform, false);
+        takedown.AddComponent<TakedownWeapon>();
+        hand.TakedownWeaponPrefab = takedown;
+
+        var body = new GameObject("PlayerCollider");
+        body.layer = player.layer;
+        body.transform.SetParent(player.transform, false);
+        CapsuleCollider bodyCollider = body.AddComponent<CapsuleCollider>();
+        bodyCollider.isTrigger = true;
+        body.AddComponent<CustomCollider>();
+
+        var crosshair = new GameObject("Crosshair2D");
+        crosshair.transform.SetParent(player.transform, false);
+        var crosshairCamera = new GameObject("CrosshairCamera");
+        crosshairCamera.transform.SetParent(crosshair.transform, false);
+        Crosshair2D crosshair2D = crosshair.AddComponent<Crosshair2D>();
+        crosshair2D.CrosshairCamera = crosshairCamera.AddComponent<Camera>();
+
+        PlayerController playerController = player.AddComponent<PlayerController>();
+        playerController.groundLayers = ~(1 << player.layer);
+        PlayerActions actions = player.AddComponent<PlayerActions>();
+        actions.attackMask = ~(1 << player.layer);
+
+        player.AddComponent<TimeScaleReadout>();
+        player.SetActive(true);
+        // PlayerController.Init takes the controls away; a level's flow hands them over at its start (here at once,
+        // since no level flow asset ships), and may take them away again.
+        playerController.PlayerControlled = true;
+        hand.GiveTakeDownWeapon();
+        return player;
+    }
+}
+
+/// <summary>
+/// The death camera clip's end: the clip sends DeathAnimationComplete to the camera's receiver when it has played
+/// through (in game time, as an animation does).
+/// </summary>
+public class CameraDeathClip : MonoBehaviour
+{
+    public float length = 0.8f;
+
+    private float played = -1f;
+
+    private void Update()
+    {
+        Animation cameraAnimation = GetComponent<Animation>();
+        bool deathPlaying = cameraAnimation != null && cameraAnimation.isPlaying && cameraAnimation["PlayerCameraDeath"].enabled;
+        if (!deathPlaying)
+        {
+            played = -1f;
+            return;
+        }
+        if (played < 0f)
+            played = 0f;
+        played += Time.deltaTime;
+        if (played >= length)
+        {
+            played = -1f;
+            cameraAnimation.Stop();
+            GetComponent<CameraDeathAnimationEventReciever>().DeathAnimationComplete();
+        }
+    }
+}
+
+/// <summary>
+/// Shows the game's time scale on the console line under the terminal's screen while a player is in the level (only
+/// when the console is a terminal).
+/// </summary>
+public class TimeScaleReadout : MonoBehaviour
+{
+    private string shown;
+
+    private void Update()
+    {
+        if (Console.IsOutputRedirected)
+            return;
+        string text = "time scale " + Time.timeScale.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+        if (text == shown && Time.frameCount % 30 != 0)
+            return;
+        shown = text;
+        Console.Out.Write("\u001b7\u001b[25;1H\u001b[2K" + text + "\u001b8");
+        Console.Out.Flush();
+    }
+}

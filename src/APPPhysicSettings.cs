@@ -1,0 +1,11 @@
+/// <summary>
+/// Physic settings menu item.
+/// </summary>
+public class APPPhysicSettings : APPSettings
+{
+    public APPPhysicSettings()
+        : base("Physic Settings", "Physic")
+    {
+        PrepereButtons();
+    }
+}

@@ -1,0 +1,6 @@
+public enum ImageScreenMode
+{
+    Crop,
+    Fill,
+    Stretch
+}

@@ -1,0 +1,461 @@
+using System;
+using System.Collections.Generic;
+using NodeCanvas;
+using UnityEngine;
+using Utilities.CameraEffects;
+
+/// <summary>
+/// A level's script: the subclass queues its phases in Start; Update runs them one after another (each starts,
+/// updates until it ends, ends), logging which phase runs.
+/// </summary>
+public class LevelTimeline : MonoBehaviour
+{
+    protected LevelFlowControl flow;
+    protected CyberspaceFlowControl cyberflow;
+    protected List<LevelPhase> phases = new List<LevelPhase>();
+    protected int currentPhase;
+
+    public virtual void Start()
+    {
+    }
+
+    protected void Init()
+    {
+        flow = GetComponent<LevelFlowControl>();
+        if (flow == null)
+        {
+            flow = LevelFlowControl.Instance;
+        }
+        cyberflow = GetComponent<CyberspaceFlowControl>();
+    }
+
+    protected void Update()
+    {
+        if (currentPhase >= phases.Count)
+        {
+            return;
+        }
+        LevelPhase phase = phases[currentPhase];
+        if (!phase.started)
+        {
+            Debug.Log(GetType().Name + ": phase " + currentPhase + " " + phase.name);
+        }
+        phase.Update();
+        if (phase.finished)
+        {
+            phase.End();
+            currentPhase++;
+        }
+    }
+
+    public LevelPhase NewPhase()
+    {
+        LevelPhase phase = new LevelPhase();
+        phases.Add(phase);
+        return phase;
+    }
+
+    public LevelPhase ExecuteFunction(Action action, bool realtime = true)
+    {
+        LevelPhase phase = NewPhase().Name("ExecuteFunction").OnStart(action);
+        phase.realtime = realtime;
+        return phase;
+    }
+
+    public LevelPhase ImplementedAction(Func<Status> action)
+    {
+        return NewPhase().Name("ImplementedAction").EndCondition(() => action() == Status.Success);
+    }
+
+    public LevelPhase Wait(float seconds)
+    {
+        return NewPhase().Name("Wait " + seconds).SetDuration(seconds);
+    }
+
+    public LevelPhase WaitRealtime(float seconds)
+    {
+        LevelPhase phase = NewPhase().Name("WaitRealtime " + seconds).SetDuration(seconds);
+        phase.realtime = true;
+        return phase;
+    }
+
+    public LevelPhase WaitForLevelLoad()
+    {
+        return NewPhase().Name("WaitForLevelLoad")
+            .EndCondition(() => LevelSetup.Instance == null || LevelSetup.Instance.ScriptsLoaded);
+    }
+
+    public LevelPhase WaitUntilNoTextOnScreen()
+    {
+        return NewPhase().Name("WaitUntilNoTextOnScreen")
+            .EndCondition(() => TextManager.THIS == null || (TextManager.THIS.IsClean() && TextManager.THIS.IsQueueEmpty()));
+    }
+
+    public LevelPhase WaitUntilPlayerEntersTrigger(GameObject trigger)
+    {
+        LevelTimelineTriggerChecker checker = null;
+        return NewPhase().Name("WaitUntilPlayerEntersTrigger " + Label(trigger))
+            .OnStart(() =>
+            {
+                if (trigger != null)
+                {
+                    checker = trigger.AddComponent<LevelTimelineTriggerChecker>();
+                    checker.WatchedTag = "Player";
+                }
+            })
+            .EndCondition(() => checker == null || checker.ObjectHasEntered);
+    }
+
+    public LevelPhase WaitUntilPlayerReallyDies()
+    {
+        return NewPhase().Name("WaitUntilPlayerReallyDies").EndCondition(() => Player() != null && Player().IsReallyDead());
+    }
+
+    public LevelPhase WaitXSecondsOrPerformActionOnPlayerDeath(float seconds, Action onDeath)
+    {
+        bool done = false;
+        LevelPhase phase = NewPhase().Name("WaitXSecondsOrPerformActionOnPlayerDeath").SetDuration(seconds);
+        return phase.EndCondition(() =>
+        {
+            if (!done && Player() != null && Player().IsDead())
+            {
+                done = true;
+                onDeath();
+            }
+            return done || phase.GetProgress() >= 1f;
+        });
+    }
+
+    public LevelPhase StandardFadeIn(float seconds)
+    {
+        LevelPhase phase = NewPhase().Name("StandardFadeIn").SetDuration(seconds).OnStart(() =>
+        {
+            CameraEffectsInterpolator fade = CameraEffectsManager.Instance["FadeToBlack"];
+            fade.TimeScale = seconds > 0f ? 1f / seconds : float.MaxValue;
+            fade.Play(PlayMode.Reversed);
+        });
+        phase.realtime = true;
+        return phase;
+    }
+
+    public LevelPhase FadeInWithoutHotswitch()
+    {
+        return StandardFadeIn(1f);
+    }
+
+    public LevelPhase Timeshift(float value, float duration = 1f)
+    {
+        return ExecuteFunction(() => TimeControl.GetNewSimplifiedTimeShifter(duration, value)).Name("Timeshift " + value);
+    }
+
+    public LevelPhase Interpolator(string effectName)
+    {
+        return ExecuteFunction(() => CameraEffectsManager.Instance[effectName].Play()).Name("Interpolator " + effectName);
+    }
+
+    public LevelPhase StopAndResetInterpolator(string effectName)
+    {
+        return ExecuteFunction(() =>
+        {
+            CameraEffectsManager.Instance[effectName].Stop();
+            CameraEffectsManager.Instance[effectName].Reset();
+        }).Name("StopAndResetInterpolator " + effectName);
+    }
+
+    /// <summary>
+    /// The player arrives from the server through the hotswitch effect, which runs for the given real time.
+    /// </summary>
+    public LevelPhase HotswitchIntoServer(string tunnel, bool scramble, float duration, float effectSpeed, bool silent = false)
+    {
+        LevelPhase phase = NewPhase().Name("HotswitchIntoServer " + tunnel).SetDuration(duration).OnStart(() =>
+        {
+            CameraEffectsInterpolator hotswitch = CameraEffectsManager.Instance["HotswitchRealtime"];
+            hotswitch.TimeScale = effectSpeed;
+            hotswitch.Play(PlayMode.Reversed);
+        });
+        phase.realtime = true;
+        return phase;
+    }
+
+    public LevelPhase PlayObjectTransformers(GameObject target)
+    {
+        return ExecuteFunction(() =>
+        {
+            if (target != null)
+            {
+                target.SendMessage("Play", null, SendMessageOptions.DontRequireReceiver);
+            }
+        })
+            .Name("PlayObjectTransformers " + Label(target));
+    }
+
+    public LevelPhase SpawnEnemy(GameObject group)
+    {
+        return ExecuteFunction(() => SetActive(group, true)).Name("SpawnEnemy " + Label(group));
+    }
+
+    public LevelPhase EnemyCountBelow(int count)
+    {
+        return NewPhase().Name("EnemyCountBelow " + count).EndCondition(() => EnemyCount(false) < count);
+    }
+
+    public LevelPhase EnemyCountBelowWithSpawners(int count)
+    {
+        return NewPhase().Name("EnemyCountBelowWithSpawners " + count).EndCondition(() => EnemyCount(true) < count);
+    }
+
+    /// <summary>
+    /// Waits until no enemy is left (spawners included), then the level is won: the next level is unlocked and
+    /// loaded, unless the timeline scripts its own ending after this step (customEnding).
+    /// </summary>
+    public LevelPhase KillemAllEnding(bool customEnding = false)
+    {
+        LevelPhase phase = NewPhase().Name("KillemAllEnding").EndCondition(() => EnemyCount(true) == 0);
+        if (customEnding)
+        {
+            return phase;
+        }
+        return ImplementedAction(() => flow.LoadNextLevel()).Name("LoadNextLevel");
+    }
+
+    public LevelPhase InitEndless()
+    {
+        return ExecuteFunction(() =>
+        {
+            EndlessControl endless = FindObjectOfType<EndlessControl>();
+            if (endless != null)
+            {
+                endless.StartEndless();
+            }
+        }).Name("InitEndless");
+    }
+
+    public LevelPhase Activate(GameObject target)
+    {
+        return ExecuteFunction(() => SetActive(target, true)).Name("Activate " + Label(target));
+    }
+
+    public LevelPhase Deactivate(GameObject target)
+    {
+        return ExecuteFunction(() => SetActive(target, false)).Name("Deactivate " + Label(target));
+    }
+
+    public LevelPhase TeleportPlayer(GameObject destination)
+    {
+        return ExecuteFunction(() =>
+        {
+            if (destination != null)
+            {
+                flow.TeleportPlayer(destination.transform);
+            }
+        }).Name("TeleportPlayer " + Label(destination));
+    }
+
+    public LevelPhase MakePlayerLookAt(GameObject target)
+    {
+        return ExecuteFunction(() =>
+        {
+            if (target != null)
+            {
+                flow.MakePlayerLookAt(target.transform);
+            }
+        }).Name("MakePlayerLookAt " + Label(target));
+    }
+
+    public LevelPhase GiveWeaponToPlayer(GameObject weapon)
+    {
+        return ExecuteFunction(() =>
+        {
+            if (weapon != null)
+            {
+                flow.GiveWeaponToPlayer(weapon);
+            }
+        }).Name("GiveWeaponToPlayer " + Label(weapon));
+    }
+
+    public LevelPhase BlockPlayerActions(bool block = true)
+    {
+        return ExecuteFunction(() => flow.BlockPlayerActions(block)).Name("BlockPlayerActions " + block);
+    }
+
+    public LevelPhase BlockPlayerWalking(bool block)
+    {
+        return ExecuteFunction(() => flow.BlockPlayerWalking(block)).Name("BlockPlayerWalking " + block);
+    }
+
+    public LevelPhase BlockPlayerLooking(bool block)
+    {
+        return ExecuteFunction(() => flow.BlockPlayerLooking(block)).Name("BlockPlayerLooking " + block);
+    }
+
+    public LevelPhase SetHotswitchReady(bool ready)
+    {
+        return ExecuteFunction(() => flow.SetHotswitchReady(ready, 0f)).Name("SetHotswitchReady " + ready);
+    }
+
+    public LevelPhase ConsoleCommand(string command)
+    {
+        return ExecuteFunction(() => SHGUI.Instance.LaunchAppByName("AppSHConsole")).Name("ConsoleCommand " + command);
+    }
+
+    /// <summary>
+    /// Shows the text's '|'-separated segments one after another, each for wordDelay seconds; with wait, the phase
+    /// lasts until the last segment is shown.
+    /// </summary>
+    public LevelPhase DisplayText(string text, float wordDelay = 0.5f, bool wait = true)
+    {
+        string[] segments = text.Split('|');
+        int shown = 0;
+        float next = 0f;
+        LevelPhase phase = NewPhase().Name("DisplayText " + text);
+        phase.realtime = true;
+        phase.OnStart(() =>
+        {
+            shown = 0;
+            next = Time.unscaledTime;
+        });
+        phase.EndCondition(() =>
+        {
+            if (shown < segments.Length && Time.unscaledTime >= next)
+            {
+                TextManager.DisplayQuick(segments[shown], wordDelay);
+                shown++;
+                next = Time.unscaledTime + wordDelay;
+            }
+            return !wait || (shown >= segments.Length && Time.unscaledTime >= next);
+        });
+        return phase;
+    }
+
+    public LevelPhase DisplayFigletTextAndDontWait(string text, float wordDelay, float pause, bool clear)
+    {
+        return DisplayText(text, wordDelay, false);
+    }
+
+    /// <summary>
+    /// The chat before the fight: its '|'-separated lines are shown one after another while the player waits.
+    /// </summary>
+    public LevelPhase ChatIntro(string text, bool showAnnoyingGreeting = true, int width = 32, bool a = false, bool b = false, bool c = false)
+    {
+        BlockPlayerActions(true);
+        LevelPhase phase = DisplayText(text, 1f).Name("ChatIntro");
+        BlockPlayerActions(false);
+        return phase;
+    }
+
+    /// <summary>
+    /// Waits (real time, at most the given seconds) for the player to move.
+    /// </summary>
+    public LevelPhase ReactToPlayerMovement(float seconds)
+    {
+        LevelPhase phase = NewPhase().Name("ReactToPlayerMovement").SetDuration(seconds);
+        phase.realtime = true;
+        return phase.EndCondition(() => phase.GetProgress() >= 1f || (Player() != null && Player().HasPlayerMoved()));
+    }
+
+    /// <summary>
+    /// Waits until the player has stood still for the given real-time seconds.
+    /// </summary>
+    public LevelPhase ReactToPlayerNotMovement(float seconds)
+    {
+        float still = 0f;
+        LevelPhase phase = NewPhase().Name("ReactToPlayerNotMovement").OnStart(() => still = 0f);
+        phase.realtime = true;
+        return phase.EndCondition(() =>
+        {
+            still = Player() != null && Player().HasPlayerMoved() ? 0f : still + Time.unscaledDeltaTime;
+            return still >= seconds;
+        });
+    }
+
+    /// <summary>
+    /// The player is held in place for the given real-time seconds (and released after, if asked).
+    /// </summary>
+    public LevelPhase StayAWhileAndListen(float seconds, bool releaseAfter)
+    {
+        LevelPhase phase = NewPhase().Name("StayAWhileAndListen").SetDuration(seconds)
+            .OnStart(() => flow.BlockPlayerWalking(true))
+            .OnEnd(() =>
+            {
+                if (releaseAfter)
+                {
+                    flow.BlockPlayerWalking(false);
+                }
+            });
+        phase.realtime = true;
+        return phase;
+    }
+
+    public LevelPhase DisconnectPrompter(string text)
+    {
+        return DisplayText(text, 1f).Name("DisconnectPrompter");
+    }
+
+    public LevelPhase RequestTutorialMessage(string message, string knowledge, float delay, float minimumDisplayTime)
+    {
+        return ExecuteFunction(() => TutorialManager.CURRENT.RequestTutorialMessage(message, knowledge, delay, minimumDisplayTime))
+            .Name("RequestTutorialMessage " + message);
+    }
+
+    public LevelPhase RunSHApp(SHGUIview app, bool wait, bool hideBackground = false)
+    {
+        LevelPhase phase = ExecuteFunction(() => SHGUI.Instance.AddViewOnTop(app)).Name("RunSHApp " + app.GetType().Name);
+        if (wait)
+        {
+            phase.EndCondition(() => phase.started && (app.remove || !SHGUI.Instance.views.Contains(app)));
+        }
+        return phase;
+    }
+
+    public LevelPhase RunSHApp(string appName, bool wait, bool hideBackground = false)
+    {
+        SHGUIview app = null;
+        LevelPhase phase = NewPhase().Name("RunSHApp " + appName).OnStart(() => app = SHGUI.Instance.LaunchAppByName(appName));
+        if (wait)
+        {
+            phase.EndCondition(() => app == null || app.remove || !SHGUI.Instance.views.Contains(app));
+        }
+        return phase;
+    }
+
+    public LevelPhase IntroTextSegway(string text)
+    {
+        return ImplementedAction(() => flow.IntroTextSegway(text)).Name("IntroTextSegway");
+    }
+
+    protected int EnemyCount(bool withSpawners)
+    {
+        if (BriraroAiManager.CURRENT == null)
+        {
+            return 0;
+        }
+        int count = BriraroAiManager.CURRENT.GetCurrentEnemyCount();
+        if (withSpawners)
+        {
+            BriraroAiManager.CURRENT.spawners.RemoveAll(s => s == null);
+            count += BriraroAiManager.CURRENT.spawners.FindAll(s => s.isActiveAndEnabled).Count;
+        }
+        return count;
+    }
+
+    /// <summary>
+    /// Scene objects the level's inspector would wire may be missing here: steps on a missing object do nothing.
+    /// </summary>
+    private static void SetActive(GameObject target, bool active)
+    {
+        if (target != null)
+        {
+            target.SetActive(active);
+        }
+    }
+
+    private static string Label(GameObject target)
+    {
+        return target != null ? target.name : "(none)";
+    }
+
+    private static PlayerActionsBase Player()
+    {
+        return MonoBehaviourSingleton<PlayerActionsBase>.Instance;
+    }
+}

@@ -1,0 +1,6 @@
+public enum MindControlWordStyle
+{
+    FullFrontal,
+    RandomAllAround,
+    World
+}

@@ -1,0 +1,5 @@
+public enum OverlayMaterial
+{
+    Default,
+    Custom
+}

@@ -1,0 +1,6 @@
+public enum OverlayType
+{
+    Text,
+    Image,
+    Movie
+}

@@ -1,0 +1,94 @@
+// Stand-in for the analytics SDK's collector service: an HTTP listener on 127.0.0.1 that takes the POSTed records
+// (sessions, scenes, actions, customdata, moments; gzip bodies unpacked), keeps them in order and, when given a
+// folder, writes each to <folder>/<endpoint>/<n>.json.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+public class AnalyticsCollector : IDisposable
+{
+    public const string DefaultAddress = "http://127.0.0.1:47615/";
+
+    private readonly HttpListener _listener = new HttpListener();
+    private readonly List<(string endpoint, string json)> _received = new List<(string, string)>();
+    private readonly string _folder;
+
+    public AnalyticsCollector(string address = DefaultAddress, string folder = null)
+    {
+        _folder = folder;
+        _listener.Prefixes.Add(address);
+        _listener.Start();
+        new Thread(Listen) { IsBackground = true, Name = "Analytics collector" }.Start();
+    }
+
+    // The JSON bodies received at one endpoint, in order of arrival.
+    public List<string> Records(string endpoint)
+    {
+        lock (_received)
+            return _received.Where(r => r.endpoint == endpoint).Select(r => r.json).ToList();
+    }
+
+    public void Dispose()
+    {
+        _listener.Close();
+    }
+
+    private void Listen()
+    {
+        while (_listener.IsListening)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = _listener.GetContext();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            Stream body = context.Request.InputStream;
+            if (context.Request.Headers["Content-Encoding"] == "gzip")
+                body = new GZipStream(body, CompressionMode.Decompress);
+            string json = new StreamReader(body, Encoding.UTF8).ReadToEnd();
+            string endpoint = context.Request.Url.AbsolutePath.Trim('/');
+            bool known = context.Request.HttpMethod == "POST" && new[] { "sessions", "scenes", "actions", "customdata", "moments" }.Contains(endpoint);
+            if (known)
+                Store(endpoint, json);
+            context.Response.StatusCode = known ? 200 : 404;
+            context.Response.Close();
+        }
+    }
+
+    private void Store(string endpoint, string json)
+    {
+        int count;
+        lock (_received)
+        {
+            _received.Add((endpoint, json));
+            count = _received.Count;
+        }
+        if (_folder == null)
+            return;
+        string dir = Path.Combine(_folder, endpoint);
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, count.ToString("D4") + ".json"), json);
+        Console.WriteLine(endpoint + ": " + json.Length + " characters");
+    }
+
+    // dotnet run --project stubs/AnalyticsCollector [address] [folder]: listens until Enter is pressed.
+    public static void Main(string[] args)
+    {
+        string address = args.Length > 0 ? args[0] : DefaultAddress;
+        string folder = args.Length > 1 ? args[1] : "collected";
+        using (new AnalyticsCollector(address, folder))
+        {
+            Console.WriteLine("Collecting at " + address + " into " + Path.GetFullPath(folder) + "; Enter stops.");
+            Console.ReadLine();
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+    [Fact]
+    public void LoadingALevelBuildsItsFlowControlsAndSwitchesOnTheOneItsDataNames()
+    {
+        Run.Start("TowerTop");
+        Run.Seconds(0.2f);
+        Transform flows = GameObject.FindGameObjectWithTag("FlowControl").transform;
+        Assert.Equal(4, flows.childCount);
+        Assert.Equal("TowerTop_0", LevelSetup.CurrentLevelInfo.UniqueSHName);
+        GameObject active = flows.Find("LevelFlowControlLevel0").gameObject;
+        Assert.True(active.activeSelf);
+        Assert.False(flows.Find("LevelFlowControlLevel1").gameObject.activeSelf);
+        Assert.NotNull(active.GetComponent<TowerTopFlowControlVariant0>());
+        Assert.Same(active.GetComponent<LevelFlowControl>(), LevelFlowControl.Instance);
+        Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
+    }
+
+    [Fact]
+    public void ATimelineRunsToItsEndingWhichSavesProgressAndLoadsTheNextLevel()
+    {
+        Run.Start("OilTank2");
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        Run.Seconds(1f);
+        Assert.Equal("OilTank2", Application.loadedLevelName);
+        Run.Seconds(4f);
+        Assert.Equal(next, Application.loadedLevelName);
+        Assert.Equal("OilTank2", SaveManager.Instance.GetValue("highestfinishedLevel"));
+        Assert.Equal(1, (int)SaveManager.Instance.GetValue("OilTank2PlayCount", 0));
+    }
+
+    [Fact]
+    public void RestartReloadsTheLevelAndCountsThePlay()
+    {
+        Run.Start("OilTank2");
+        Run.Seconds(0.5f);
+        Object timeline = Object.FindObjectOfType<OilTank2FlowControl>();
+        LevelSetup.RestartLevel();
+        Run.Seconds(2f);
+        Assert.Equal("OilTank2", Application.loadedLevelName);
+        Assert.Equal(1, LevelSetup.CurrentLevelPlayCount);
+        Assert.True(timeline == null);
+        Assert.NotNull(Object.FindObjectOfType<OilTank2FlowControl>());
+    }
+
+    private class Script : LevelTimeline
+    {
+        public readonly List<string> Log = new List<string>();
+        public bool Open;
+
+        public override void Start()
+        {
+            Init();
+            ExecuteFunction(() => Log.Add("first " + Time.time));
+            Wait(1f);
+            ExecuteFunction(() => Log.Add("waited " + Time.time));
+            NewPhase().EndCondition(() => Open).OnEnd(() => Log.Add("opened"));
+            WaitRealtime(0.5f);
+            ExecuteFunction(() => Log.Add("last"));
+        }
+    }
+
+    [Fact]
+    public void PhasesRunInOrderWaitingForTheirTimeAndEndCondition()
+    {
+        Run.Start("Nothing");
+        Script script = new GameObject("Script").AddComponent<Script>();
+        Run.Seconds(2f);
+        Assert.Equal(2, script.Log.Count);
+        float waited = float.Parse(script.Log[1].Split(' ')[1]) - float.Parse(script.Log[0].Split(' ')[1]);
+        Assert.InRange(waited, 1f, 1.2f);
+        script.Open = true;
+        Run.Seconds(0.3f);
+        Assert.Equal("opened", script.Log[2]);
+        Assert.Equal(3, script.Log.Count);
+        Run.Seconds(0.5f);
+        Assert.Equal("last", script.Log[3]);
+    }
+
+    [Fact]
+    public void NextLevelSkipsChallengeExclusionsAndWrapsToTheFirst()
+    {
+        Run.Start("Nothing");
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("Beltatix_dog_ballroom_P");
+        Assert.Equal("Beltatix_dog_ballroom_Christmas", LevelSetup.GetNextLevelInfo().SceneFileName);
+        GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.ID == 2);
+        try
+        {
+            Assert.Equal("Beltatix_oldboy_break_in_P", LevelSetup.GetNextLevelInfo().SceneFileName);
+            LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("TirAlley");
+            Assert.Equal("TowerTop", LevelSetup.GetNextLevelInfo().SceneFileName);
+            LevelSetup.CurrentLevelInfo = LevelSetup.Levels[LevelSetup.Levels.Count - 1];
+            Assert.Same(LevelSetup.Levels[0], LevelSetup.GetNextLevelInfo());
+        }
+        finally
+        {
+            GameplayModifiers.CurrentChallenge = null;
+        }
+    }
+}
