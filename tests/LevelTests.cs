@@ -81,6 +81,43 @@ public class LevelTests
         Assert.Equal("last", script.Log[3]);
     }
 
+    private class Wave : LevelTimeline
+    {
+        public bool Spawned;
+
+        public override void Start()
+        {
+            Init();
+            EnemyCountBelow(2);
+            ExecuteFunction(() => Spawned = true);
+            KillemAllEnding(true);
+        }
+    }
+
+    [Fact]
+    public void EnemyCountStepsWaitForTheEnemiesToFall()
+    {
+        Run.Start("Nothing");
+        new GameObject("AI").AddComponent<BriraroAiManager>();
+        var enemies = new List<GameObject>();
+        for (int i = 0; i < 2; i++)
+        {
+            var enemy = new GameObject("Enemy");
+            enemy.SetActive(false);
+            BriraroAiManager.CURRENT.controllers.Add(enemy.AddComponent<BriraroAiController>());
+            enemies.Add(enemy);
+        }
+        Wave wave = new GameObject("Wave").AddComponent<Wave>();
+        Run.Seconds(0.5f);
+        Assert.False(wave.Spawned);
+        Object.Destroy(enemies[0]);
+        Run.Seconds(0.3f);
+        Assert.True(wave.Spawned);
+        Object.Destroy(enemies[1]);
+        Run.Seconds(0.3f);
+        Assert.Equal("Nothing", Application.loadedLevelName);
+    }
+
     [Fact]
     public void NextLevelSkipsChallengeExclusionsAndWrapsToTheFirst()
     {

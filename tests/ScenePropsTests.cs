@@ -96,6 +96,26 @@ public class ScenePropsTests
     }
 
     [Fact]
+    public void MindControlWordsShowOneAfterAnotherThenTheSequenceCompletes()
+    {
+        Run.Start("Props");
+        var mind = new GameObject("MindController").AddComponent<MindController>();
+        bool completed = false;
+        MindControlSequence sequence = mind.Sequence();
+        sequence.AddWord("KILL", 0.5f).SetDurationMultiplier(1f).AddWord("THEM", 0.5f);
+        sequence.OnComplete = () => completed = true;
+        Run.Seconds(0.1f);
+        Assert.NotNull(mind.transform.Find("MindControlWord KILL"));
+        Assert.Null(mind.transform.Find("MindControlWord THEM"));
+        Run.Seconds(0.6f);
+        Assert.NotNull(mind.transform.Find("MindControlWord THEM"));
+        Assert.False(completed);
+        Run.Seconds(1.2f);
+        Assert.True(completed);
+        Assert.Equal(0, mind.transform.childCount);
+    }
+
+    [Fact]
     public void CameraFadesOutToBlackAndBackIn()
     {
         Run.Start("Props");
