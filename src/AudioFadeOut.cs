@@ -1,41 +1,30 @@
 using UnityEngine;
 
 /// <summary>
-/// Added to a playing sound to fade it out: the volume of the AudioSource on the object goes from
-/// where it was to silence over fadeoutTime seconds of real time, then the sound stops.
+/// Added to a playing sound to fade it out: the volume goes from where it was to silence over fadeoutTime seconds of
+/// real time, then the sound stops.
 /// </summary>
-public class AudioFadeOut : MonoBehaviour
+public class AudioFadeOut : AudioFade
 {
     public float fadeoutTime = 1f;
 
-    private AudioSource source;
-    private float startVolume;
-    private float elapsed;
-
-    private void Start()
+    protected override float TargetVolume
     {
-        source = GetComponent<AudioSource>();
-        if (source != null)
-        {
-            startVolume = source.volume;
-        }
+        get { return 0f; }
     }
 
-    private void Update()
+    protected override float FadeTime
     {
-        if (source == null)
+        get { return fadeoutTime; }
+    }
+
+    protected override void OnFadeEnd(AudioSource faded)
+    {
+        if (faded != null)
         {
-            OnFadedOut();
-            return;
+            faded.Stop();
         }
-        elapsed += Time.unscaledDeltaTime;
-        float t = fadeoutTime > 0f ? Mathf.Clamp01(elapsed / fadeoutTime) : 1f;
-        source.volume = Mathf.Lerp(startVolume, 0f, t);
-        if (t >= 1f)
-        {
-            source.Stop();
-            OnFadedOut();
-        }
+        OnFadedOut();
     }
 
     protected virtual void OnFadedOut()
