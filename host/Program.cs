@@ -15,7 +15,7 @@ public static class Program
     {
         bool analytics = Array.IndexOf(args, "--analytics") >= 0;
         args = Array.FindAll(args, a => a != "--analytics");
-        EngineLoop.SceneBuilder = Scenes.Build;
+        EngineLoop.SceneBuilder = analytics ? (Action<string>)BuildWithMoment : Scenes.Build;
         EngineLoop.LoadFirstScene(args.Length > 0 ? args[0] : "PCFirst");
         if (analytics)
         {
@@ -48,6 +48,21 @@ public static class Program
             Terminal.Draw();
             Thread.Sleep(16);
         }
+    }
+
+    // With analytics on, a level scene also holds the SDK's moment recorder at the player's head: the level's start is
+    // recorded as a moment (with an action of the same name) when the player is there.
+    private static void BuildWithMoment(string sceneName)
+    {
+        Scenes.Build(sceneName);
+        if (Camera.main == null || GameObject.FindWithTag("Player") == null)
+            return;
+        var recorder = new GameObject("MomentRecorder").AddComponent<ObdaDex.Examples.Eltalin_MomentRecorder>();
+        recorder._MomentName = sceneName;
+        recorder.transform.position = Camera.main.transform.position;
+        recorder._DynamicObjects = new System.Collections.Generic.List<Transform>();
+        recorder._StaticObjects = new System.Collections.Generic.List<Transform>();
+        recorder._CustomObjects = new System.Collections.Generic.List<Transform>();
     }
 
     private static void ReadKeys()

@@ -142,4 +142,38 @@ public class ConsoleTests
         player.Kill(Vector3.zero);
         Assert.False(player.IsDead());
     }
+
+    [Fact]
+    public void UltraBlocksSudokuWhichOtherwiseKillsThePlayerAndDrunkSwaysTheView()
+    {
+        Run.Start(Level);
+        var player = Object.FindObjectOfType<PlayerActions>();
+        Run.Seconds(0.5f);
+        OpenConsole();
+        Enter("drunk 1");
+        Assert.True(PlayerControllerBase.Instance.DrunkMode && CameraLook.CameraLookX.DrunkMode && CameraLook.CameraLookY.DrunkMode);
+        Enter("ultra 1");
+        Enter("sudoku");
+        Assert.False(player.IsDead());
+        Run.Seconds(1f);
+        OpenConsole();
+        Enter("ultra 0");
+        Enter("sudoku");
+        Assert.True(player.IsDead());
+    }
+
+    [Fact]
+    public void RestartReloadsTheLevelAndHotswitchGivesAReadyPower()
+    {
+        Run.Start(Level);
+        Run.Seconds(0.5f);
+        OpenConsole();
+        Enter("hotswitch");
+        Run.Seconds(0.1f);
+        Assert.Equal(TeleportPower.Instance.cooldownTime, TeleportPower.Instance.time);
+        int plays = LevelSetup.CurrentLevelPlayCount;
+        Enter("restart");
+        Run.Seconds(1f);
+        Assert.Equal(plays + 1, LevelSetup.CurrentLevelPlayCount);
+    }
 }
