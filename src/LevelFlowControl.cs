@@ -242,6 +242,27 @@ public class LevelFlowControl : MonoBehaviour
         HandManager.THIS.GiveWeapon(weapon.gameObject, weapon);
     }
 
+    /// <summary>
+    /// The player takes the throwable as if picking it up.
+    /// </summary>
+    public void GiveThrowableItemToPlayer(GunPickup throwable)
+    {
+        throwable.Pickup();
+    }
+
+    /// <summary>
+    /// From now on the player can't walk closer to the point (PlayerController.LockMovementTowardPoint), until released.
+    /// </summary>
+    public void LockPlayerMovementTowardPoint(Transform point)
+    {
+        ((PlayerController)PlayerControllerBase.Instance).LockMovementTowardPoint = point.position;
+    }
+
+    public void ReleasePlayerMovementTowardsPoint()
+    {
+        ((PlayerController)PlayerControllerBase.Instance).LockMovementTowardPoint = Vector3.zero;
+    }
+
     public AudioSource PlayDisconnectingSound(int variant)
     {
         return MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(AudioManager.AudioClips["Disconnecting" + variant], null, 1f,

@@ -20,4 +20,13 @@ public class ObjectTransformer : MonoBehaviour
         transform.DOLocalMove(transform.localPosition + DeltaPosition, Duration).SetEase(Ease);
         transform.DOLocalRotateQuaternion(transform.localRotation * Quaternion.Euler(DeltaRotation), Duration).SetEase(Ease);
     }
+
+    /// <summary>
+    /// Moves and turns it back by the set amounts (Play run backwards).
+    /// </summary>
+    public void PlayReversed()
+    {
+        transform.DOLocalMove(transform.localPosition - DeltaPosition, Duration).SetEase(Ease);
+        transform.DOLocalRotateQuaternion(transform.localRotation * Quaternion.Inverse(Quaternion.Euler(DeltaRotation)), Duration).SetEase(Ease);
+    }
 }

@@ -291,9 +291,46 @@ public class TextManager : MonoBehaviour
         return queue.Count == 0;
     }
 
+    /// <summary>
+    /// While true, the subtitle and uptitle lines show whenever they hold text; while false, only
+    /// HideStaticSubUptitles and UnhideStaticSubUptitles change whether they show.
+    /// </summary>
+    public bool UpdateSubUpTitlesVisibility = true;
+
+    private bool subUptitlesVisible = true;
+
+    public void HideStaticSubUptitles()
+    {
+        subUptitlesVisible = false;
+    }
+
+    public void UnhideStaticSubUptitles()
+    {
+        subUptitlesVisible = true;
+    }
+
+    /// <summary>
+    /// The overlay draws its text over the terminal's views every frame, so fresh terminal views need no text view of
+    /// their own: this sets the overlay going again.
+    /// </summary>
+    public void CreateSHGUITextView()
+    {
+        Active = true;
+    }
+
     // The overlay is drawn over the terminal: the shown text in the middle, its ';' parts on lines of their own.
     private void LateUpdate()
     {
+        if (UpdateSubUpTitlesVisibility)
+        {
+            subUptitlesVisible = true;
+        }
+        if (subUptitlesVisible && SHGUI.Instance != null)
+        {
+            SHGUI.Instance.DrawText(uptitle, SHGUI.Instance.GetCenterX(uptitle), 0, 'w', 1f, ' ', false, false);
+            SHGUI.Instance.DrawText(subtitle, SHGUI.Instance.GetCenterX(subtitle), SHGUI.Instance.resolutionY - 2, 'w', 1f, ' ', false, false);
+            SHGUI.Instance.DrawText(subtitle2, SHGUI.Instance.GetCenterX(subtitle2), SHGUI.Instance.resolutionY - 1, 'w', 1f, ' ', false, false);
+        }
         if (shownText == null || SHGUI.Instance == null)
         {
             return;
