@@ -8,7 +8,7 @@ public static class PlayerRig
     /// <summary>
     /// Builds the player standing on ground (a point on the floor): the "Player"-tagged body (CharacterController,
     /// PlayerController, PlayerActions, CameraManager, HandManager holding the bare hand, the yaw CameraLook X and the
-    /// "Forward" child), the pitch rig (CameraLook Y) holding the camera container, the "_Camera" ("MainCamera"-tagged)
+    /// "Forward" child, the body model animated in the hacker room), the pitch rig (CameraLook Y) holding the camera container (its head animation following the time scale), the "_Camera" ("MainCamera"-tagged)
     /// and "UICamera" cameras CameraManager looks up, the swept collider for bullets, the 2D crosshair, TimeControl
     /// and the death camera clip. No level geometry ships, so when nothing lies under ground a floor is built there.
     /// Returns the player.
@@ -57,6 +57,8 @@ public static class PlayerRig
         var container = new GameObject("CameraContainer");
         container.transform.SetParent(pitch.transform, false);
         container.AddComponent<CameraDeathClip>();
+        container.AddComponent<Animator>();
+        container.AddComponent<PlayerHeadMovement>();
 
         CameraManager cameraManager = player.AddComponent<CameraManager>();
         cameraManager.Container = container.transform;
@@ -85,6 +87,11 @@ public static class PlayerRig
         crosshairCamera.transform.SetParent(crosshair.transform, false);
         Crosshair2D crosshair2D = crosshair.AddComponent<Crosshair2D>();
         crosshair2D.CrosshairCamera = crosshairCamera.AddComponent<Camera>();
+
+        var bodyModel = new GameObject("PlayerBodyModel");
+        bodyModel.transform.SetParent(player.transform, false);
+        bodyModel.AddComponent<Animator>();
+        bodyModel.AddComponent<PlayerAnimationController>();
 
         PlayerController playerController = player.AddComponent<PlayerController>();
         playerController.groundLayers = ~(1 << player.layer);

@@ -68,7 +68,8 @@ public static class Scenes
 
     // A story or endless level of GameData holds the player and the object tagged "FlowControl" with one child per
     // flow control the data names for that scene ("LevelFlowControl" when it names none), each with LevelFlowControl
-    // and the level's timeline: <scene>FlowControl, or <scene>FlowControlVariant<name> for a named flow control
+    // and the level's timeline: <scene>FlowControl (the scene's name as a class name: "LevelTest#77 HackerRoom" ->
+    // LevelTest77_HackerRoom), or <scene>FlowControlVariant<name> for a named flow control
     // ("LevelFlowControlLevel1" -> Variant1 or Variant_1). Named ones are built off; LevelSetup switches one on.
     private static bool BuildLevel(string sceneName)
     {
@@ -97,6 +98,7 @@ public static class Scenes
 
     private static Type TimelineOf(string sceneName, string flowName)
     {
+        sceneName = sceneName.Replace("#", "").Replace(' ', '_');
         string variant = flowName.Substring("LevelFlowControl".Length);
         string[] names = variant.Length == 0
             ? new[] { sceneName + "FlowControl" }

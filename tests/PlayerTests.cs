@@ -174,4 +174,32 @@ public class PlayerTests
         Assert.Equal(4f, player.transform.position.x, 2);
         Assert.Equal(6f, player.transform.position.z, 2);
     }
+
+    [Fact]
+    public void TheHeadAnimationFollowsTheTimeScaleAndTheBodyModelShowsOnlyInTheHackerRoom()
+    {
+        GameObject player = StartLevel();
+        Assert.Equal(Time.timeScale, Object.FindObjectOfType<PlayerHeadMovement>().GetComponent<Animator>().GetFloat("Timescale"));
+        Assert.False(player.transform.Find("PlayerBodyModel").gameObject.activeSelf);
+        Run.Start("LevelTest#77 HackerRoom");
+        Run.Seconds(0.5f);
+        Assert.True(GameObject.Find("PlayerBodyModel").activeSelf);
+    }
+
+    [Fact]
+    public void RandomStartPointsPutThePlayerOnOneOfThem()
+    {
+        GameObject player = StartLevel();
+        var points = new GameObject("StartPoints");
+        for (int i = 1; i <= 3; i++)
+        {
+            var point = new GameObject("Point" + i);
+            point.transform.SetParent(points.transform, false);
+            point.transform.position = new Vector3(10f * i, 0f, 0f);
+        }
+        points.AddComponent<RandomStartPoints>();
+        Run.Seconds(0.2f);
+        Assert.True(points == null);
+        Assert.Contains(Mathf.RoundToInt(player.transform.position.x), new[] { 10, 20, 30 });
+    }
 }
