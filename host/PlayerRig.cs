@@ -6,11 +6,13 @@ using UnityEngine;
 public static class PlayerRig
 {
     /// <summary>
-    /// Builds the player standing on ground (a point on the floor): the "Player"-tagged body (CharacterController,
-    /// PlayerController, PlayerActions, CameraManager, HandManager holding the bare hand, the yaw CameraLook X and the
-    /// "Forward" child, the body model animated in the hacker room), the pitch rig (CameraLook Y) holding the camera container (its head animation following the time scale), the "_Camera" ("MainCamera"-tagged)
-    /// and "UICamera" cameras CameraManager looks up, the swept collider for bullets, the 2D crosshair, TimeControl
-    /// and the death camera clip. No level geometry ships, so when nothing lies under ground a floor is built there.
+    /// Builds the player standing on ground (a point on the floor): the "Player"-tagged body "_Player"
+    /// (CharacterController, PlayerController, PlayerActions, CameraManager, HandManager holding the bare hand (its model
+    /// a blank placeholder), the yaw CameraLook X, the "Forward" child and the body model animated in the hacker room),
+    /// the pitch rig (CameraLook Y) holding the camera container (its head animation following the time scale), the
+    /// "_Camera" ("MainCamera"-tagged) and "UICamera" cameras CameraManager looks up, the swept collider for bullets, the
+    /// 2D crosshair with a shape per crosshair type and the hotswitch one, TimeControl, the object pool and the death camera clip. No level
+    /// geometry ships, so when nothing lies under ground a floor is built there.
     /// Returns the player.
     /// </summary>
     public static GameObject Build(Vector3 ground = default(Vector3))
@@ -25,6 +27,8 @@ public static class PlayerRig
 
         if (TimeControl.Instance == null)
             new GameObject("TimeControl").AddComponent<TimeControl>();
+        if (PoolerScript.Instance == null)
+            new GameObject("Pooler").AddComponent<PoolerScript>();
 
         new GameObject("UICamera").AddComponent<Camera>();
         var cameraObject = new GameObject("_Camera");
@@ -33,11 +37,12 @@ public static class PlayerRig
         var blacknessObject = new GameObject("BlacknessCamera");
         blacknessObject.transform.SetParent(cameraObject.transform, false);
         StandardCameraPrefab cameraPrefab = cameraObject.AddComponent<StandardCameraPrefab>();
+        cameraObject.AddComponent<CameraProxy>();
         cameraPrefab.StandardCamera = standardCamera;
         cameraPrefab.BlacknessCamera = blacknessObject.AddComponent<Camera>();
 
         // Built switched off so that every field is set before the components' Awake runs, as in a loaded scene.
-        var player = new GameObject("Player");
+        var player = new GameObject("_Player");
         player.SetActive(false);
         player.tag = "Player";
         player.layer = LayerMask.NameToLayer("Player");
@@ -72,6 +77,9 @@ public static class PlayerRig
         var takedown = new GameObject("TakedownWeapon");
         takedown.transform.SetParent(prefabs.transform, false);
         takedown.AddComponent<TakedownWeapon>();
+        var handModel = new GameObject("HandModel");
+        handModel.transform.SetParent(takedown.transform, false);
+        handModel.AddComponent<MeshRenderer>();
         hand.TakedownWeaponPrefab = takedown;
 
         var body = new GameObject("PlayerCollider");
@@ -85,6 +93,16 @@ public static class PlayerRig
         crosshair.transform.SetParent(player.transform, false);
         var crosshairCamera = new GameObject("CrosshairCamera");
         crosshairCamera.transform.SetParent(crosshair.transform, false);
+        foreach (CrosshairType type in new[] { CrosshairType.Gun, CrosshairType.Hand, CrosshairType.Katana, CrosshairType.Takedown })
+        {
+            var shape = new GameObject("Crosshair" + type);
+            shape.transform.SetParent(crosshair.transform, false);
+            shape.AddComponent<MeshRenderer>();
+            shape.AddComponent<Crosshair>().Type = type;
+        }
+        var hotswitchCrosshair = new GameObject("HotswitchCrosshair");
+        hotswitchCrosshair.transform.SetParent(crosshair.transform, false);
+        hotswitchCrosshair.AddComponent<HotswitchCrosshair>();
         Crosshair2D crosshair2D = crosshair.AddComponent<Crosshair2D>();
         crosshair2D.CrosshairCamera = crosshairCamera.AddComponent<Camera>();
 

@@ -12,6 +12,7 @@ public static class Scenes
 
     public static void Build(string sceneName)
     {
+        string launched = LevelSetup.CurrentLevelInfo?.SceneFileName;
         BuildSystems();
         bool isLevel = BuildLevel(sceneName);
         new GameObject("LevelSetup").AddComponent<LevelSetup>();
@@ -52,11 +53,14 @@ public static class Scenes
             return;
         }
         // A tunnel intermission holds no tunnel recording here: it hands straight on to the level it was launched
-        // for (after an intermission level, to the next one; from outside the story, to the new game's level).
+        // for (after an intermission level, to the next one; from outside the story, to the new game's level; to the
+        // menu, to the menu).
         LevelInfo level = LevelSetup.CurrentLevelInfo;
         if (sceneName.StartsWith("INTER") && level != null)
         {
-            if (level.ID < 0)
+            if (launched == "SHMenu")
+                level = LevelSetup.GetLevelInfoBySceneFileName(launched);
+            else if (level.ID < 0)
                 level = LevelSetup.GetNewLevelInfo();
             else if (level.IsIntermission)
                 level = LevelSetup.GetNextLevelInfo();
@@ -76,10 +80,25 @@ public static class Scenes
         var data = XDocument.Parse(Resources.Load<TextAsset>("GameData").text);
         string[] flowNames = data.Descendants("Level").Where(l => (string)l.Attribute("scene") == sceneName)
             .Select(l => (string)l.Attribute("flowControl") ?? "LevelFlowControl").Distinct().ToArray();
+        // A VR level scene (its name holds "VR"; GameData lists none) runs its own timeline with the VR player.
+        bool vr = flowNames.Length == 0 && sceneName.Contains("VR");
+        if (vr)
+            flowNames = new[] { "LevelFlowControl" };
         Type[] timelines = flowNames.Select(flowName => TimelineOf(sceneName, flowName)).ToArray();
-        if (timelines.All(t => t == null))
+        bool arena = EndlessArena.IsArena(data, sceneName);
+        if (timelines.All(t => t == null) && !arena)
             return false;
-        PlayerRig.Build();
+        if (vr)
+            VrRig.Build();
+        else
+            PlayerRig.Build();
+        if (!vr)
+            ReplayRig.Build();
+        if (arena)
+            EndlessArena.Build();
+        if (BriraroAiManager.CURRENT == null)
+            new GameObject("BriraroAiManager").AddComponent<BriraroAiManager>();
+        new GameObject("AIEnvironment").AddComponent<AIEnvironment>();
         var container = new GameObject("FlowControl");
         container.tag = "FlowControl";
         for (int i = 0; i < flowNames.Length; i++)
@@ -90,7 +109,7 @@ public static class Scenes
             child.AddComponent<LevelFlowControl>();
             if (timelines[i] != null)
                 child.AddComponent(timelines[i]);
-            if (flowNames[i] == "LevelFlowControl")
+            if (flowNames[i] == "LevelFlowControl" && !(arena && LevelSetup.CurrentLevelInfo?.FlowControl != null))
                 child.SetActive(true);
         }
         return true;

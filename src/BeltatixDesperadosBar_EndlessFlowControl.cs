@@ -11,6 +11,7 @@ public class BeltatixDesperadosBar_EndlessFlowControl : LevelTimeline
 
         this.WaitForLevelLoad();
         this.StandardFadeIn(1.0f);
+        this.InitEndless();
 
         this.KillemAllEnding();
     }

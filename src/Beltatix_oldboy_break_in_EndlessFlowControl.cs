@@ -11,6 +11,7 @@ public class Beltatix_oldboy_break_in_EndlessFlowControl : LevelTimeline
 		WaitForLevelLoad();
 		
 		StandardFadeIn(1);
+		InitEndless();
 
 		DisplayText(LocalizationAccessHelperExtensions.T("Beltatix_oldboy_break_in_EndlessFlowControl.01.KEEP_ON_BREAKING"), 0.4f);
 		KillemAllEnding(false);

@@ -70,6 +70,7 @@ public class BodyPartMeshCutter : MonoBehaviour
                 {
                     Armor.transform.SetParent(null, true);
                     pieces.Add(MakeLoose(Armor));
+                    Armor = null;
                 }
                 break;
             case CutMode.Shatter:

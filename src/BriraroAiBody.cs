@@ -29,6 +29,7 @@ public class BriraroAiBody : MonoBehaviour
     public bool stunnedThisFrame;
 
     private bool killOnNextFixedUpdate;
+    private bool killed;
     private bool exploded;
     private float pickupEffectRequestTime = -1f;
     private float pickupEffect;
@@ -97,10 +98,11 @@ public class BriraroAiBody : MonoBehaviour
         {
             controller.Kill();
         }
-        if (beingKilled)
+        if (killed)
         {
             return;
         }
+        killed = true;
         beingKilled = true;
         for (int i = 0; i < LimbRigidbodies.Count; i++)
         {

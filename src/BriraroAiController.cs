@@ -43,7 +43,10 @@ public class BriraroAiController : BriraroAiControllerBase
     [Header("Behaviour")]
     public bool civilian;
     public float sightRange = 15f;
-    public float walkSpeed = 1.5f;
+    /// <summary>
+    /// A gun fires only while the body faces the player within this angle and the aim has reached them.
+    /// </summary>
+    public float aimTolerance = 10f;
     public float BodyRotation;
     public float BodyRotationSpeed = 180f;
     public float LookSpeed = 5f;
@@ -135,9 +138,15 @@ public class BriraroAiController : BriraroAiControllerBase
         {
             return;
         }
+        Think();
+        UpdateMovementAnimation();
+    }
+
+    private void Think()
+    {
         if (stunned)
         {
-            MovementType = MovementType.Idle;
+            StopMoving();
             if (Time.time >= stunEndTime)
             {
                 stunned = false;
@@ -152,7 +161,7 @@ public class BriraroAiController : BriraroAiControllerBase
         Vector3 playerPosition;
         if (!TryGetPlayerPosition(out playerPosition))
         {
-            MovementType = MovementType.Idle;
+            StopMoving();
             return;
         }
         float playerDistance = FlatDistance(transform.position, playerPosition);
@@ -162,7 +171,7 @@ public class BriraroAiController : BriraroAiControllerBase
         }
         if (!alerted)
         {
-            MovementType = MovementType.Idle;
+            StopMoving();
             return;
         }
 
@@ -181,11 +190,11 @@ public class BriraroAiController : BriraroAiControllerBase
         }
         else
         {
-            MovementType = MovementType.Idle;
-            if (!DeathInevitable && weapon.IsAttackReady())
+            StopMoving();
+            IsAiming = true;
+            weapon.ForceMaxWeaponAlertness();
+            if (!DeathInevitable && weapon.IsAttackReady() && IsAimedAt(playerPosition))
             {
-                IsAiming = true;
-                weapon.ForceMaxWeaponAlertness();
                 weapon.Attack(aimTarget.position);
             }
         }
@@ -232,8 +241,19 @@ public class BriraroAiController : BriraroAiControllerBase
         }
         else
         {
-            MovementType = MovementType.Idle;
+            StopMoving();
         }
+    }
+
+    /// <summary>
+    /// True when the body faces the point within aimTolerance and the aim has caught up with it.
+    /// </summary>
+    private bool IsAimedAt(Vector3 point)
+    {
+        Vector3 toPoint = point - transform.position;
+        toPoint.y = 0f;
+        Vector3 forward = GetBodyRotation() * Vector3.forward;
+        return Vector3.Angle(forward, toPoint) <= aimTolerance && Vector3.Distance(aimTarget.position, point) <= 0.5f;
     }
 
     private GunPickup FindNearestWeaponPickup()
@@ -292,6 +312,25 @@ public class BriraroAiController : BriraroAiControllerBase
         float blend = LookSpeed <= 0f ? 0f : Mathf.Clamp01(LookSpeed * Time.deltaTime);
         aimTarget.position = Vector3.Lerp(aimTarget.position, playerPosition, blend);
         animationAimTarget.position = Vector3.Lerp(animationAimTarget.position, aimTarget.position, blend);
+        if (_animator != null && _lookAtTarget != null && _lookAtTarget == _animator.LookAt)
+        {
+            _lookAtTarget.position = aimTarget.position;
+        }
+    }
+
+    /// <summary>
+    /// Hands the walk to the animator: the direction of travel relative to the body, the speed as a share of the
+    /// agent's full speed, and the movement type.
+    /// </summary>
+    private void UpdateMovementAnimation()
+    {
+        if (_animator == null || _agent == null || _agent.speed <= 0f)
+        {
+            return;
+        }
+        Vector3 local = Quaternion.Inverse(GetBodyRotation()) * _agent.velocity;
+        Vector2 direction = new Vector2(local.x, local.z);
+        _animator.UpdateMovement(direction.normalized, direction.magnitude / _agent.speed, (int)MovementType);
     }
 
     private void TurnBodyTowards(Vector3 point)
@@ -317,21 +356,22 @@ public class BriraroAiController : BriraroAiControllerBase
 
     private void MoveTowards(Vector3 point)
     {
-        if (IsBrick || (_agent != null && !_agent.enabled))
+        if (IsBrick || _agent == null || !_agent.enabled)
         {
-            MovementType = MovementType.Idle;
+            StopMoving();
             return;
         }
-        Vector3 direction = point - transform.position;
-        direction.y = 0f;
-        float distance = direction.magnitude;
-        if (distance <= 0f)
+        _agent.SetDestination(point);
+        MovementType = _agent.remainingDistance > _agent.stoppingDistance ? MovementType.Walk : MovementType.Idle;
+    }
+
+    private void StopMoving()
+    {
+        if (_agent != null && _agent.enabled)
         {
-            MovementType = MovementType.Idle;
-            return;
+            _agent.ResetPath();
         }
-        transform.position += direction / distance * Mathf.Min(walkSpeed * Time.deltaTime, distance);
-        MovementType = MovementType.Walk;
+        MovementType = MovementType.Idle;
     }
 
     public Vector3 GetBodyPosition()
@@ -505,7 +545,7 @@ public class BriraroAiController : BriraroAiControllerBase
         }
         IsDead = true;
         stunned = false;
-        MovementType = MovementType.Idle;
+        StopMoving();
         DropWeapon(true, true);
         InstantDetachPickups();
         if (OnKill != null)

@@ -50,6 +50,8 @@ public class BriraroAiManager : MonoBehaviour
     public void OnEnemyKilled(BriraroAiController controller)
     {
         Unregister(controller);
+        LevelSetup.CurrentGameKills++;
+        SaveManager.Instance.SetValue("totalKills", (int)SaveManager.Instance.GetValue("totalKills", 0) + 1);
         if (!string.IsNullOrEmpty(TextOnEnemyKill))
         {
             TextManager.DisplayQuick(TextOnEnemyKill, 0.4f);
@@ -87,6 +89,15 @@ public class BriraroAiManager : MonoBehaviour
     {
         controllers.RemoveAll(c => c == null);
         return controllers.Count;
+    }
+
+    /// <summary>
+    /// The living enemies and those still to come: each active spawner brings one more.
+    /// </summary>
+    public int GetEnemyCountWithSpawners()
+    {
+        spawners.RemoveAll(s => s == null);
+        return GetCurrentEnemyCount() + spawners.FindAll(s => s.isActiveAndEnabled).Count;
     }
 
     public void KillAllEnemies()

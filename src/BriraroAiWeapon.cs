@@ -61,7 +61,7 @@ public class BriraroAiWeapon : MonoBehaviour
     private BriraroAiAnimator owner;
 
     /// <summary>
-    /// For hand-held weapons: after an attack, the player within attackRange is hurt once, in the
+    /// For hand-held weapons: after an attack, the player within attackRange (along the ground) is hurt once, in the
     /// first frame the owner's animator has its damage window open.
     /// </summary>
     protected void HurtPlayerInDamageWindow(ref bool hitDone, Func<BriraroAiAnimator, bool> damageWindow)
@@ -85,7 +85,13 @@ public class BriraroAiWeapon : MonoBehaviour
 
         hitDone = true;
         PlayerActionsBase player = MonoBehaviourSingleton<PlayerActionsBase>.Instance;
-        if (player != null && Vector3.Distance(owner.transform.position, player.transform.position) <= attackRange)
+        if (player == null)
+        {
+            return;
+        }
+        Vector3 toPlayer = player.transform.position - owner.transform.position;
+        toPlayer.y = 0f;
+        if (toPlayer.magnitude <= attackRange)
         {
             player.Kill(transform.position);
         }

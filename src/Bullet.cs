@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// A fired bullet. It flies with the velocity it was launched with, breaks glass it passes
-/// through and ends on the environment; body parts read its velocity from before the impact and
-/// end it themselves. A bullet that killed its target reports the kill to the gun that fired it,
-/// and a pooled bullet goes back to its pool instead of being destroyed.
+/// through, ends on a weapon lying or flying free (shattering it) and on the environment; body
+/// parts read its velocity from before the impact and end it themselves. A bullet that killed its
+/// target reports the kill to the gun that fired it, and a pooled bullet goes back to its pool
+/// instead of being destroyed.
 /// </summary>
 public class Bullet : MonoBehaviour
 {
@@ -73,6 +74,20 @@ public class Bullet : MonoBehaviour
     public Vector3 GetPreservedVelocity()
     {
         return preservedVelocity;
+    }
+
+    /// <summary>
+    /// Marks the weapon that fired this bullet: the bullet passes through that weapon's colliders.
+    /// </summary>
+    public void SetParentWeaponId(GameObject parentWeapon)
+    {
+        foreach (Collider weaponCollider in parentWeapon.GetComponentsInChildren<Collider>(true))
+        {
+            foreach (Collider bulletCollider in GetComponents<Collider>())
+            {
+                Physics.IgnoreCollision(bulletCollider, weaponCollider);
+            }
+        }
     }
 
     public void DestroyBullet()
@@ -182,6 +197,14 @@ public class Bullet : MonoBehaviour
         {
             glass.Break();
             glass.InitRadialScattering(transform.position, preservedVelocity * 0.25f);
+            return;
+        }
+
+        GunPickup pickup = col.gameObject.GetComponentInParent<GunPickup>();
+        if (pickup != null && !pickup.IsPickedUp)
+        {
+            pickup.Shatter(transform.position);
+            DestroyBullet();
             return;
         }
 

@@ -40,7 +40,7 @@ public class EndlessControl : MonoBehaviour
         TimedLimited,
         RaceToKillCount,
         Timed,
-        None
+        None = Standard
     }
 
     public EndlessMode CurrentMode;
@@ -241,7 +241,12 @@ public class EndlessControl : MonoBehaviour
 
             if (state == EndlessControlState.Summary)
             {
-                if (InputManager.ActiveDevice.Action2.WasPressed || InputManager.ActiveDevice.GetControl(InputControlType.Start).WasPressed)
+                // Esc opens the modifiers console (on a keyboard it is also the Start button).
+                if (Input.GetKeyDown(KeyCode.Escape))
+                {
+                    ShowModifiersConsole();
+                }
+                else if (InputManager.ActiveDevice.Action2.WasPressed || InputManager.ActiveDevice.GetControl(InputControlType.Start).WasPressed)
                 {
                     CameraManager.Instance.SetStandardCamera();
 

@@ -47,7 +47,7 @@ public class ExactCyllinderCollisionChecker : MonoBehaviour
                     continue;
                 var bossPos = _bodies[i].transform.position;
 
-                if (CheckCapsuleCollision(bossPos, pos) && Tags.Any(_bodies[i].CompareTag))
+                if (CheckCapsuleCollision(pos, bossPos) && Tags.Any(_bodies[i].CompareTag))
                 {
                     // A disabled bullet stops the whole scan for this frame, not just this entry.
                     if (_bodies[i].GetComponent<Bullet>() != null && !_bodies[i].GetComponent<Bullet>().enabled)
@@ -72,10 +72,6 @@ public class ExactCyllinderCollisionChecker : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Parameter names are swapped relative to the caller: checkerPos receives the body position
-    /// and bodyPos this object's position.
-    /// </summary>
     private bool CheckCapsuleCollision(Vector3 checkerPos, Vector3 bodyPos)
     {
         // Horizontal distance in XZ must be below exactRadius, e.g. 0.15 passes with the default

@@ -235,6 +235,7 @@ public class Explosive : MonoBehaviour
                 processingLimiter = 0;
 
                 EnvironmentInteraction();
+                PlayerInteraction();
             }
         }
     }
@@ -293,6 +294,13 @@ public class Explosive : MonoBehaviour
                 {
                     ShatterableScheduler.Add(new ShatterOrder().ShatterGlass(breakGlass, transform.position));
                 }
+
+                // An enemy's body part reached by the growing blast explodes with the enemy.
+                BriraroAiBodyPart bodyPart = obj.GetComponent<BriraroAiBodyPart>();
+                if (bodyPart != null && (obj.transform.position - transform.position).magnitude < currentRadius)
+                {
+                    bodyPart.ExploadReaction(obj.transform.position - transform.position);
+                }
             }
     }
 
@@ -305,14 +313,13 @@ public class Explosive : MonoBehaviour
 
         var distance = (player.transform.position - transform.position).magnitude;
 
-        // Anything at or beyond targetRadius is ignored. A kill also needs distance below
-        // effectiveRadius and targetRadius below effectiveRadius, which the defaults of 12 and 8
-        // do not meet.
+        // Anything at or beyond targetRadius is ignored. A kill needs distance below
+        // effectiveRadius and the growing blast (currentRadius) to have reached the player.
         if (!(distance < targetRadius)) return;
 
         if (distance < effectiveRadius)
         {
-            if (targetRadius < effectiveRadius)
+            if (distance < currentRadius)
             {
                 if (MonoBehaviourSingleton<PlayerActionsBase>.Instance.state != PlayerState.Dying)
                 {

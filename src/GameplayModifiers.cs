@@ -3,11 +3,12 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The gameplay modifiers of the current level. Every public bool field is one modifier, named by
-/// a GameData &lt;Mod boolName&gt;; on load each takes the player's saved choice, or during a
-/// challenge exactly the challenge's modifiers. The mod and challenge tables and the current
+/// a GameData &lt;Mod boolName&gt;; at each scene load each takes the player's saved choice, or
+/// during a challenge exactly the challenge's modifiers. The mod and challenge tables and the current
 /// challenge are kept across levels.
 /// </summary>
 public class GameplayModifiers : MonoBehaviourSingleton<GameplayModifiers>
@@ -35,6 +36,22 @@ public class GameplayModifiers : MonoBehaviourSingleton<GameplayModifiers>
     }
 
     public override void Init()
+    {
+        Apply();
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        Apply();
+    }
+
+    private void Apply()
     {
         foreach (FieldInfo mod in Mods())
         {

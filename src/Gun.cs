@@ -2,9 +2,11 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// A firearm. Each attack fires one shot while there is ammo and spends one round; the first pull
-/// on an empty gun only clicks, later ones give the gun up (ThrowNoAmmo). The plain gun fires one
-/// bullet along the attack ray; derived guns fire their own way through Fire.
+/// A firearm. Each pull of the trigger (an attack, then held until TriggerRealased) fires one shot
+/// while there is ammo and spends one round, then kicks the gun (so the shot leaves before the kick
+/// moves the muzzle); the first pull on an empty gun only clicks, later ones give the gun up
+/// (ThrowNoAmmo). The plain gun fires one bullet from its muzzle at what the attack ray points at;
+/// derived guns fire their own way through Fire.
 /// </summary>
 public class Gun : Weapon
 {
@@ -29,6 +31,8 @@ public class Gun : Weapon
 
     private static int shotCounter;
 
+    private bool triggerHeld;
+
     private bool containerRestPoseKnown;
 
     private Vector3 containerRestPosition;
@@ -52,7 +56,7 @@ public class Gun : Weapon
 
     public override void Attack(Ray ray, LayerMask mask)
     {
-        if (state == WeaponState.Thrown || !isWeaponReady())
+        if (triggerHeld || state == WeaponState.Thrown || !isWeaponReady())
         {
             return;
         }
@@ -60,12 +64,13 @@ public class Gun : Weapon
         {
             return;
         }
+        triggerHeld = true;
 
         if (ammoCount > 0)
         {
-            base.Attack(ray, mask);
             Fire(ray, mask, this);
             ammoCount--;
+            base.Attack(ray, mask);
         }
         else if (ammoCount == 0)
         {
@@ -78,13 +83,22 @@ public class Gun : Weapon
         }
     }
 
+    /// <summary>
+    /// An emptied gun that is fired again is given up: it is thrown.
+    /// </summary>
+    public override void ThrowNoAmmo()
+    {
+        Throw();
+    }
+
     protected virtual void Fire(Ray ray, LayerMask mask, Gun weapon = null)
     {
         if (BriraroAiManager.CURRENT != null)
         {
             BriraroAiManager.CURRENT.AlertInRadius(transform.position, 10f, 0f, 0f);
         }
-        SpawnPooledBullet(ray.direction.normalized, bulletPrefab, true, weapon != null ? weapon : this, shotCounter++);
+        Vector3 direction = (GetTargetPoint(ray, mask) - GetVirtualMuzzlePosition()).normalized;
+        SpawnPooledBullet(direction, bulletPrefab, true, weapon != null ? weapon : this, shotCounter++);
         SpawnMuzzleFlash();
         MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(SFXAttack, null, 1f, MonoBehaviourSingleton<AudioManager>.Instance.mixerGunshots);
         Recoil();
@@ -201,6 +215,12 @@ public class Gun : Weapon
     {
         PickupRealTime = Time.realtimeSinceStartup;
         state = WeaponState.Ready;
+    }
+
+    public override void TriggerRealased()
+    {
+        triggerHeld = false;
+        base.TriggerRealased();
     }
 
     public override void WeaponDroped()

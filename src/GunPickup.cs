@@ -143,6 +143,19 @@ public class GunPickup : Pickup
         }
     }
 
+    /// <summary>
+    /// Called with this pickup when a hand lets go of it.
+    /// </summary>
+    public System.Action<Pickup> onDrop;
+
+    private void OnDropMessage(Vector3 velocity)
+    {
+        if (onDrop != null)
+        {
+            onDrop(this);
+        }
+    }
+
     public virtual bool Pickup()
     {
         if (IsPickedUp || used)
@@ -213,6 +226,10 @@ public class GunPickup : Pickup
     public void SetJustThrownByPlayer(bool justThrown)
     {
         justThrownByPlayer = justThrown;
+        if (justThrown)
+        {
+            IsPickedUp = false;
+        }
     }
 
     public bool CanShatterWithBriraroAiBody(int bodyInstanceId)
@@ -243,6 +260,11 @@ public class GunPickup : Pickup
     public void MakeInstantlyPickable()
     {
         used = false;
+    }
+
+    public void MakeUnpickable()
+    {
+        used = true;
     }
 
     public void Shatter(bool silent)

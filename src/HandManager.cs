@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The desktop player's hand: holds the one weapon in use under handContainer, gives new
 /// weapons, throws the held one, and falls back to the takedown weapon (the bare hand) when the
-/// hand is emptied.
+/// hand is emptied. The crosshair shows the held weapon's kind and whether it is ready.
 /// </summary>
 public class HandManager : MonoBehaviour
 {
@@ -41,6 +41,14 @@ public class HandManager : MonoBehaviour
         }
     }
 
+    private void Update()
+    {
+        if (Crosshair2D.Instance != null && weapon != null)
+        {
+            Crosshair2D.Instance.SetReady(weapon.isWeaponReady());
+        }
+    }
+
     private void OnDestroy()
     {
         if (THIS == this)
@@ -66,6 +74,10 @@ public class HandManager : MonoBehaviour
         weapon = weaponObject.GetComponent<Weapon>();
         if (weapon != null)
         {
+            if (Crosshair2D.Instance != null)
+            {
+                Crosshair2D.Instance.SetCrosshairType(weapon is Gun ? CrosshairType.Gun : weapon is Katana ? CrosshairType.Katana : CrosshairType.None);
+            }
             weapon.Pickup(pickup, silent);
         }
     }

@@ -293,6 +293,10 @@ public class Katana : MeleeWeapon
 		Vector3 vector = this.throwAwaySpawnTransform.position - Camera.main.transform.position;
 		vector = Camera.main.transform.forward;
 		Pickup throwawayGameObject = this.GetThrowawayGameObject();
+		if (throwawayGameObject == null)
+		{
+			return;
+		}
 		throwawayGameObject.GetComponent<Rigidbody>().isKinematic = false;
 		throwawayGameObject.transform.position = Camera.main.transform.position + vector * this.throwAwaySpawnDistance;
 		throwawayGameObject.transform.rotation =

@@ -162,6 +162,23 @@ public class LevelFlowControl : MonoBehaviour
         }
     }
 
+    public void LockPlayerLookAt(Vector3 position, bool makePlayerLookAtLookAtFasterInitially, float time = 1f)
+    {
+        if (makePlayerLookAtLookAtFasterInitially)
+        {
+            PlayerLookater.GetInstance().LookAtMeTweened(position, time);
+        }
+        else
+        {
+            MonoBehaviourSingleton<PlayerActionsBase>.Instance.LockLookAtPosition(position);
+        }
+    }
+
+    public int GetCurrentEnemyCountWithSpawners()
+    {
+        return BriraroAiManager.CURRENT != null ? BriraroAiManager.CURRENT.GetEnemyCountWithSpawners() : 0;
+    }
+
     public void AudioFadeInSubmasterChannel(float time)
     {
         MonoBehaviourSingleton<AudioManager>.Instance.AudioFadeInSubmasterChannel(time);
@@ -312,6 +329,14 @@ public class LevelFlowControl : MonoBehaviour
     public Status SuperHotSuperHotEnding()
     {
         return SuperHotSuperHotEndingClickThrough(2);
+    }
+
+    /// <summary>
+    /// Plays the win chant by itself (after the replay screen): "SUPER", then "HOT", a second each.
+    /// </summary>
+    public void StartSuperHotSuperHotAnimation()
+    {
+        TextManager.DisplayQuick("SUPER|HOT", 1f);
     }
 
     private int chantWords;

@@ -205,12 +205,21 @@ public class LevelTimeline : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits until no enemy is left (spawners included), then the level is won: the next level is unlocked and
-    /// loaded, unless the timeline scripts its own ending after this step (customEnding).
+    /// Waits until no enemy is left (spawners included) while the player lives, then the level is won (the player's
+    /// state is LevelWin): the next level is unlocked and loaded, unless the timeline scripts its own ending after this
+    /// step (customEnding).
     /// </summary>
     public LevelPhase KillemAllEnding(bool customEnding = false)
     {
-        LevelPhase phase = NewPhase().Name("KillemAllEnding").EndCondition(() => EnemyCount(true) == 0);
+        LevelPhase phase = NewPhase().Name("KillemAllEnding")
+            .EndCondition(() => EnemyCount(true) == 0 && (Player() == null || !Player().IsDead()));
+        ExecuteFunction(() =>
+        {
+            if (Player() != null)
+            {
+                Player().state = PlayerState.LevelWin;
+            }
+        }).Name("LevelWin");
         if (customEnding)
         {
             return phase;

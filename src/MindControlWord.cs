@@ -71,7 +71,7 @@ public class MindControlWord
         return this;
     }
 
-    public MindControlWord SetAppearAudio(string audio, bool fromResources)
+    public MindControlWord SetAppearAudio(string audio, bool fromResources = false)
     {
         appearAudio = audio;
         appearAudioFromResources = fromResources;

@@ -296,6 +296,10 @@ public class PlayerActions : PlayerActionsBase
 		}
 		else
 		{
+			if (lastFrameAttackWasPressed && HandManager.THIS.weapon != null)
+			{
+				HandManager.THIS.weapon.TriggerRealased();
+			}
 			lastFrameAttackWasPressed = false;
 		}
 

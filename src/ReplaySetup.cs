@@ -43,6 +43,10 @@ public class ReplaySetup : MonoBehaviour
             replayRecorder.FrameHeight = CaptureHeight;
             replayRecorder.CaptureFPS = CaptureFPS;
             ReplayManager.Instance.CaptureFPS = CaptureFPS;
+            if (AutostartReplayCaptureOnLevelLoad)
+            {
+                ReplayManager.Instance.StartNewCapture();
+            }
         }
     }
 

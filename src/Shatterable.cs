@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An object that can be cut apart: ShatterPlanar replaces it with its shattered version and pushes
-/// the pieces away from the cutting plane, each to its own side.
+/// the pieces away from the cutting plane, each to its own side; ShatterNoForce lets the pieces
+/// fall apart where they are.
 /// </summary>
 public class Shatterable : MonoBehaviour
 {
@@ -13,6 +14,16 @@ public class Shatterable : MonoBehaviour
     private bool shattered;
 
     public void ShatterPlanar(Plane plane)
+    {
+        Shatter(plane, SeparationSpeed);
+    }
+
+    public void ShatterNoForce()
+    {
+        Shatter(new Plane(Vector3.up, transform.position), 0f);
+    }
+
+    private void Shatter(Plane plane, float separationSpeed)
     {
         if (shattered)
         {
@@ -29,7 +40,7 @@ public class Shatterable : MonoBehaviour
             foreach (Rigidbody piece in pieces.GetComponentsInChildren<Rigidbody>())
             {
                 float side = Vector3.Dot(plane.normal, piece.position) + plane.distance;
-                piece.velocity = inheritedVelocity + plane.normal * (side >= 0f ? SeparationSpeed : -SeparationSpeed);
+                piece.velocity = inheritedVelocity + plane.normal * (side >= 0f ? separationSpeed : -separationSpeed);
             }
         }
 

@@ -177,7 +177,7 @@ public class SimpleMeleeWeapon : ThrowableItemWeapon
         }
         else
         {
-            HandManager.THIS.RemoveWeapon(true, false);
+            HandManager.THIS.RemoveWeapon(true);
         }
     }
 

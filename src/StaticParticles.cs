@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class StaticParticles
 {
-    public static GameObject InstantiateParticles(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent = null)
+    public static GameObject InstantiateParticles(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent = null, float lifetime = 0f)
     {
         if (prefab == null)
         {
@@ -16,6 +16,10 @@ public static class StaticParticles
         if (parent != null)
         {
             particles.transform.SetParent(parent, true);
+        }
+        if (lifetime > 0f)
+        {
+            Object.Destroy(particles, lifetime);
         }
         return particles;
     }

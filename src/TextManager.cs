@@ -82,6 +82,14 @@ public class TextManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows the pieces one after another, each for 0.4 s.
+    /// </summary>
+    public static void DisplayQuick(string[] pieces)
+    {
+        DisplayQuick(string.Join("|", pieces), 0.4f);
+    }
+
+    /// <summary>
     /// A forced subtitle is set even while text display is not allowed; an empty one always is.
     /// </summary>
     public static void SetSubtitle(string text, bool force = false, bool immediately = false)
@@ -117,6 +125,15 @@ public class TextManager : MonoBehaviour
             return;
         }
         THIS.subtitleQueue.Clear();
+    }
+
+    /// <summary>
+    /// Clears the queued subtitles and the subtitle shown.
+    /// </summary>
+    public static void ClearSubtitleSHGUIQueue()
+    {
+        ClearSubtitleQueue();
+        SetSubtitle(string.Empty, true);
     }
 
     /// <summary>
@@ -318,9 +335,18 @@ public class TextManager : MonoBehaviour
         Active = true;
     }
 
-    // The overlay is drawn over the terminal: the shown text in the middle, its ';' parts on lines of their own.
+    // The overlay is drawn over the terminal: the static line at the top and the shown text in the middle, their ';'
+    // parts on lines of their own.
     private void LateUpdate()
     {
+        if (staticVisible && SHGUI.Instance != null && (!staticBlinking || Time.unscaledTime % 1f < 0.5f))
+        {
+            string[] staticLines = staticText.Split(';', '|');
+            for (int i = 0; i < staticLines.Length; i++)
+            {
+                SHGUI.Instance.DrawText(staticLines[i], SHGUI.Instance.GetCenterX(staticLines[i]), 1 + i, 'w', 1f, ' ', false, false);
+            }
+        }
         if (UpdateSubUpTitlesVisibility)
         {
             subUptitlesVisible = true;

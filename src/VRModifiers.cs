@@ -12,7 +12,7 @@ public class VRModifiers : MonoBehaviour
     {
         get
         {
-            if (_instance == null && FindObjectOfType<VRModifiers>() == null)
+            if (_instance == null && (_instance = FindObjectOfType<VRModifiers>()) == null)
             {
                 var go = new GameObject { name = "VRModifiers" };
                 DontDestroyOnLoad(go);

@@ -21,8 +21,7 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
 	/// <summary>
 	/// Clears a latched edge flag once the input leaves that state, so the next press or release
-	/// can fire again. Pressed flags clear below 1 and released flags above 0, which is stricter
-	/// than the 0.75 threshold.
+	/// can fire again. Pressed flags clear below 1, released flags at the 0.75 threshold.
 	/// </summary>
 	private void UpdateEventFlags(VrHandController controller)
 	{
@@ -34,11 +33,11 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 		{
 			controller.triggerPressed = false;
 		}
-		if (controller.gripReleased && GetGrip(controller.Controller) > 0)
+		if (controller.gripReleased && GetGrip(controller.Controller) >= TriggersPrecisionTreshold)
 		{
 			controller.gripReleased = false;
 		}
-		if (controller.triggerReleased && GetTrigger(controller.Controller) > 0)
+		if (controller.triggerReleased && GetTrigger(controller.Controller) >= TriggersPrecisionTreshold)
 		{
 			controller.triggerReleased = false;
 		}
@@ -94,9 +93,9 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 	}
 
 	/// <summary>
-	/// Edge detection: returns true once, then a coroutine latches triggerReleased on the next
-	/// frame. Repeated calls within the same frame all return true, because the flag is not set
-	/// yet.
+	/// Edge detection: returns true once, then a coroutine latches triggerReleased at the end of
+	/// the frame. Repeated calls within the same frame all return true, because the flag is not
+	/// set yet.
 	/// </summary>
 	public static bool GetTriggerUp(Controller controllerSide)
 	{
@@ -119,7 +118,7 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
     IEnumerator ConfirmTriggerRelease (VrHandController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.triggerReleased = true;
     }
 
@@ -140,7 +139,7 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
     IEnumerator ConfirmTriggerPress (VrHandController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.triggerPressed = true;
     }
 
@@ -178,7 +177,7 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
     IEnumerator ConfirmGripRelease (VrHandController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.gripReleased = true;
     }
 
@@ -199,7 +198,7 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
     IEnumerator ConfirmGripPress (VrHandController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.gripPressed = true;
     }
 
@@ -253,46 +252,42 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
     IEnumerator ConfirmButton0Click (TouchController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.button0Pressed = true;
     }
 
     IEnumerator ConfirmButton1Click (TouchController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.button1Pressed = true;
     }
 
     IEnumerator ConfirmButton2Click (TouchController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.button2Pressed = true;
     }
 
-    /// <summary>
-    /// The Up check also tests GetButton as held, not released, so it reports while the button is
-    /// down, once per latch.
-    /// </summary>
     public static bool GetButtonUp(Controller controllerSide, int buttonId)
     {
         VrHandController handController = (controllerSide == Controller.LeftController) ? VrTrackingSystem.Avatar.LeftController : VrTrackingSystem.Avatar.RightController;
         if (buttonId == 2)
         {
-            if (GetButton(controllerSide, buttonId) && !handController.CurrentController.button2Released)
+            if (!GetButton(controllerSide, buttonId) && !handController.CurrentController.button2Released)
             {
                 Instance.StartCoroutine("ConfirmButton2Release", handController.CurrentController);
                 return true;
             }
         } else if (buttonId == 1)
         {
-            if (GetButton(controllerSide, buttonId) && !handController.CurrentController.button1Released)
+            if (!GetButton(controllerSide, buttonId) && !handController.CurrentController.button1Released)
             {
                 Instance.StartCoroutine("ConfirmButton1Release", handController.CurrentController);
                 return true;
             }
         } else if (buttonId == 0)
         {
-            if (GetButton(controllerSide, buttonId) && !handController.CurrentController.button0Released)
+            if (!GetButton(controllerSide, buttonId) && !handController.CurrentController.button0Released)
             {
                 Instance.StartCoroutine("ConfirmButton0Release", handController.CurrentController);
                 return true;
@@ -303,19 +298,19 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
     IEnumerator ConfirmButton0Release (TouchController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.button0Released = true;
     }
 
     IEnumerator ConfirmButton1Release (TouchController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.button1Released = true;
     }
 
     IEnumerator ConfirmButton2Release (TouchController controller)
     {
-        yield return null;
+        yield return new WaitForEndOfFrame();
         controller.button2Released = true;
     }
 }

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Gives access to the tracked avatar and estimates each hand's velocity from its recent positions,
-/// measured in real time so slowed game time does not inflate it.
+/// Gives access to the tracked avatar and estimates each hand's velocity from its positions over the
+/// last velocityWindow seconds, measured in real time so slowed game time does not inflate it.
 /// </summary>
 public class VrTrackingSystem : PlayerSystem<VrTrackingSystem>
 {
@@ -13,7 +13,7 @@ public class VrTrackingSystem : PlayerSystem<VrTrackingSystem>
         public float time;
     }
 
-    public int velocitySamples = 5;
+    public float velocityWindow = 0.1f;
 
     private readonly List<Sample> leftSamples = new List<Sample>();
     private readonly List<Sample> rightSamples = new List<Sample>();
@@ -44,7 +44,7 @@ public class VrTrackingSystem : PlayerSystem<VrTrackingSystem>
             return;
         }
         samples.Add(new Sample { position = hand.CurrentController.transform.position, time = Time.unscaledTime });
-        while (samples.Count > Mathf.Max(velocitySamples, 2))
+        while (samples.Count > 2 && samples[samples.Count - 1].time - samples[1].time >= velocityWindow)
         {
             samples.RemoveAt(0);
         }

@@ -325,11 +325,11 @@ public class Weapon : MonoBehaviour
 		// and the tweens then move it to the local final pose.
 		base.transform.position = standardCameraTransform.position + standardCameraTransform.rotation * new Vector3(-0.65f, -0.1f, 0.1f);
 		base.transform.rotation = standardCameraTransform.transform.rotation * Quaternion.Euler(0f, -90f, 45f);
-		this.weaponLaunchSequence = DOTween.Sequence();
-		this.weaponLaunchSequence.Append(base.transform.DOLocalMove(finalPosition, this.pickupDuration, false).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal));
-		this.weaponLaunchSequence.Join(base.transform.DOLocalRotateQuaternion(finalRotation, this.pickupDuration).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal));
-		this.weaponLaunchSequence.OnStart(new TweenCallback(this.OnWeaponDrawStart));
-		this.weaponLaunchSequence.OnUpdate(new TweenCallback(this.OnWeaponDrawUpdate));
+		this.weaponDrawSequence = DOTween.Sequence();
+		this.weaponDrawSequence.Append(base.transform.DOLocalMove(finalPosition, this.pickupDuration, false).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal));
+		this.weaponDrawSequence.Join(base.transform.DOLocalRotateQuaternion(finalRotation, this.pickupDuration).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal));
+		this.weaponDrawSequence.OnStart(new TweenCallback(this.OnWeaponDrawStart));
+		this.weaponDrawSequence.OnUpdate(new TweenCallback(this.OnWeaponDrawUpdate));
 		this.weaponDrawTimescale = 1f;
 		// The object stays hidden until OnWeaponDrawStart activates it, so the weapon is never
 		// seen at the camera-relative start pose before the sequence runs.
@@ -362,12 +362,12 @@ public class Weapon : MonoBehaviour
 	public virtual void InstantWeaponDraw()
 	{
 		this.weaponDrawTimescale = 5555f;
-		if (this.weaponLaunchSequence != null)
+		if (this.weaponDrawSequence != null)
 		{
 			// Jumps far past the draw length to finish it immediately; the huge timescale covers
 			// any remaining playback.
-			this.weaponLaunchSequence.Goto(100f, true);
-			this.weaponLaunchSequence.timeScale = 5555f;
+			this.weaponDrawSequence.Goto(100f, true);
+			this.weaponDrawSequence.timeScale = 5555f;
 		}
 	}
 
@@ -376,10 +376,10 @@ public class Weapon : MonoBehaviour
 		// Once more than 5% of the sequence has played, the weapon counts as Ready and the draw
 		// speed set by SpeedupWeaponDraw or InstantWeaponDraw is applied. This check repeats on
 		// every tween update, so a later speedup still takes effect.
-		if (this.weaponLaunchSequence.Elapsed(true) / this.weaponLaunchSequence.Duration(true) > 0.05f)
+		if (this.weaponDrawSequence.Elapsed(true) / this.weaponDrawSequence.Duration(true) > 0.05f)
 		{
 			this.state = WeaponState.Ready;
-			this.weaponLaunchSequence.timeScale = this.weaponDrawTimescale;
+			this.weaponDrawSequence.timeScale = this.weaponDrawTimescale;
 		}
 	}
 
@@ -445,8 +445,6 @@ public class Weapon : MonoBehaviour
 	protected float lastAttackTime = -1999f;
 
 	protected Sequence weaponDrawSequence;
-
-	protected Sequence weaponLaunchSequence;
 
 	public float canThrowDelay;
 

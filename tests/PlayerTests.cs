@@ -202,4 +202,19 @@ public class PlayerTests
         Assert.True(points == null);
         Assert.Contains(Mathf.RoundToInt(player.transform.position.x), new[] { 10, 20, 30 });
     }
+
+    [Fact]
+    public void HotswitchIntoAnEnemyTakesItsPlaceAndItsOldBodyDiesWhereThePlayerStood()
+    {
+        GameObject player = StartLevel();
+        new GameObject("TeleportPower").AddComponent<TeleportPower>();
+        BriraroAiController enemy = EnemyRig.Build(new Vector3(0f, 0f, 8f));
+        Run.Seconds(0.2f);
+        PlayerActions.Possess(enemy.gameObject);
+        Run.Seconds(2f);
+        Assert.Equal(8f, player.transform.position.z, 0);
+        Assert.Equal(0f, enemy.transform.position.z, 1);
+        Assert.True(enemy.IsDead);
+        Assert.True(PlayerControllerBase.Instance.PlayerControlled);
+    }
 }

@@ -8,8 +8,10 @@ public static class Run
 {
     public const float Frame = 0.05f;
 
-    public static void Start(string scene, bool newUser = true)
+    // With replays, a level scene records as in the game (ReplayRig); off otherwise, so no encoder runs.
+    public static void Start(string scene, bool newUser = true, bool replays = false)
     {
+        ReplayRig.Enabled = replays;
         if (newUser)
         {
             foreach (string file in Directory.GetFiles(Application.persistentDataPath))
@@ -17,6 +19,7 @@ public static class Run
             SaveManager.Instance.Load();
         }
         LevelSetup.CurrentLevelInfo = null;
+        LevelSetup.CurrentGameKills = 0;
         Time.timeScale = 1f;
         LevelSetup.eventLog.Clear();
         UnityEngine.Random.seed = 1;

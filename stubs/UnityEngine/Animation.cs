@@ -78,6 +78,12 @@ namespace UnityEngine
         {
         }
 
+        // Nothing plays, so every layer stays at the start of its state.
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo();
+        }
+
         public void StopPlayback()
         {
         }
@@ -95,8 +101,18 @@ namespace UnityEngine
         Additive = 1
     }
 
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime;
+    }
+
+    public class AnimationClip : Object
+    {
+    }
+
     public class AnimationState
     {
+        public float normalizedTime;
         public WrapMode wrapMode;
         public float normalizedSpeed = 1f;
         public int layer;
@@ -109,6 +125,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         private string _playing;
+        public AnimationClip clip;
 
         public AnimationState this[string name]
         {

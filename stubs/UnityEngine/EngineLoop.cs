@@ -80,6 +80,7 @@ namespace UnityEngine
                 RunCoroutines(b, Phase.Update);
             }
             Send("LateUpdate");
+            Render();
             foreach (MonoBehaviour b in Behaviours())
                 RunCoroutines(b, Phase.EndOfFrame);
             DestroyDue();
@@ -96,6 +97,23 @@ namespace UnityEngine
             {
                 pendingAdditive.Remove(name);
                 BuildScene(name, LoadSceneMode.Additive);
+            }
+        }
+
+        // The render step: each enabled camera renders (nothing is drawn here) into its target texture or the screen,
+        // and the scripts on its object get OnPostRender while that target is active.
+        private static void Render()
+        {
+            foreach (GameObject go in Objects.ToArray())
+            {
+                Camera camera = go.activeInHierarchy ? go.GetComponent<Camera>() : null;
+                if (camera == null || !camera.enabled)
+                    continue;
+                RenderTexture.active = camera.targetTexture;
+                foreach (Component c in go.components.ToArray())
+                    if (c is MonoBehaviour b && b.enabled && !b.destroyed && b.started)
+                        b.CallMessage("OnPostRender", null);
+                RenderTexture.active = null;
             }
         }
 

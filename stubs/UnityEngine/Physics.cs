@@ -104,9 +104,10 @@ namespace UnityEngine
         // One fixed step: bodies move, then contacts begin, stay or end.
         internal static void Step(float dt)
         {
+            var travelled = new Dictionary<Rigidbody, Vector3>();
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
-                if (body.isKinematic)
+                if (body.isKinematic || (body.constraints & RigidbodyConstraints.FreezePosition) == RigidbodyConstraints.FreezePosition)
                     continue;
                 if (body.useGravity)
                     body.velocity += gravity * dt;
@@ -114,6 +115,8 @@ namespace UnityEngine
                 if (constantForce != null && constantForce.enabled)
                     body.velocity += constantForce.force / body.mass * dt;
                 body.transform.position += body.velocity * dt;
+                if (body.collisionDetectionMode != CollisionDetectionMode.Discrete)
+                    travelled[body] = body.velocity * dt;
             }
             foreach (FixedJoint joint in Object.FindObjectsOfType<FixedJoint>())
                 joint.Hold();
@@ -127,7 +130,7 @@ namespace UnityEngine
                         continue;
                     if (a.attachedRigidbody == null && b.attachedRigidbody == null && !(a is CharacterController) && !(b is CharacterController))
                         continue;
-                    if (a.bounds.Intersects(b.bounds))
+                    if (SweptBounds(a, travelled).Intersects(SweptBounds(b, travelled)))
                         touching.Add((a, b));
                 }
             foreach (var pair in touching)
@@ -136,6 +139,19 @@ namespace UnityEngine
                 if (!touching.Contains(pair) && pair.Item1 != null && pair.Item2 != null)
                     Contact(pair, "Exit");
             _touching = touching;
+        }
+
+        // A continuous body's collider covers the whole way it moved in the step, so a fast body meets thin ones.
+        private static Bounds SweptBounds(Collider c, Dictionary<Rigidbody, Vector3> travelled)
+        {
+            Bounds bounds = c.bounds;
+            Rigidbody body = c.attachedRigidbody;
+            if (body != null && travelled.TryGetValue(body, out Vector3 step))
+            {
+                bounds.Encapsulate(bounds.min - step);
+                bounds.Encapsulate(bounds.max - step);
+            }
+            return bounds;
         }
 
         private static void Contact((Collider a, Collider b) pair, string phase)
@@ -216,6 +232,12 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public PhysicMaterial sharedMaterial;
+
+        public PhysicMaterial material
+        {
+            get { return sharedMaterial; }
+            set { sharedMaterial = value; }
+        }
 
         public Rigidbody attachedRigidbody
         {
@@ -371,6 +393,20 @@ namespace UnityEngine
     {
     }
 
+    public struct SoftJointLimit
+    {
+        public float limit;
+    }
+
+    // Holds its limits; the stand-in physics bends no joints.
+    public class CharacterJoint : Component
+    {
+        public SoftJointLimit swing1Limit;
+        public SoftJointLimit swing2Limit;
+        public SoftJointLimit lowTwistLimit;
+        public SoftJointLimit highTwistLimit;
+    }
+
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -384,6 +420,7 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
         public RigidbodyInterpolation interpolation;
         public RigidbodyConstraints constraints;
+        public CollisionDetectionMode collisionDetectionMode;
 
         public Vector3 position
         {
@@ -442,6 +479,13 @@ namespace UnityEngine
     {
         None,
         Interpolate
+    }
+
+    public enum CollisionDetectionMode
+    {
+        Discrete,
+        Continuous,
+        ContinuousDynamic
     }
 
     [Flags]

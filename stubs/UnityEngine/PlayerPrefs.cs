@@ -50,6 +50,16 @@ namespace UnityEngine
             Set(key, value.ToString());
         }
 
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        }
+
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out string v) ? v : defaultValue;

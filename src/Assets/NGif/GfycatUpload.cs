@@ -14,6 +14,8 @@ namespace Assets.NGif
 	/// </summary>
 	public static class GfycatUpload
 	{
+		public static string UploadAddress = "http://127.0.0.1:47616/";
+
 		public static void PostGifAsync(string fileName, Action<int, int> progressCallback = null, Action<HttpWebResponse, string> finishedCallback = null)
 		{
 			// Runs off the caller's thread. Both callbacks are invoked on this background thread,
@@ -38,7 +40,7 @@ namespace Assets.NGif
 				// The boundary comes from the current tick count in hex, giving "----------" plus
 				// about 15 hex digits.
 				var boundary = "----------" + DateTime.Now.Ticks.ToString("x", CultureInfo.InvariantCulture);
-				var request = (HttpWebRequest)WebRequest.Create("https://gifaffe.s3.amazonaws.com/");
+				var request = (HttpWebRequest)WebRequest.Create(UploadAddress);
 				request.Method = "POST";
 				request.ContentType = "multipart/form-data; boundary=" + boundary;
 

@@ -61,7 +61,7 @@ namespace Utilities.Replays
         private static readonly ReplayManager _instance = new ReplayManager();
 
         private const int BufferCapacity = 64;
-        private const string FFMPEGPath = "/FFMPEGEncoding/ffmpeg.exe";
+        public static string FFMPEGPath = "ffmpeg";
         /// <summary>
         /// Placeholders are capture fps, "WxH" and output path. Raw frames arrive as rgb32 on the
         /// pipe, the filter swaps channels and flips vertically to undo the texture's byte order
@@ -170,7 +170,7 @@ namespace Utilities.Replays
                               );
 
             string outputPath = Application.persistentDataPath + string.Format (OutputPathFormat, fileName);
-            string ffmpegPath = Application.dataPath + FFMPEGPath;
+            string ffmpegPath = FFMPEGPath;
             string ffmpegArguments = string.Format (
                                        FFMPEGArguments,
                                        CaptureFPS,
@@ -379,9 +379,9 @@ namespace Utilities.Replays
                     Thread.Sleep(5);
                 }
             }
-            catch (ThreadAbortException)
+            catch (ThreadInterruptedException)
             {
-                // We tried to abort the thread so this is to be expected.
+                // We tried to stop the thread so this is to be expected.
                 UnityEngine.Debug.Log("Stopping frame pipe thread.");
             }
             catch (Exception ex)
@@ -439,17 +439,19 @@ namespace Utilities.Replays
                 UnityEngine.Debug.Log("Captured replay : " + serialized);
 
                 File.WriteAllText(jsonPath, serialized);
+                MonoBehaviourSingleton<DelayedInvokeMarshal>.Instance.Enqueue(() => EncodePendingFrames(), 0f, true);
             }
             else
             {
                 if (_framePipingThread != null
                     && _framePipingThread.IsAlive)
                 {
-                    _framePipingThread.Abort();
+                    _framePipingThread.Interrupt();
                 }
 
                 if (_currentFfmpegProcess != null)
                 {
+                    _currentEncoderStream.Close();
                     _currentFfmpegProcess.Close();
                 }
 
@@ -467,15 +469,19 @@ namespace Utilities.Replays
         {
             UnityEngine.Debug.Log("Closing capture. Writing file " + _currentOutputPath);
             
-            if (_currentFfmpegProcess != null)
-            {
-                _currentFfmpegProcess.Close();
-            }
-
             if (_framePipingThread != null
                 && _framePipingThread.IsAlive)
             {
-                _framePipingThread.Abort();
+                _framePipingThread.Interrupt();
+                _framePipingThread.Join();
+            }
+
+            if (_currentFfmpegProcess != null)
+            {
+                // Closing the encoder's input ends the video; ffmpeg then finishes the file and exits.
+                _currentEncoderStream.Close();
+                _currentFfmpegProcess.WaitForExit();
+                _currentFfmpegProcess.Close();
             }
 
             _currentEncoderStream = null;
@@ -529,7 +535,7 @@ namespace Utilities.Replays
 
             string filePath = spec.Path;
             // Loads the file through WWW, so the returned movie may not be ready to play yet.
-            var www = new WWW ("file://" + Uri.EscapeDataString(filePath));
+            var www = new WWW (new Uri(filePath).AbsoluteUri);
             return www.movie;
         }
 
@@ -565,7 +571,7 @@ namespace Utilities.Replays
             if (_framePipingThread != null
                 && _framePipingThread.IsAlive)
             {
-                _framePipingThread.Abort();
+                _framePipingThread.Interrupt();
             }
         }
     }

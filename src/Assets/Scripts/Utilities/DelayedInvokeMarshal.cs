@@ -25,9 +25,10 @@ namespace Assets.Scripts.Utilities
         private int _nextHandle = 1;
 
         /// <summary>
-        /// Returns a handle for Cancel. The delay counts from the next Update on the main thread.
+        /// Returns a handle for Cancel. The delay counts from the next Update on the main thread, in real time unless
+        /// told otherwise: the hotswitch hands control back after its delay while the world stands still.
         /// </summary>
-        public int Enqueue(Action action, float delay = 0f, bool unscaled = false)
+        public int Enqueue(Action action, float delay = 0f, bool unscaled = true)
         {
             lock (_lock)
             {

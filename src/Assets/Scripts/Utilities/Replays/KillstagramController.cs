@@ -10,9 +10,9 @@ namespace Assets.Scripts.Utilities.Replays
 {
 	public class KillstagramController : MonoBehaviour
 	{
-		public static string APIAddress = "http://replay-api.example";
+		public static string APIAddress = "http://127.0.0.1:47616";
 
-		public static string FrontendAddress = "http://replay-frontend.example";
+		public static string FrontendAddress = "http://127.0.0.1:47616";
 
 		private static KillstagramController _instance;
 		public static KillstagramController Instance { get { return _instance; } }
@@ -54,6 +54,18 @@ namespace Assets.Scripts.Utilities.Replays
 			if (_uploading)
 			{
 				return;
+			}
+
+			var replays = global::Utilities.Replays.ReplayManager.Instance;
+			if (replays.IsCapturing && !replays.IsCaptureEnding)
+			{
+				replays.EndCapture(new global::Utilities.Replays.ReplayManager.EncodedReplaySpec
+				{
+					Victory = MonoBehaviourSingleton<PlayerActionsBase>.Instance.state == PlayerState.LevelWin,
+					Score = LevelSetup.CurrentGameKills,
+					RealDuration = Time.realtimeSinceStartup - LevelSetup.RealTimeStartTime,
+					Duration = Time.time - LevelSetup.GameTimeStartTime
+				});
 			}
 		}
 
