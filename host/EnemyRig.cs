@@ -23,7 +23,6 @@ public static class EnemyRig
         ("RightShin", BodyMeshCutter.BodyPart.RightShin, new Vector3(0.15f, 0.2f, 0f), new Vector3(0.12f, 0.36f, 0.12f)),
     };
 
-    private static GameObject assets;
 
     /// <summary>
     /// Builds a standing enemy with its feet at position, facing +z, and switches it on. weaponPrefab is what it holds from
@@ -57,7 +56,7 @@ public static class EnemyRig
         controller.MeleeWeaponPrefab = Fists();
         controller.PistolWeaponPrefab = Pistol();
 
-        GameObject body = Child(enemy.transform, "Body", Vector3.zero);
+        GameObject body = Prefabs.Child(enemy.transform, "Body", Vector3.zero);
         BriraroAiBody aiBody = body.AddComponent<BriraroAiBody>();
         aiBody.controller = controller;
         aiBody.stunImpactParticles = Asset("StunImpactParticles");
@@ -71,7 +70,7 @@ public static class EnemyRig
 
         foreach (var p in Parts)
         {
-            GameObject part = Child(body.transform, p.name, p.center);
+            GameObject part = Prefabs.Child(body.transform, p.name, p.center);
             part.layer = enemy.layer;
             part.AddComponent<BoxCollider>().size = p.size;
             part.AddComponent<MeshRenderer>();
@@ -110,20 +109,20 @@ public static class EnemyRig
         animator.IKSolverX = fullBody;
         animator.IKGrounder = body.AddComponent<GrounderFBBIK>();
         animator.Head = aiBody.head;
-        animator.Spine = Child(body.transform, "Spine", new Vector3(0f, 1.1f, 0f)).transform;
+        animator.Spine = Prefabs.Child(body.transform, "Spine", new Vector3(0f, 1.1f, 0f)).transform;
         animator.RightHand = body.transform.Find("RightForearm");
-        animator.LookAt = Child(body.transform, "LookAt", new Vector3(0f, 1.65f, 2f)).transform;
-        animator.LookAtIK = Child(body.transform, "LookAtIK", Vector3.zero).AddComponent<BriraroAiLookAtController>();
-        animator.RightHandGrabOld = Child(body.transform, "RightHandGrabOld", new Vector3(0.45f, 0.8f, 0f)).transform;
-        animator.MeleeWeaponSocket = Child(body.transform, "MeleeWeaponSocket", new Vector3(0.45f, 0.75f, 0.1f)).transform;
-        animator.meleeWeaponIK = Child(body.transform, "MeleeWeaponIK", Vector3.zero).AddComponent<LimbIK>();
+        animator.LookAt = Prefabs.Child(body.transform, "LookAt", new Vector3(0f, 1.65f, 2f)).transform;
+        animator.LookAtIK = Prefabs.Child(body.transform, "LookAtIK", Vector3.zero).AddComponent<BriraroAiLookAtController>();
+        animator.RightHandGrabOld = Prefabs.Child(body.transform, "RightHandGrabOld", new Vector3(0.45f, 0.8f, 0f)).transform;
+        animator.MeleeWeaponSocket = Prefabs.Child(body.transform, "MeleeWeaponSocket", new Vector3(0.45f, 0.75f, 0.1f)).transform;
+        animator.meleeWeaponIK = Prefabs.Child(body.transform, "MeleeWeaponIK", Vector3.zero).AddComponent<LimbIK>();
         foreach (WeaponType type in new[] { WeaponType.Pistol, WeaponType.Uzi, WeaponType.Machinegun, WeaponType.Shotgun })
         {
-            GameObject socketObject = Child(body.transform, type + "Socket", new Vector3(0.45f, 1.35f, 0.4f));
+            GameObject socketObject = Prefabs.Child(body.transform, type + "Socket", new Vector3(0.45f, 1.35f, 0.4f));
             WeaponSocket socket = socketObject.AddComponent<WeaponSocket>();
             socket.WeaponType = type;
-            socket.AimIK = Child(socketObject.transform, "AimIK", Vector3.zero).AddComponent<AimIK>();
-            socket.LeftHandIK = Child(socketObject.transform, "LeftHandIK", Vector3.zero).AddComponent<LimbIK>();
+            socket.AimIK = Prefabs.Child(socketObject.transform, "AimIK", Vector3.zero).AddComponent<AimIK>();
+            socket.LeftHandIK = Prefabs.Child(socketObject.transform, "LeftHandIK", Vector3.zero).AddComponent<LimbIK>();
             animator.WeaponSockets.Add(socket);
         }
 
@@ -172,10 +171,10 @@ public static class EnemyRig
     {
         GunPickup pickup = pickupPrefab.GetComponent<GunPickup>();
         GameObject gunObject = Asset("Enemy" + pickupPrefab.name.Replace("Pickup", ""));
-        Child(gunObject.transform, "Model", Vector3.zero).AddComponent<MeshRenderer>();
+        Prefabs.Child(gunObject.transform, "Model", Vector3.zero).AddComponent<MeshRenderer>();
         GunBriraroAiWeapon gun = gunObject.AddComponent<GunBriraroAiWeapon>();
-        gun.bulletSpawnPoint = Child(gunObject.transform, "BulletSpawnPoint", new Vector3(0f, 0f, 0.3f)).transform;
-        Child(gunObject.transform, "LeftHandHandle", new Vector3(0f, -0.05f, 0.1f));
+        gun.bulletSpawnPoint = Prefabs.Child(gunObject.transform, "BulletSpawnPoint", new Vector3(0f, 0f, 0.3f)).transform;
+        Prefabs.Child(gunObject.transform, "LeftHandHandle", new Vector3(0f, -0.05f, 0.1f));
         gun.bulletPrefab = Bullet();
         gun.pickupPrefab = pickup;
         gun.attackDelay = 1.5f;
@@ -198,22 +197,7 @@ public static class EnemyRig
 
     private static GameObject Asset(string name)
     {
-        if (assets == null)
-        {
-            assets = new GameObject("EnemyPrefabs");
-            assets.SetActive(false);
-        }
-        var asset = new GameObject(name);
-        asset.transform.SetParent(assets.transform, false);
-        return asset;
-    }
-
-    private static GameObject Child(Transform parent, string name, Vector3 localPosition)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent, false);
-        child.transform.localPosition = localPosition;
-        return child;
+        return Prefabs.Asset("EnemyPrefabs", name);
     }
 }
 

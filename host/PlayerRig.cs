@@ -17,16 +17,7 @@ public static class PlayerRig
     /// </summary>
     public static GameObject Build(Vector3 ground = default(Vector3))
     {
-        RaycastHit hit;
-        if (!Physics.Raycast(ground + Vector3.up * 0.5f, Vector3.down, out hit, 1f))
-        {
-            var floor = new GameObject("Floor");
-            floor.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-            floor.transform.position = ground + Vector3.down * 0.5f;
-        }
-
-        if (TimeControl.Instance == null)
-            new GameObject("TimeControl").AddComponent<TimeControl>();
+        Ground(ground);
         if (PoolerScript.Instance == null)
             new GameObject("Pooler").AddComponent<PoolerScript>();
 
@@ -123,6 +114,22 @@ public static class PlayerRig
         playerController.PlayerControlled = true;
         hand.GiveTakeDownWeapon();
         return player;
+    }
+
+    /// <summary>
+    /// What any player stands in: the floor under ground when nothing lies there, and TimeControl.
+    /// </summary>
+    public static void Ground(Vector3 ground)
+    {
+        RaycastHit hit;
+        if (!Physics.Raycast(ground + Vector3.up * 0.5f, Vector3.down, out hit, 1f))
+        {
+            var floor = new GameObject("Floor");
+            floor.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+            floor.transform.position = ground + Vector3.down * 0.5f;
+        }
+        if (TimeControl.Instance == null)
+            new GameObject("TimeControl").AddComponent<TimeControl>();
     }
 }
 

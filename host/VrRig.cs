@@ -21,15 +21,7 @@ public static class VrRig
     public static GameObject Build(Vector3 ground = default(Vector3))
     {
         VrDevice device = Device;
-        RaycastHit hit;
-        if (!Physics.Raycast(ground + Vector3.up * 0.5f, Vector3.down, out hit, 1f))
-        {
-            var floor = new GameObject("Floor");
-            floor.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-            floor.transform.position = ground + Vector3.down * 0.5f;
-        }
-        if (TimeControl.Instance == null)
-            new GameObject("TimeControl").AddComponent<TimeControl>();
+        PlayerRig.Ground(ground);
 
         if (MindController.Instance == null)
             new GameObject("MindController").AddComponent<MindController>();

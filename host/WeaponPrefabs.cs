@@ -4,7 +4,6 @@ using UnityEngine;
 
 public static class WeaponPrefabs
 {
-    private static GameObject assets;
 
     /// <summary>The pistol's pickup: 6 rounds, one bullet a shot.</summary>
     public static GameObject Pistol()
@@ -19,8 +18,8 @@ public static class WeaponPrefabs
     {
         ShotGun gun = GunWeapon<ShotGun>("Shotgun", 3);
         gun.attackDelay = 0.8f;
-        gun.CapsuleStart = Child(gun.muzzle.parent, "CapsuleStart", new Vector3(0f, 0f, -0.3f)).transform;
-        gun.CapsuleEnd = Child(gun.muzzle.parent, "CapsuleEnd", new Vector3(0f, 0f, 0.3f)).transform;
+        gun.CapsuleStart = Prefabs.Child(gun.muzzle.parent, "CapsuleStart", new Vector3(0f, 0f, -0.3f)).transform;
+        gun.CapsuleEnd = Prefabs.Child(gun.muzzle.parent, "CapsuleEnd", new Vector3(0f, 0f, 0.3f)).transform;
         return GunPickupFor(gun, "ShotgunPickup");
     }
 
@@ -47,7 +46,7 @@ public static class WeaponPrefabs
         blastwave.AddComponent<MeshRenderer>();
 
         var grenadeObject = Asset("HandGrenade");
-        Child(grenadeObject.transform, "Container", Vector3.zero).AddComponent<MeshRenderer>();
+        Prefabs.Child(grenadeObject.transform, "Container", Vector3.zero).AddComponent<MeshRenderer>();
         HandGrenade grenade = grenadeObject.AddComponent<HandGrenade>();
         grenadeObject.AddComponent<Explosive>().blastwavePrefab = blastwave;
 
@@ -70,12 +69,12 @@ public static class WeaponPrefabs
         swingTrail.AddComponent<TrailController>();
 
         var katanaObject = Asset("Katana");
-        GameObject container = Child(katanaObject.transform, "Container", Vector3.zero);
+        GameObject container = Prefabs.Child(katanaObject.transform, "Container", Vector3.zero);
         container.AddComponent<MeshRenderer>();
         Katana katana = katanaObject.AddComponent<Katana>();
         katana.attackingPlaneRange = 2f;
         katana.SwingTrailPrefab = swingTrail;
-        katana.TrailSocket = Child(container.transform, "TrailSocket", new Vector3(0f, 0f, 0.8f)).transform;
+        katana.TrailSocket = Prefabs.Child(container.transform, "TrailSocket", new Vector3(0f, 0f, 0.8f)).transform;
 
         GameObject pickupObject = PickupObject("KatanaPickup", new Vector3(0.05f, 0.1f, 1f));
         pickupObject.layer = LayerMask.NameToLayer("KatanaPickup");
@@ -83,7 +82,7 @@ public static class WeaponPrefabs
         pickup.gunPrefab = katanaObject;
         katana.throwawayModel = pickup;
 
-        GameObject blade = Child(pickupObject.transform, "Blade", Vector3.zero);
+        GameObject blade = Prefabs.Child(pickupObject.transform, "Blade", Vector3.zero);
         blade.layer = LayerMask.NameToLayer("Pickups");
         BoxCollider bladeTrigger = blade.AddComponent<BoxCollider>();
         bladeTrigger.size = new Vector3(0.05f, 0.1f, 1f);
@@ -95,8 +94,8 @@ public static class WeaponPrefabs
 
         KatanaSticker sticker = pickupObject.AddComponent<KatanaSticker>();
         sticker.KatanaPickup = pickup;
-        sticker.RaycastStart = Child(pickupObject.transform, "RaycastStart", new Vector3(0f, 0f, -0.1f)).transform;
-        sticker.RaycastEnd = Child(pickupObject.transform, "RaycastEnd", new Vector3(0f, 0f, 0.6f)).transform;
+        sticker.RaycastStart = Prefabs.Child(pickupObject.transform, "RaycastStart", new Vector3(0f, 0f, -0.1f)).transform;
+        sticker.RaycastEnd = Prefabs.Child(pickupObject.transform, "RaycastEnd", new Vector3(0f, 0f, 0.6f)).transform;
         return pickupObject;
     }
 
@@ -123,14 +122,14 @@ public static class WeaponPrefabs
         pickup.attackDelay = 0.5f;
         pickup.weaponContainerPosition = new Vector3(0.25f, -0.2f, 0.4f);
 
-        GameObject shattered = Child(pickupObject.transform, "Shattered", Vector3.zero);
+        GameObject shattered = Prefabs.Child(pickupObject.transform, "Shattered", Vector3.zero);
         shattered.AddComponent<FracturedObject>();
         for (int i = 0; i < chunks; i++)
         {
-            GameObject chunk = Child(shattered.transform, "Chunk" + i, new Vector3(0f, 0f, 0.3f * i));
+            GameObject chunk = Prefabs.Child(shattered.transform, "Chunk" + i, new Vector3(0f, 0f, 0.3f * i));
             chunk.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.3f);
             chunk.AddComponent<ShardsChunk>();
-            GameObject shard = Child(chunk.transform, "Shard", Vector3.zero);
+            GameObject shard = Prefabs.Child(chunk.transform, "Shard", Vector3.zero);
             shard.AddComponent<MeshRenderer>();
             shard.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 0.1f);
             shard.AddComponent<Rigidbody>().isKinematic = true;
@@ -182,13 +181,13 @@ public static class WeaponPrefabs
     private static T GunWeapon<T>(string name, int ammo) where T : Gun
     {
         GameObject gunObject = Asset(name);
-        GameObject container = Child(gunObject.transform, "Container", Vector3.zero);
+        GameObject container = Prefabs.Child(gunObject.transform, "Container", Vector3.zero);
         container.AddComponent<MeshRenderer>();
         T gun = gunObject.AddComponent<T>();
         gun.ammoMin = ammo;
         gun.ammoMax = ammo;
         gun.bulletPrefab = Bullet(name + "Bullet");
-        gun.muzzle = Child(container.transform, "Muzzle", new Vector3(0f, 0f, 0.3f)).transform;
+        gun.muzzle = Prefabs.Child(container.transform, "Muzzle", new Vector3(0f, 0f, 0.3f)).transform;
         return gun;
     }
 
@@ -212,7 +211,7 @@ public static class WeaponPrefabs
         Rigidbody body = pickupObject.AddComponent<Rigidbody>();
         body.isKinematic = true;
         body.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
-        Child(pickupObject.transform, "Model", Vector3.zero).AddComponent<MeshRenderer>();
+        Prefabs.Child(pickupObject.transform, "Model", Vector3.zero).AddComponent<MeshRenderer>();
         return pickupObject;
     }
 
@@ -235,21 +234,6 @@ public static class WeaponPrefabs
 
     private static GameObject Asset(string name)
     {
-        if (assets == null)
-        {
-            assets = new GameObject("WeaponPrefabs");
-            assets.SetActive(false);
-        }
-        var asset = new GameObject(name);
-        asset.transform.SetParent(assets.transform, false);
-        return asset;
-    }
-
-    private static GameObject Child(Transform parent, string name, Vector3 localPosition)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent, false);
-        child.transform.localPosition = localPosition;
-        return child;
+        return Prefabs.Asset("WeaponPrefabs", name);
     }
 }
