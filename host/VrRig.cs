@@ -224,7 +224,7 @@ public class VrReadout : MonoBehaviour
         string text = "time scale " + Time.timeScale.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
             + " | left hand: " + Held(avatar.LeftController) + " | right hand: " + Held(avatar.RightController)
             + " | enemies: " + (BriraroAiManager.CURRENT != null ? BriraroAiManager.CURRENT.controllers.Count : 0);
-        if (text == shown)
+        if (text == shown && Time.frameCount % 30 != 0)
             return;
         shown = text;
         Console.Out.Write("\u001b7\u001b[25;1H\u001b[2K" + text + "\u001b8");
