@@ -95,9 +95,10 @@ public class LevelTests
     }
 
     [Fact]
-    public void EnemyCountStepsWaitForTheEnemiesToFall()
+    public void EnemyCountStepsWaitForTheEnemiesToFallAndTheLastWinsTheLevel()
     {
         Run.Start("Nothing");
+        PlayerRig.Build();
         new GameObject("AI").AddComponent<BriraroAiManager>();
         var enemies = new List<GameObject>();
         for (int i = 0; i < 2; i++)
@@ -113,9 +114,11 @@ public class LevelTests
         Object.Destroy(enemies[0]);
         Run.Seconds(0.3f);
         Assert.True(wave.Spawned);
+        Assert.Equal(PlayerState.None, PlayerActionsBase.Instance.state);
         Object.Destroy(enemies[1]);
         Run.Seconds(0.3f);
         Assert.Equal("Nothing", Application.loadedLevelName);
+        Assert.Equal(PlayerState.LevelWin, PlayerActionsBase.Instance.state);
     }
 
     [Fact]

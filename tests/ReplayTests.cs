@@ -26,7 +26,7 @@ public class ReplayTests
             Directory.Delete(Folder, true);
         Run.Start(Level, replays: true);
         Play(2f);
-        // The win the level's code would set: the capture ends once the level is finished.
+        // The win, as the level's KillemAllEnding sets it: the capture ends once the level is finished.
         PlayerActionsBase.Instance.state = PlayerState.LevelWin;
         for (int i = 0; i < 400 && ReplayManager.Instance.IsCapturing; i++)
             Play(Run.Frame);
