@@ -333,4 +333,20 @@ public class VrTests
         Run.Seconds(1f);
         Assert.False(PlayerActions.Instance.Immortality);
     }
+
+    [Fact]
+    public void ShatteringALevelsPyramidLoadsThatLevel()
+    {
+        StartVr();
+        var selector = new GameObject("LevelSelect").AddComponent<LevelSelect>();
+        selector.LevelName = "OilTank2";
+        var pyramid = new GameObject("Pyramid");
+        pyramid.transform.SetParent(selector.transform, false);
+        ThrowableItem item = pyramid.AddComponent<ThrowableItem>();
+        selector.Initialize();
+        item.Shatter(true);
+        Run.Seconds(0.2f);
+        Assert.Equal("OilTank2", Application.loadedLevelName);
+        Assert.True(LevelSelect.LevelLoaded);
+    }
 }
