@@ -4,7 +4,6 @@ using UnityEngine;
 
 public static class WeaponPrefabs
 {
-
     /// <summary>The pistol's pickup: 6 rounds, one bullet a shot.</summary>
     public static GameObject Pistol()
     {
