@@ -81,7 +81,7 @@ public static class Scenes
         string[] flowNames = data.Descendants("Level").Where(l => (string)l.Attribute("scene") == sceneName)
             .Select(l => (string)l.Attribute("flowControl") ?? "LevelFlowControl").Distinct().ToArray();
         // A VR level scene (its name holds "VR"; GameData lists none) runs its own timeline with the VR player.
-        bool vr = flowNames.Length == 0 && sceneName.Contains("VR");
+        bool vr = flowNames.Length == 0 && (sceneName.Contains("VR") || _vrScenesNamedOtherwise.Contains(sceneName));
         if (vr)
             flowNames = new[] { "LevelFlowControl" };
         Type[] timelines = flowNames.Select(flowName => TimelineOf(sceneName, flowName)).ToArray();
@@ -115,12 +115,16 @@ public static class Scenes
         return true;
     }
 
+    // VR level scenes without "VR" in their name: barAlpha (its timeline counts the main VR scene's level loads).
+    private static readonly string[] _vrScenesNamedOtherwise = { "barAlpha" };
+
+    // A timeline class may also bear the scene's own name (CageFight_VR).
     private static Type TimelineOf(string sceneName, string flowName)
     {
         sceneName = sceneName.Replace("#", "").Replace(' ', '_');
         string variant = flowName.Substring("LevelFlowControl".Length);
         string[] names = variant.Length == 0
-            ? new[] { sceneName + "FlowControl" }
+            ? new[] { sceneName + "FlowControl", sceneName }
             : new[] { sceneName + "FlowControlVariant" + variant, sceneName + "FlowControlVariant" + variant.Replace("Level", ""),
                 sceneName + "FlowControlVariant_" + variant.Replace("Level", "") };
         return _gameTypes.FirstOrDefault(t => names.Contains(t.Name) && typeof(LevelTimeline).IsAssignableFrom(t));

@@ -16,7 +16,8 @@ public static class VrRig
     /// (VrHandController, punch, mind death wave component and a Touch or Vive model for each side, with its snap
     /// point, socket, tracked body and hand model), the systems VrGame creates (tracking, input, haptics with the
     /// presets the game plays, mind death wave, throw thresholds, the main VR scene) and the VR levels' list
-    /// (LevelSetupVR, one entry per VR level scene) and the word display (MindController). The keys move the tracked head and hands (VrKeyTracking).
+    /// (LevelSetupVR, one entry per VR level scene), the word display (MindController) and the VR shaders' values
+    /// (GlobalVRShaderValueControl). The keys move the tracked head and hands (VrKeyTracking).
     /// </summary>
     public static GameObject Build(Vector3 ground = default(Vector3))
     {
@@ -25,6 +26,8 @@ public static class VrRig
 
         if (MindController.Instance == null)
             new GameObject("MindController").AddComponent<MindController>();
+        if (GlobalVRShaderValueControl.Instance == null)
+            new GameObject("GlobalVRShaderValueControl").AddComponent<GlobalVRShaderValueControl>();
         var levels = new GameObject("LevelSetupVR").AddComponent<LevelSetupVR>();
         levels.LevelsInfo = typeof(LevelTimeline).Assembly.GetTypes()
             .Where(t => typeof(LevelTimeline).IsAssignableFrom(t) && t.Name.Contains("VR") && t.Name.EndsWith("FlowControl"))

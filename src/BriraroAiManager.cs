@@ -17,6 +17,12 @@ public class BriraroAiManager : MonoBehaviour
     public List<BriraroAiSpawner> spawners = new List<BriraroAiSpawner>();
 
     /// <summary>
+    /// How many enemies may run at full detail at once (a level lowers it when many are up); the AI here has no lower
+    /// detail, so the value is only held.
+    /// </summary>
+    public int MaxNumberOfHighQualityAI;
+
+    /// <summary>
     /// Shown for a moment each time an enemy is killed; empty shows nothing.
     /// </summary>
     public string TextOnEnemyKill = string.Empty;

@@ -54,6 +54,19 @@ public class LevelSetupVR : MonoBehaviourSingleton<LevelSetupVR>
 
     public void LoadLevelInternal(string levelName)
     {
+        if (OmniVRMainScene.Instance != null)
+        {
+            OmniVRMainScene.Instance.LoadedLevelsCounter++;
+        }
         SceneManager.LoadScene(levelName);
+    }
+
+    /// <summary>
+    /// Loads the level at once. The three flags are taken as the callers give them; what they changed can't be worked
+    /// out from the callers, so they change nothing here.
+    /// </summary>
+    public void LoadLevelInternal(string levelName, bool flag1, bool flag2, bool flag3)
+    {
+        LoadLevelInternal(levelName);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DG.Tweening;
 using NodeCanvas;
 using UnityEngine;
 using Utilities.CameraEffects;
@@ -430,6 +431,216 @@ public class LevelTimeline : MonoBehaviour
     public LevelPhase IntroTextSegway(string text)
     {
         return ImplementedAction(() => flow.IntroTextSegway(text)).Name("IntroTextSegway");
+    }
+
+    /// <summary>
+    /// The in-between place a VR level starts in: its objects and the activator item (with the label beside it, if
+    /// any) are shown while the level itself is hidden (its loading progress is 0).
+    /// </summary>
+    public LevelPhase PrepareZwischenplatz(GameObject zwischenplatzObjects, GunPickup activator, string label = null)
+    {
+        return ExecuteFunction(() =>
+        {
+            zwischenplatzActivator = activator;
+            SetActive(zwischenplatzObjects, true);
+            if (activator != null)
+            {
+                activator.gameObject.SetActive(true);
+                if (label != null)
+                {
+                    SpawnVRTextInWorld(label, activator.transform);
+                }
+            }
+            if (GlobalVRShaderValueControl.Instance != null)
+            {
+                GlobalVRShaderValueControl.Instance.GlobalVRLoadingProgress = 0f;
+            }
+        }).Name("PrepareZwischenplatz " + Label(zwischenplatzObjects));
+    }
+
+    /// <summary>
+    /// Waits until the player takes the in-between place's activator item.
+    /// </summary>
+    public LevelPhase WaitForZwischenplatzActivation()
+    {
+        return NewPhase().Name("WaitForZwischenplatzActivation")
+            .EndCondition(() => zwischenplatzActivator != null && zwischenplatzActivator.IsPickedUp);
+    }
+
+    /// <summary>
+    /// The level appears around the player's head (its loading progress goes to 1); the effect plays the camera's
+    /// "ExitZwischenplatz" effect, the counterpart of "EnterZwischenplatz".
+    /// </summary>
+    public LevelPhase ExitZwischenplatz(bool effect)
+    {
+        return ExecuteFunction(() =>
+        {
+            if (GlobalVRShaderValueControl.Instance != null)
+            {
+                if (VrTrackingSystem.Avatar != null)
+                {
+                    GlobalVRShaderValueControl.Instance.GlobalVRLoadingEpicentrum = VrTrackingSystem.Avatar.Head.position;
+                }
+                GlobalVRShaderValueControl.Instance.GlobalVRLoadingProgress = 1f;
+            }
+            if (effect)
+            {
+                CameraEffectsManager.Instance["ExitZwischenplatz"].Play();
+            }
+        }).Name("ExitZwischenplatz");
+    }
+
+    /// <summary>
+    /// The level starts once the in-between place's item is taken.
+    /// </summary>
+    public LevelPhase PrepareZwischenplatzAndWaitForActivation(GameObject zwischenplatzObjects, GunPickup activator, string label = null)
+    {
+        PrepareZwischenplatz(zwischenplatzObjects, activator, label);
+        WaitForZwischenplatzActivation();
+        return ExitZwischenplatz(true);
+    }
+
+    /// <summary>
+    /// In the in-between place, a pyramid that takes the player back to the hacker room when it is shattered.
+    /// </summary>
+    public LevelPhase CreateReturnPyramid(GameObject zwischenplatzObjects)
+    {
+        return ExecuteFunction(() =>
+        {
+            if (zwischenplatzObjects == null)
+            {
+                return;
+            }
+            LevelSelect selector = new GameObject("ReturnPyramid").AddComponent<LevelSelect>();
+            selector.transform.SetParent(zwischenplatzObjects.transform, false);
+            selector.LevelName = "HackerRoomVR";
+            GameObject pyramid = new GameObject("Pyramid");
+            pyramid.transform.SetParent(selector.transform, false);
+            pyramid.AddComponent<BoxCollider>();
+            pyramid.AddComponent<ThrowableItem>();
+            selector.Initialize();
+        }).Name("CreateReturnPyramid");
+    }
+
+    /// <summary>
+    /// Waits for the pickup to be taken (or gone), then loads the VR level; without a pickup it loads at once.
+    /// </summary>
+    public LevelPhase LoadLevelVR(string levelName, GunPickup trigger)
+    {
+        bool wired = trigger != null;
+        return NewPhase().Name("LoadLevelVR " + levelName)
+            .EndCondition(() => !wired || trigger == null || trigger.IsPickedUp)
+            .OnEnd(() => MonoBehaviourSingleton<LevelSetupVR>.Instance.LoadLevelInternal(levelName));
+    }
+
+    public LevelPhase JumpToCfiszenplac(string levelName)
+    {
+        return LoadLevelVR(levelName, null).Name("JumpToCfiszenplac " + levelName);
+    }
+
+    /// <summary>
+    /// Shows the words of a text group, its children in order (each child's name is its word, at the child's place),
+    /// one after another.
+    /// </summary>
+    public void RunTextGroup(GameObject group)
+    {
+        if (group == null)
+        {
+            return;
+        }
+        group.SetActive(true);
+        MindControlSequence sequence = MonoBehaviourSingleton<MindController>.Instance.Sequence();
+        foreach (Transform word in group.transform)
+        {
+            sequence.AddWord(word.name, MindControlWord.BaseDuration).SetPointAndNormal(word.position, Vector3.zero);
+        }
+    }
+
+    public LevelPhase DisplayTextGroup(GameObject group)
+    {
+        return ExecuteFunction(() => RunTextGroup(group)).Name("DisplayTextGroup " + Label(group));
+    }
+
+    /// <summary>
+    /// The look-at marker grows to full size; once the player's head looks at it, the player is teleported to the
+    /// destination and the given enemies come in. The last flag is taken as the callers give it; what it changed
+    /// can't be worked out from them, so it changes nothing here.
+    /// </summary>
+    public LevelPhase WaitUntilPlayerLooksAtObjectAndTeleport(GameObject lookAt, GameObject destination, GameObject enemies = null, bool flag = true)
+    {
+        return NewPhase().Name("WaitUntilPlayerLooksAtObjectAndTeleport " + Label(lookAt))
+            .OnStart(() =>
+            {
+                if (lookAt != null)
+                {
+                    lookAt.transform.DOScale(1f, 0.5f).SetEase(Ease.OutBack).SetUpdate(true);
+                }
+            })
+            .EndCondition(() => lookAt != null && VrTrackingSystem.Avatar != null && IsLookedAt(VrTrackingSystem.Avatar.Head, lookAt.transform))
+            .OnEnd(() =>
+            {
+                if (destination != null)
+                {
+                    Transform player = VrTrackingSystem.Avatar.transform;
+                    player.position = destination.transform.position;
+                    player.rotation = Quaternion.Euler(0f, destination.transform.eulerAngles.y, 0f);
+                }
+                SetActive(enemies, true);
+            });
+    }
+
+    /// <summary>
+    /// Waits until a hand of the player comes within the distance of the target, or at most the given real time.
+    /// </summary>
+    public LevelPhase WaitTillPlayerHandIsNearOrEnoughTimePassed(GameObject target, float distance, float seconds = 5f)
+    {
+        LevelPhase phase = NewPhase().Name("WaitTillPlayerHandIsNearOrEnoughTimePassed " + Label(target)).SetDuration(seconds);
+        phase.realtime = true;
+        return phase.EndCondition(() => phase.GetProgress() >= 1f || (target != null && VrTrackingSystem.Avatar != null
+            && (IsNear(VrTrackingSystem.Avatar.LeftController, target, distance) || IsNear(VrTrackingSystem.Avatar.RightController, target, distance))));
+    }
+
+    private static bool IsNear(VrHandController hand, GameObject target, float distance)
+    {
+        return hand != null && Vector3.Distance(hand.transform.position, target.transform.position) <= distance;
+    }
+
+    public LevelPhase StopSpeedrunChallenge()
+    {
+        return ExecuteFunction(() =>
+        {
+            if (ChallengeManager.InChallenge && ChallengeManager.Instance.GetCurrent() is SpeedrunChallenge)
+            {
+                ChallengeManager.Instance.GetCurrent().Stop();
+            }
+        }).Name("StopSpeedrunChallenge");
+    }
+
+    public LevelPhase TurnMindWaveOn()
+    {
+        return ExecuteFunction(() => MindDeathWaveSystem.SetActive(true)).Name("TurnMindWaveOn");
+    }
+
+    /// <summary>
+    /// A text in the world under the parent (shown while the parent is); its object is named after the text.
+    /// </summary>
+    public GameObject SpawnVRTextInWorld(string text, Transform parent)
+    {
+        GameObject textObject = new GameObject(text);
+        if (parent != null)
+        {
+            textObject.transform.SetParent(parent, false);
+        }
+        return textObject;
+    }
+
+    private GunPickup zwischenplatzActivator;
+
+    private const float LookAtAngle = 10f;
+
+    private static bool IsLookedAt(Transform head, Transform target)
+    {
+        return Vector3.Angle(head.forward, target.position - head.position) <= LookAtAngle;
     }
 
     protected int EnemyCount(bool withSpawners)

@@ -48,7 +48,7 @@ public class MindControlWord
         this.delay = delay;
     }
 
-    public MindControlWord AddWord(string word, float delay)
+    public MindControlWord AddWord(string word, float delay = 0f)
     {
         return sequence.AddWord(word, delay);
     }

@@ -9,6 +9,12 @@ namespace UnityEngine
         private Material[] _materials = { new Material((Shader)null) };
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
 
+        // No mesh is drawn here: the bounds are the renderer's point.
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
         public Material material
         {
             get { return _materials[0]; }
@@ -118,6 +124,13 @@ namespace UnityEngine
         public static void SetGlobalFloat(int nameID, float value)
         {
             globalFloats["#" + nameID] = value;
+        }
+
+        internal static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
+
+        public static void SetGlobalVector(string name, Vector4 value)
+        {
+            globalVectors[name] = value;
         }
 
         internal static readonly Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
