@@ -50,9 +50,12 @@ public class TimeControl : MonoBehaviourSingleton<TimeControl>
         return (SmoothInstantTimeShifter)Register(new SmoothInstantTimeShifter(smoothTime));
     }
 
-    public static InstantTimeShifter GetNewSimplifiedTimeShifter(float duration, float amount)
+    /// <summary>
+    /// A pulse: time runs by sw (the shift's weight) for duration seconds, by default the attack pulse's 0.05 s.
+    /// </summary>
+    public static InstantTimeShifter GetNewSimplifiedTimeShifter(float duration = 0.05f, float sw = 1f)
     {
-        return Register(new SimplifiedTimeShifter(duration, amount));
+        return Register(new SimplifiedTimeShifter(duration, sw));
     }
 
     public static void TerminateAllTimeShifters()
