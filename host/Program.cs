@@ -15,11 +15,10 @@ public static class Program
     {
         bool analytics = Array.IndexOf(args, "--analytics") >= 0;
         args = Array.FindAll(args, a => a != "--analytics");
-        EngineLoop.SceneBuilder = analytics ? (Action<string>)BuildWithMoment : Scenes.Build;
+        EngineLoop.SceneBuilder = analytics ? (Action<string>)BuildWithAnalytics : Scenes.Build;
         EngineLoop.LoadFirstScene(args.Length > 0 ? args[0] : "PCFirst");
         if (analytics)
         {
-            new GameObject("Eltalin").AddComponent<ObdaDex.Misc.Eltalin_Basic>().QuitOnEscape = false;
             Console.CancelKeyPress += (sender, e) =>
             {
                 e.Cancel = true;
@@ -50,11 +49,14 @@ public static class Program
         }
     }
 
-    // With analytics on, a level scene also holds the SDK's moment recorder at the player's head: the level's start is
-    // recorded as a moment (with an action of the same name) when the player is there.
-    private static void BuildWithMoment(string sceneName)
+    // With analytics on, the first scene holds the session (Eltalin_Basic), and a level scene also holds the SDK's moment
+    // recorder at the player's head: the level's start is recorded as a moment (with an action of the same name) when
+    // the player is there.
+    private static void BuildWithAnalytics(string sceneName)
     {
         Scenes.Build(sceneName);
+        if (!ObdaDex.Eltalin.IsActive())
+            new GameObject("Eltalin").AddComponent<ObdaDex.Misc.Eltalin_Basic>().QuitOnEscape = false;
         if (Camera.main == null || GameObject.FindWithTag("Player") == null)
             return;
         var recorder = new GameObject("MomentRecorder").AddComponent<ObdaDex.Examples.Eltalin_MomentRecorder>();

@@ -60,6 +60,8 @@ public class AnalyticsCollector : IDisposable
             if (known)
                 Store(endpoint, json);
             context.Response.StatusCode = known ? 200 : 404;
+            // Each record on a connection of its own: the listener drops idle connections that a client would reuse.
+            context.Response.KeepAlive = false;
             context.Response.Close();
         }
     }
