@@ -22,7 +22,7 @@ public static class EndlessArena
 
     /// <summary>
     /// Builds the object named "EndlessControl" (LevelSetup tells an arena by it), the summary camera, the console
-    /// the modifiers are typed on, the enemy register and the spawner of armed enemies (one a second while fewer are
+    /// the modifiers are typed on and the spawner of armed enemies (one a second while fewer are
     /// alive than the wave allows) whose waves EndlessWaveManager grows.
     /// </summary>
     public static void Build()
@@ -33,8 +33,6 @@ public static class EndlessArena
         summaryCamera.AddComponent<Camera>();
         if (Prompter.CURRENT == null)
             new GameObject("Prompter").AddComponent<Prompter>();
-        if (BriraroAiManager.CURRENT == null)
-            new GameObject("AI").AddComponent<BriraroAiManager>();
         var spawner = new GameObject("EnemySpawner");
         spawner.SetActive(false);
         spawner.transform.position = new Vector3(0f, 0f, 12f);

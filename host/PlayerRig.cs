@@ -172,12 +172,18 @@ public class TimeScaleReadout : MonoBehaviour
 {
     private string shown;
 
+    // The line's text; null shows nothing yet.
+    protected virtual string Text()
+    {
+        return "time scale " + Time.timeScale.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+    }
+
     private void Update()
     {
         if (Console.IsOutputRedirected)
             return;
-        string text = "time scale " + Time.timeScale.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-        if (text == shown && Time.frameCount % 30 != 0)
+        string text = Text();
+        if (text == null || (text == shown && Time.frameCount % 30 != 0))
             return;
         shown = text;
         Console.Out.Write("\u001b7\u001b[25;1H\u001b[2K" + text + "\u001b8");

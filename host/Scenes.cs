@@ -89,16 +89,19 @@ public static class Scenes
         if (timelines.All(t => t == null) && !arena)
             return false;
         if (vr)
+        {
             VrRig.Build();
+        }
         else
+        {
             PlayerRig.Build();
-        if (!vr)
             ReplayRig.Build();
-        if (arena)
-            EndlessArena.Build();
+        }
         if (BriraroAiManager.CURRENT == null)
             new GameObject("BriraroAiManager").AddComponent<BriraroAiManager>();
         new GameObject("AIEnvironment").AddComponent<AIEnvironment>();
+        if (arena)
+            EndlessArena.Build();
         var container = new GameObject("FlowControl");
         container.tag = "FlowControl";
         for (int i = 0; i < flowNames.Length; i++)

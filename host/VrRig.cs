@@ -215,23 +215,15 @@ public class VrKeyTracking : MonoBehaviour
 /// Shows the time scale, what each hand holds (with a gun's rounds) and the enemies left on the console line under the
 /// terminal's screen (only when the console is a terminal).
 /// </summary>
-public class VrReadout : MonoBehaviour
+public class VrReadout : TimeScaleReadout
 {
-    private string shown;
-
-    private void Update()
+    protected override string Text()
     {
         VrPlayerAvatar avatar = GetComponent<VrPlayerAvatar>();
-        if (Console.IsOutputRedirected || avatar.LeftController == null)
-            return;
-        string text = "time scale " + Time.timeScale.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
-            + " | left hand: " + Held(avatar.LeftController) + " | right hand: " + Held(avatar.RightController)
+        if (avatar.LeftController == null)
+            return null;
+        return base.Text() + " | left hand: " + Held(avatar.LeftController) + " | right hand: " + Held(avatar.RightController)
             + " | enemies: " + (BriraroAiManager.CURRENT != null ? BriraroAiManager.CURRENT.controllers.Count : 0);
-        if (text == shown && Time.frameCount % 30 != 0)
-            return;
-        shown = text;
-        Console.Out.Write("\u001b7\u001b[25;1H\u001b[2K" + text + "\u001b8");
-        Console.Out.Flush();
     }
 
     private static string Held(VrHandController hand)

@@ -527,9 +527,8 @@ public class LevelTimeline : MonoBehaviour
     /// </summary>
     public LevelPhase LoadLevelVR(string levelName, GunPickup trigger)
     {
-        bool wired = trigger != null;
         return NewPhase().Name("LoadLevelVR " + levelName)
-            .EndCondition(() => !wired || trigger == null || trigger.IsPickedUp)
+            .EndCondition(() => trigger == null || trigger.IsPickedUp)
             .OnEnd(() => MonoBehaviourSingleton<LevelSetupVR>.Instance.LoadLevelInternal(levelName));
     }
 
@@ -649,13 +648,7 @@ public class LevelTimeline : MonoBehaviour
         {
             return 0;
         }
-        int count = BriraroAiManager.CURRENT.GetCurrentEnemyCount();
-        if (withSpawners)
-        {
-            BriraroAiManager.CURRENT.spawners.RemoveAll(s => s == null);
-            count += BriraroAiManager.CURRENT.spawners.FindAll(s => s.isActiveAndEnabled).Count;
-        }
-        return count;
+        return withSpawners ? BriraroAiManager.CURRENT.GetEnemyCountWithSpawners() : BriraroAiManager.CURRENT.GetCurrentEnemyCount();
     }
 
     /// <summary>

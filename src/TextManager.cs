@@ -339,25 +339,29 @@ public class TextManager : MonoBehaviour
     // parts on lines of their own.
     private void LateUpdate()
     {
-        if (staticVisible && SHGUI.Instance != null && (!staticBlinking || Time.unscaledTime % 1f < 0.5f))
+        if (SHGUI.Instance == null)
+        {
+            return;
+        }
+        if (staticVisible && (!staticBlinking || Time.unscaledTime % 1f < 0.5f))
         {
             string[] staticLines = staticText.Split(';', '|');
             for (int i = 0; i < staticLines.Length; i++)
             {
-                SHGUI.Instance.DrawText(staticLines[i], SHGUI.Instance.GetCenterX(staticLines[i]), 1 + i, 'w', 1f, ' ', false, false);
+                DrawCentred(staticLines[i], 1 + i, 1f);
             }
         }
         if (UpdateSubUpTitlesVisibility)
         {
             subUptitlesVisible = true;
         }
-        if (subUptitlesVisible && SHGUI.Instance != null)
+        if (subUptitlesVisible)
         {
-            SHGUI.Instance.DrawText(uptitle, SHGUI.Instance.GetCenterX(uptitle), 0, 'w', 1f, ' ', false, false);
-            SHGUI.Instance.DrawText(subtitle, SHGUI.Instance.GetCenterX(subtitle), SHGUI.Instance.resolutionY - 2, 'w', 1f, ' ', false, false);
-            SHGUI.Instance.DrawText(subtitle2, SHGUI.Instance.GetCenterX(subtitle2), SHGUI.Instance.resolutionY - 1, 'w', 1f, ' ', false, false);
+            DrawCentred(uptitle, 0, 1f);
+            DrawCentred(subtitle, SHGUI.Instance.resolutionY - 2, 1f);
+            DrawCentred(subtitle2, SHGUI.Instance.resolutionY - 1, 1f);
         }
-        if (shownText == null || SHGUI.Instance == null)
+        if (shownText == null)
         {
             return;
         }
@@ -365,8 +369,13 @@ public class TextManager : MonoBehaviour
         int top = SHGUI.Instance.GetCenterY() - lines.Length / 2;
         for (int i = 0; i < lines.Length; i++)
         {
-            SHGUI.Instance.DrawText(lines[i], SHGUI.Instance.GetCenterX(lines[i]), top + i, 'w', mainTextAlpha, ' ', false, false);
+            DrawCentred(lines[i], top + i, mainTextAlpha);
         }
+    }
+
+    private static void DrawCentred(string text, int y, float fade)
+    {
+        SHGUI.Instance.DrawText(text, SHGUI.Instance.GetCenterX(text), y, 'w', fade, ' ', false, false);
     }
 
     private void Update()
