@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,21 +21,6 @@ public class IntermissionTests
     private static void Key(char c)
     {
         Run.Press(c == '\r' ? KeyCode.Return : KeyCode.A + (c - 'a'), c);
-    }
-
-    // A one-frame recorded text under the name, as the recordings the scripts load are stored.
-    private static string Recording(string name)
-    {
-        string file = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".bytes");
-        using (var writer = new BinaryWriter(File.Create(file)))
-        {
-            writer.Write((byte)0);
-            writer.Write(new byte[16]);
-            writer.Write((byte)6);
-            writer.Write(1);
-            writer.Write("[{\"color\":\"" + new string('z', 64 * 24) + "\"}]");
-        }
-        return file;
     }
 
     [Theory]
@@ -241,10 +225,8 @@ public class IntermissionTests
     [Fact]
     public void ClearingTheServerPlaysTheTunnelsAndClosesThemWhenDone()
     {
-        string recording = Recording("TunnelsLong");
         Run.Start("ClearingTheServer");
         Run.Seconds(1f);
-        File.Delete(recording);
         Assert.IsType<APPplayrecordedtext>(Run.Top);
         Assert.True(Until(() => SHGUI.Instance.views.Count == 0, 10f));
     }
@@ -254,10 +236,8 @@ public class IntermissionTests
     [InlineData('n', false)]
     public void SpoilersChoiceTakesItsBranchThenTheNextLevel(char answer, bool spoilers)
     {
-        string recording = Recording("Spoilers.01.TUNNELSPIPIRAMIDATEASE");
         Run.Start("Spoilers");
         Run.Seconds(0.1f);
-        File.Delete(recording);
         string next = LevelSetup.GetNextLevelInfo().SceneFileName;
         Assert.True(Until(() => Run.Screen.Contains("Spoilers.08.DO_YOU_WANT_MORE_MOTIVATION"), 20f));
         Run.Seconds(1f);
