@@ -100,6 +100,7 @@ public static class Scenes
         if (BriraroAiManager.CURRENT == null)
             new GameObject("BriraroAiManager").AddComponent<BriraroAiManager>();
         new GameObject("AIEnvironment").AddComponent<AIEnvironment>();
+        new GameObject("Pause").AddComponent<Pause>();
         if (arena)
             EndlessArena.Build();
         var container = new GameObject("FlowControl");

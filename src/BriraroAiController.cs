@@ -66,6 +66,8 @@ public class BriraroAiController : BriraroAiControllerBase
     private Pickup lastDroppedWeapon;
     private Vector3 bodyFocus;
     private bool hasBodyFocus;
+    private GameObject injectedSubTree;
+    private bool scripted;
 
     public bool IsDead { get; private set; }
 
@@ -144,6 +146,12 @@ public class BriraroAiController : BriraroAiControllerBase
 
     private void Think()
     {
+        if (scripted)
+        {
+            StopMoving();
+            IsAiming = false;
+            return;
+        }
         if (stunned)
         {
             StopMoving();
@@ -377,6 +385,22 @@ public class BriraroAiController : BriraroAiControllerBase
     public Vector3 GetBodyPosition()
     {
         return transform.position;
+    }
+
+    /// <summary>
+    /// A scripted behaviour (the sub tree object, placed under the enemy and named after its slot) takes the place of
+    /// the enemy's own choices from the next reevaluation: the enemy no longer walks, aims or attacks by itself.
+    /// </summary>
+    public void InjectSubTree(string slot, GameObject subTree)
+    {
+        injectedSubTree = Instantiate(subTree, transform);
+        injectedSubTree.name = slot;
+        injectedSubTree.SetActive(true);
+    }
+
+    public void ReevaluateBehaviourTreeNextFrame()
+    {
+        scripted = injectedSubTree != null;
     }
 
     public Quaternion GetBodyRotation()

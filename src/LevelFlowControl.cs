@@ -61,6 +61,29 @@ public class LevelFlowControl : MonoBehaviour
         LoadNextLevel();
     }
 
+    /// <summary>
+    /// Puts the app on top of the terminal on the first call; with wait, Running until the app has left it.
+    /// </summary>
+    public Status LaunchSHGUIApp(SHGUIview app, bool wait, bool hideBackground)
+    {
+        if (launchedApp != app)
+        {
+            launchedApp = app;
+            SHGUI.Instance.AddViewOnTop(app);
+        }
+        return wait && !app.remove && SHGUI.Instance.views.Contains(app) ? Status.Running : Status.Success;
+    }
+
+    private SHGUIview launchedApp;
+
+    /// <summary>
+    /// The level's intro as a view on the terminal, launched as an app is.
+    /// </summary>
+    public Status PlainTextIntro(SHGUIview intro, bool wait, bool hideBackground)
+    {
+        return LaunchSHGUIApp(intro, wait, hideBackground);
+    }
+
     public Status IntroTextSegway(string text)
     {
         TextManager.SetSubtitle(text);
@@ -310,7 +333,7 @@ public class LevelFlowControl : MonoBehaviour
     }
 
     /// <summary>
-    /// The level's win chant: the given number of "SUPER HOT" words, one per click.
+    /// The level's win chant: the given number of "SUPER HOT" words, one per click (a click replaces the word shown).
     /// </summary>
     public Status SuperHotSuperHotEndingClickThrough(int words)
     {
@@ -318,7 +341,11 @@ public class LevelFlowControl : MonoBehaviour
         {
             if (chantWords == 0 || ClickToContinue() == Status.Success)
             {
-                TextManager.DisplayQuick(chantWords % 2 == 0 ? "SUPER" : "HOT", 1f);
+                if (TextManager.THIS != null)
+                {
+                    TextManager.THIS.ClearOnlyMainText();
+                }
+                TextManager.DisplayQuick(chantPhrases[chantWords % chantPhrases.Length], chantWordTime);
                 chantWords++;
             }
             return Status.Running;
@@ -340,6 +367,32 @@ public class LevelFlowControl : MonoBehaviour
     }
 
     private int chantWords;
+
+    private string[] chantPhrases = { "SUPER", "HOT" };
+
+    private float chantWordTime = 1f;
+
+    /// <summary>
+    /// The win chant shows the text's '|'-separated phrases in turn instead of "SUPER" and "HOT", each for the given
+    /// real time.
+    /// </summary>
+    public void SetSuperHotOverridePhrases(string phrases, float wordTime)
+    {
+        string[] split = phrases.Split(new[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries);
+        if (split.Length > 0)
+        {
+            chantPhrases = split;
+        }
+        chantWordTime = wordTime;
+    }
+
+    public void TurnCrosshairOff()
+    {
+        if (Crosshair2D.Instance != null)
+        {
+            Crosshair2D.Instance.TurnOffRenderers();
+        }
+    }
 
     public void ReplaceStandardCamera(Camera camera)
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using NodeCanvas;
 using UnityEngine;
+using UnityEngine.UI;
 using Utilities.CameraEffects;
 
 /// <summary>
@@ -152,6 +153,22 @@ public class LevelTimeline : MonoBehaviour
     public LevelPhase Interpolator(string effectName)
     {
         return ExecuteFunction(() => CameraEffectsManager.Instance[effectName].Play()).Name("Interpolator " + effectName);
+    }
+
+    /// <summary>
+    /// The red text punch on the screen.
+    /// </summary>
+    public LevelPhase Punch()
+    {
+        return Interpolator("RedTextPunch");
+    }
+
+    /// <summary>
+    /// The text as a memory dump line: each character's code in hexadecimal, separated by spaces.
+    /// </summary>
+    public static string HexString(string text)
+    {
+        return string.Join(" ", Array.ConvertAll(text.ToCharArray(), c => ((int)c).ToString("X2")));
     }
 
     public LevelPhase StopAndResetInterpolator(string effectName)
@@ -309,32 +326,14 @@ public class LevelTimeline : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the text's '|'-separated segments one after another, each for wordDelay seconds; with wait, the phase
-    /// lasts until the last segment is shown.
+    /// Hands the text to the text manager, which shows its '|'-separated segments one after another, each for
+    /// wordDelay seconds; with wait, the phase lasts until the last segment is on screen.
     /// </summary>
     public LevelPhase DisplayText(string text, float wordDelay = 0.5f, bool wait = true)
     {
-        string[] segments = text.Split('|');
-        int shown = 0;
-        float next = 0f;
-        LevelPhase phase = NewPhase().Name("DisplayText " + text);
+        LevelPhase phase = NewPhase().Name("DisplayText " + text).OnStart(() => TextManager.DisplayQuick(text, wordDelay));
         phase.realtime = true;
-        phase.OnStart(() =>
-        {
-            shown = 0;
-            next = Time.unscaledTime;
-        });
-        phase.EndCondition(() =>
-        {
-            if (shown < segments.Length && Time.unscaledTime >= next)
-            {
-                TextManager.DisplayQuick(segments[shown], wordDelay);
-                shown++;
-                next = Time.unscaledTime + wordDelay;
-            }
-            return !wait || (shown >= segments.Length && Time.unscaledTime >= next);
-        });
-        return phase;
+        return phase.EndCondition(() => !wait || TextManager.THIS == null || TextManager.THIS.IsQueueEmpty());
     }
 
     public LevelPhase DisplayFigletTextAndDontWait(string text, float wordDelay, float pause, bool clear)
@@ -426,6 +425,82 @@ public class LevelTimeline : MonoBehaviour
             phase.EndCondition(() => app == null || app.remove || !SHGUI.Instance.views.Contains(app));
         }
         return phase;
+    }
+
+    /// <summary>
+    /// A memory dump on the terminal: the dump line repeated the given number of times (in hexadecimal when hex), then
+    /// the text; the view closes when all is printed, and with wait the phase lasts until then.
+    /// </summary>
+    public LevelPhase MemoryDump(int lines, bool hex, string text, string dump, bool wait)
+    {
+        APPscrollconsole console = new APPscrollconsole();
+        for (int i = 0; i < lines; i++)
+        {
+            console.AddTextToQueue(hex ? HexString(dump) : dump, 0.01f, 'w');
+        }
+        console.AddTextToQueue(text, 0.5f, 'w');
+        console.AddWait(1f);
+        console.AddAction(() => console.Kill());
+        return RunSHApp(console, wait).Name("MemoryDump " + text);
+    }
+
+    /// <summary>
+    /// Loads the screenshots of the Resources folder for a montage shown over the game view; the first is the current
+    /// one.
+    /// </summary>
+    public LevelPhase PrepareScreenshots(string resFolder)
+    {
+        return ExecuteFunction(() =>
+        {
+            screenshots = Resources.LoadAll<Texture2D>(resFolder);
+            screenshotIndex = 0;
+            if (screenshotImage == null)
+            {
+                screenshotImage = new GameObject("Screenshot").AddComponent<RawImage>();
+                screenshotImage.gameObject.SetActive(false);
+            }
+        }).Name("PrepareScreenshots " + resFolder);
+    }
+
+    /// <summary>
+    /// The screenshot is taken off the screen: the game view shows again, with the caption (the text shown before is
+    /// cleared first when clear).
+    /// </summary>
+    public LevelPhase ShowGameView(string caption, bool clear)
+    {
+        return ExecuteFunction(() =>
+        {
+            ShowCaption(caption, clear);
+            screenshotImage.gameObject.SetActive(false);
+        }).Name("ShowGameView");
+    }
+
+    /// <summary>
+    /// The current screenshot over the game view, with the caption, for the given real time (a negative time goes on
+    /// at once).
+    /// </summary>
+    public LevelPhase ShowCurrentScreenshot(string caption, bool clear, float delay = 0.1f)
+    {
+        LevelPhase phase = NewPhase().Name("ShowScreenshot " + caption).SetDuration(delay).OnStart(() =>
+        {
+            ShowCaption(caption, clear);
+            screenshotImage.texture = screenshots.Length > 0 ? screenshots[Mathf.Min(screenshotIndex, screenshots.Length - 1)] : null;
+            screenshotImage.gameObject.SetActive(true);
+        });
+        phase.realtime = true;
+        return phase;
+    }
+
+    public LevelPhase ShowNextScreenshot(string caption, bool clear)
+    {
+        LevelPhase phase = NewPhase().OnStart(() => screenshotIndex++).EndInstantly();
+        ShowCurrentScreenshot(caption, clear);
+        return phase;
+    }
+
+    public LevelPhase SwitchMonitorScreen(MonitorScreenDistributorSwitcher switcher, string distributorName)
+    {
+        return ExecuteFunction(() => switcher.SwitchDistributor(distributorName)).Name("SwitchMonitorScreen " + distributorName);
     }
 
     public LevelPhase IntroTextSegway(string text)
@@ -631,6 +706,22 @@ public class LevelTimeline : MonoBehaviour
             textObject.transform.SetParent(parent, false);
         }
         return textObject;
+    }
+
+    private Texture2D[] screenshots;
+    private int screenshotIndex;
+    private RawImage screenshotImage;
+
+    private static void ShowCaption(string caption, bool clear)
+    {
+        if (clear)
+        {
+            TextManager.THIS.Clear();
+        }
+        if (caption.Length > 0)
+        {
+            TextManager.DisplayQuick(caption, 1f);
+        }
     }
 
     private GunPickup zwischenplatzActivator;

@@ -106,6 +106,14 @@ public class TextManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The subtitle on the terminal, where every line of the text manager is drawn.
+    /// </summary>
+    public static void SetSHGUISubtitle(string text, bool force)
+    {
+        SetSubtitle(text, force);
+    }
+
+    /// <summary>
     /// Queued subtitles take turns, one every two seconds; with LoopSubtitles each goes back to the end of the
     /// queue after it was shown.
     /// </summary>

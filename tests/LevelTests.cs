@@ -172,4 +172,95 @@ public class LevelTests
         Assert.True(block == null);
         Assert.Equal(blocks - 1, piCyberSpaceDestructibleBlock.CubeCount);
     }
+
+    [Fact]
+    public void TheElevatorLeavesThroughAMemoryDumpThenTheNextLevelLoads()
+    {
+        Run.Start("BeltatixTraitorElevator_P");
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        bool dumped = false;
+        for (float t = 0f; t < 30f && Application.loadedLevelName != next; t += 0.5f)
+        {
+            Run.Seconds(0.5f);
+            dumped |= Run.Screen.Contains(LevelTimeline.HexString("NULL"));
+        }
+        Assert.True(dumped);
+        Assert.Equal(next, Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheDogsMontageShowsItsScreenshotsThenEachEscapeGoesOn()
+    {
+        Run.Start("TheyAreYourTools_C_2");
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoByUniqueSHName("TheyAreYourTools_C_2_Dog3");
+        Object.FindObjectOfType<LevelSetup>().SwitchToFlowControl("LevelFlowControlDog3");
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        bool watched = false;
+        GameObject screenshot = null;
+        for (float t = 0f; t < 60f && (screenshot == null || screenshot.activeSelf); t += 0.1f)
+        {
+            Run.Seconds(0.1f);
+            screenshot = GameObject.Find("Screenshot") ?? screenshot;
+            watched |= screenshot != null && screenshot.activeSelf && Run.Screen.Contains("WE_ARE_WATCHING");
+        }
+        Assert.True(watched);
+        Assert.False(screenshot.activeSelf);
+        for (int escape = 0; escape < 3; escape++)
+        {
+            Run.Seconds(30f);
+            Assert.Equal("TheyAreYourTools_C_2", Application.loadedLevelName);
+            Run.Press(KeyCode.Escape);
+        }
+        Run.Seconds(3f);
+        Assert.Equal(next, Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheChurchFlowScriptsTheLastEnemyWhoThenStopsComing()
+    {
+        Run.Start("BeltatixDarkAlley_P");
+        Run.Seconds(0.2f);
+        var church = new GameObject("Church").AddComponent<ZenrorenChurchFlowControl>();
+        church.LastEnemySubTree = new GameObject("Civilian");
+        BriraroAiController first = EnemyRig.Build(new Vector3(-2f, 0f, 8f));
+        BriraroAiController last = EnemyRig.Build(new Vector3(2f, 0f, 8f));
+        TimeControl.forcedTimeScale = 1f;
+        try
+        {
+            Run.Seconds(1f);
+            Assert.True(last.transform.position.z < 7.5f);
+            Assert.Equal(NodeCanvas.Status.Running, church.TurnLastOneIntoCivilian());
+            first.Kill();
+            Run.Seconds(0.1f);
+            Assert.Equal(NodeCanvas.Status.Success, church.TurnLastOneIntoCivilian());
+            Run.Seconds(0.1f);
+            Vector3 stopped = last.transform.position;
+            Run.Seconds(1f);
+            Assert.Equal(stopped, last.transform.position);
+        }
+        finally
+        {
+            TimeControl.forcedTimeScale = -1f;
+        }
+    }
+
+    [Fact]
+    public void AnAsciiObjectFadesOnceFocusedAndJumpsToFullDecayWhenUsed()
+    {
+        Run.Start("Nothing");
+        var glyph = new GameObject("Glyph");
+        var ascii = glyph.AddComponent<InteractiveObjectAscii>();
+        ascii.highlightedRenderers.Add(glyph.AddComponent<MeshRenderer>());
+        Material material = ascii.highlightedRenderers[0].materials[0];
+        Run.Seconds(1f);
+        Assert.Equal(0f, material.GetFloat("_AlphaDecay"));
+        Assert.Equal(1f, material.GetFloat("_PickupHighlight"));
+        ascii.SetFocus(true);
+        Run.Seconds(2f);
+        Assert.InRange(material.GetFloat("_AlphaDecay"), 0.09f, 0.11f);
+        ascii.Activate();
+        Run.Seconds(0.1f);
+        Assert.Equal(1f, material.GetFloat("_AlphaDecay"));
+        Assert.Equal(0f, material.GetFloat("_PickupHighlight"));
+    }
 }

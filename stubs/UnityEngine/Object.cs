@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         private static int _nextId = 1;
         private readonly int _id = _nextId++;
-        private string _name;
+        private string _name = "";
         internal bool destroyed;
 
         public virtual string name

@@ -20,6 +20,14 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string dir = Path.Combine(_root, path);
+            return Directory.Exists(dir)
+                ? Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).ToArray()
+                : new T[0];
+        }
+
         public static Object Load(string path, Type systemTypeInstance)
         {
             string dir = Path.Combine(_root, Path.GetDirectoryName(path) ?? "");

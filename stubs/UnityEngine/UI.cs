@@ -15,6 +15,11 @@ namespace UnityEngine.UI
     {
     }
 
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+    }
+
     public class Text : Graphic
     {
         public string text = "";
