@@ -113,6 +113,7 @@ public static class Scenes
             child.AddComponent<LevelFlowControl>();
             if (timelines[i] != null)
                 child.AddComponent(timelines[i]);
+            if (sceneName == "LevelTest#77 HackerRoom") child.AddComponent<HackerFlowControl>();
             if (flowNames[i] == "LevelFlowControl" && !(arena && LevelSetup.CurrentLevelInfo?.FlowControl != null))
                 child.SetActive(true);
         }

@@ -109,6 +109,18 @@ public class AudioManager : MonoBehaviourSingleton<AudioManager>
     }
 
     /// <summary>
+    /// Fades the "BGFader" channel back up to full volume over the time (real time).
+    /// </summary>
+    public void AudioFadeIntBGFader(float time = 1f)
+    {
+        if (mixerMaster == null || mixerMaster.audioMixer == null)
+        {
+            return;
+        }
+        StartCoroutine(FadeMixerFloat(mixerMaster.audioMixer, "BGFader", 0f, time));
+    }
+
+    /// <summary>
     /// Fades the mixer's "InterfaceBG" channel, which the terminal's background sound goes through, up to full
     /// volume over the time (real time).
     /// </summary>

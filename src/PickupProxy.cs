@@ -164,6 +164,39 @@ public class PickupProxy
         }
     }
 
+    /// <summary>
+    /// Lets go of the pickup where it is (undroppable or not): it is no longer held and falls under the pickups.
+    /// </summary>
+    public void Drop()
+    {
+        if (PickupObject == null)
+        {
+            return;
+        }
+        PickupObject.IsPickedUp = false;
+        Weapon weapon = Gun != null ? (Weapon)Gun : MeleeWeapon;
+        if (weapon != null)
+        {
+            weapon.WeaponDroped();
+        }
+        PickupObject.transform.SetParent(Folders.Pickups, true);
+        if (Rigidbody != null)
+        {
+            Rigidbody.isKinematic = false;
+        }
+    }
+
+    /// <summary>
+    /// A weapon pickup shatters (silent: without its sound); other pickups don't shatter.
+    /// </summary>
+    public void Shatter(bool silent)
+    {
+        if (WeaponPickup != null)
+        {
+            WeaponPickup.Shatter(silent);
+        }
+    }
+
     public void Throw()
     {
         if (WeaponPickup != null)

@@ -69,10 +69,18 @@ public class TextManager : MonoBehaviour
         AllowTextDisplay = true;
     }
 
+    /// <summary>
+    /// Queues the text's '|'-separated pieces, each shown for the duration; an empty text clears the main text.
+    /// </summary>
     public static void DisplayQuick(string text, float duration)
     {
         if (THIS == null || !THIS.AllowTextDisplay)
         {
+            return;
+        }
+        if (text.Length == 0)
+        {
+            THIS.ClearOnlyMainText();
             return;
         }
         foreach (string piece in text.Split('|'))

@@ -25,6 +25,14 @@ public class VRHeadset : SimplePickup
         MonoBehaviourSingleton<OmniVRMainScene>.Instance.IsHeadSetOnPlayersHead = true;
     }
 
+    /// <summary>
+    /// The headset appears in the scene, to be taken.
+    /// </summary>
+    public void Activate()
+    {
+        gameObject.SetActive(true);
+    }
+
     protected override void Update()
     {
         base.Update();

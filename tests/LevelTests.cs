@@ -60,6 +60,8 @@ public class LevelTests
             ExecuteFunction(() => Log.Add("waited " + Time.time));
             NewPhase().EndCondition(() => Open).OnEnd(() => Log.Add("opened"));
             WaitRealtime(0.5f);
+            DisplayText("", 2000f);
+            DisplayText("", 2000f);
             ExecuteFunction(() => Log.Add("last"));
         }
     }
