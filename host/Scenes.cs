@@ -117,19 +117,22 @@ public static class Scenes
             if (flowNames[i] == "LevelFlowControl" && !(arena && LevelSetup.CurrentLevelInfo?.FlowControl != null))
                 child.SetActive(true);
         }
+        if (CyberspaceRig.IsCyberspace(sceneName))
+            CyberspaceRig.Build(container.transform);
         return true;
     }
 
     // VR level scenes without "VR" in their name: barAlpha (its timeline counts the main VR scene's level loads).
     private static readonly string[] _vrScenesNamedOtherwise = { "barAlpha" };
 
-    // A timeline class may also bear the scene's own name (CageFight_VR).
+    // A timeline class may also bear the scene's own name (CageFight_VR); the VR hacker room's is its demo's
+    // (HackerRoomVRFlowControlDemoBackup).
     private static Type TimelineOf(string sceneName, string flowName)
     {
         sceneName = sceneName.Replace("#", "").Replace(' ', '_');
         string variant = flowName.Substring("LevelFlowControl".Length);
         string[] names = variant.Length == 0
-            ? new[] { sceneName + "FlowControl", sceneName }
+            ? new[] { sceneName + "FlowControl", sceneName, sceneName + "FlowControlDemoBackup" }
             : new[] { sceneName + "FlowControlVariant" + variant, sceneName + "FlowControlVariant" + variant.Replace("Level", ""),
                 sceneName + "FlowControlVariant_" + variant.Replace("Level", "") };
         return _gameTypes.FirstOrDefault(t => names.Contains(t.Name) && typeof(LevelTimeline).IsAssignableFrom(t));

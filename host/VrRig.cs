@@ -83,6 +83,7 @@ public static class VrRig
         body.center = new Vector3(0f, 0.9f, 0f);
         body.height = 1.8f;
         player.AddComponent<PlayerVR>();
+        player.AddComponent<PlayerActionsVR>();
         VrPlayerAvatar avatar = player.AddComponent<VrPlayerAvatar>();
         avatar.handPrefab = handController;
         avatar.hmdPrefab = head.GetComponent<VrHmdController>();

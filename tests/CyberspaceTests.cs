@@ -4,33 +4,18 @@ using UnityEngine;
 using Xunit;
 
 // Cyberspace levels: the server rounds (servers cleared one by one, then the tunnels to the next round) and the
-// cage's shaping and roar. No scene content ships: each test builds what the scene would hold (the flow control's
-// cyberspace part, the eraser and its blocks, the ambient, the camera's depth of field, the screen captures and an
-// enabled replay recorder, which the ASCII filter reads).
+// cage's shaping and roar. The host builds the scene's cyberspace parts (host/CyberspaceRig.cs); no layout ships, so
+// each test places the server blocks and sets the timeline's scene objects.
 public class CyberspaceTests
 {
+    // The replay recorder is on, as in the game (the ASCII filter reads it), but captures nothing by itself.
     private static T StartCyberspace<T>(string scene) where T : LevelTimeline
     {
         Run.Start(scene);
-        T level = UnityEngine.Object.FindObjectOfType<T>();
-        level.gameObject.AddComponent<CyberspaceFlowControl>();
-        piCyberSpaceEraser eraser = new GameObject("Eraser").AddComponent<piCyberSpaceEraser>();
-        eraser.mask = 1;
-        eraser.animateHoverMaterial = new Material((Shader)null);
-        eraser.particlesPrefab = new GameObject("Particles");
-        new GameObject("Ambient").AddComponent<SetLocalAmbient>();
         ReplaySetup replays = UnityEngine.Object.FindObjectOfType<ReplaySetup>();
         replays.CaptureType = ReplaySetup.ReplayType.MainCameraReplays;
         replays.AutostartReplayCaptureOnLevelLoad = false;
-        CameraManager.Instance.StandardCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.DepthOfField>();
-        foreach (string name in new[] { "AsciiCapture", "MonitorCapture" })
-        {
-            var capture = new GameObject(name);
-            capture.SetActive(false);
-            capture.AddComponent<ScreenCaptureToMonitorTexture>().Name = name;
-            capture.SetActive(true);
-        }
-        return level;
+        return UnityEngine.Object.FindObjectOfType<T>();
     }
 
     private static bool Until(Func<bool> condition, float seconds, bool pressEnter = false)

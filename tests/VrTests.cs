@@ -121,9 +121,26 @@ public class VrTests
     }
 
     [Fact]
+    public void AnEnemysPunchKillsTheVrPlayerAndTheLevelStartsAgainUnlessAHeadShotIsAwaited()
+    {
+        VrPlayerAvatar avatar = StartVr();
+        var player = (PlayerActionsVR)PlayerActionsBase.Instance;
+        player.WaitingForHeadshot = true;
+        TimeControl.forcedTimeScale = 1f;
+        Run.Seconds(4f);
+        Assert.Equal(PlayerState.None, player.state);
+        player.WaitingForHeadshot = false;
+        Run.Seconds(4f);
+        Assert.True(avatar == null);
+        Assert.Equal("VR_kitchen", Application.loadedLevelName);
+        Assert.NotSame(player, PlayerActionsBase.Instance);
+    }
+
+    [Fact]
     public void TwentyHitsOveruseTheHandUntilItCoolsDown()
     {
         VrPlayerAvatar avatar = StartVr();
+        Object.Destroy(Enemy().gameObject);
         TimeControl.forcedTimeScale = 1f;
         for (int i = 0; i < 19; i++)
             avatar.RightController.ApplyHit();
