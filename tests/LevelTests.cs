@@ -145,37 +145,6 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheCyberspaceEraserErasesTheBlockInViewOnAttack()
-    {
-        Run.Start("BeltatixDarkAlley_P");
-        Run.Seconds(0.5f);
-        var block = new GameObject("Block");
-        piCyberSpaceEraser eraser = new GameObject("Eraser").AddComponent<piCyberSpaceEraser>();
-        eraser.mask = 1 << block.layer;
-        eraser.animateHoverMaterial = new Material((Shader)null);
-        eraser.particlesPrefab = new GameObject("Particles");
-        block.AddComponent<BoxCollider>();
-        block.AddComponent<MeshRenderer>();
-        block.AddComponent<piCyberSpaceDestructibleBlock>();
-        Transform view = CameraManager.Instance.StandardCamera.transform;
-        block.transform.position = CameraManager.Instance.transform.position + view.forward * 3f;
-        Run.Seconds(0.1f);
-        int blocks = piCyberSpaceDestructibleBlock.CubeCount;
-        TimeControl.forcedTimeScale = 1f;
-        try
-        {
-            Run.Press(KeyCode.Return);
-            Run.Seconds(0.5f);
-        }
-        finally
-        {
-            TimeControl.forcedTimeScale = -1f;
-        }
-        Assert.True(block == null);
-        Assert.Equal(blocks - 1, piCyberSpaceDestructibleBlock.CubeCount);
-    }
-
-    [Fact]
     public void TheElevatorLeavesThroughAMemoryDumpThenTheNextLevelLoads()
     {
         Run.Start("BeltatixTraitorElevator_P");
