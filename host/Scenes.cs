@@ -46,7 +46,9 @@ public static class Scenes
                 flowControl.SetActive(false);
             }
         }
-        Type script = _gameTypes.FirstOrDefault(t => t.Name == sceneName && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+        // A segway stub scene (the story's end launches "_SEGWAYSTUBCredits") holds the script after its prefix.
+        string scriptName = sceneName.StartsWith("_SEGWAYSTUB") ? sceneName.Substring("_SEGWAYSTUB".Length) : sceneName;
+        Type script = _gameTypes.FirstOrDefault(t => t.Name == scriptName && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
         if (script != null)
         {
             new GameObject(sceneName).AddComponent(script);

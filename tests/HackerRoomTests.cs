@@ -165,5 +165,6 @@ public class HackerRoomTests : IDisposable
         Assert.True((bool)SaveManager.Instance.GetValue("storyFinished"));
         Run.Seconds(3f);
         Assert.Equal("_SEGWAYSTUBCredits", Application.loadedLevelName);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<Credits>());
     }
 }
