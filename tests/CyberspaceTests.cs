@@ -104,4 +104,22 @@ public class CyberspaceTests
         Run.Seconds(2f);
         Assert.False(level.DogExit.activeSelf);
     }
+
+    [Fact]
+    public void TheLastRoundsLastServerCopiesTheMindOutAndLeavesForTheNextLevel()
+    {
+        StartCyberspace<piCyberSpace1_FFlowControlVariant_0>("piCyberSpace1_F");
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoByUniqueSHName("piCyberSpace1_F_3");
+        UnityEngine.Object.FindObjectOfType<LevelSetup>().SwitchToFlowControl("LevelFlowControlLevel3");
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        GameObject[] blocks = Enumerable.Range(0, 3).Select(i => Block()).ToArray();
+        Run.Seconds(4f);
+        foreach (GameObject block in blocks)
+        {
+            Erase(block);
+            Until(() => !SHGUI.Instance.views.Any(v => v is APPClearServer), 3f);
+        }
+        Assert.True(Until(() => Run.Top is APPmindcopyCopyBrainLeaveConnection, 6f));
+        Assert.True(Until(() => Application.loadedLevelName == next, 10f));
+    }
 }
