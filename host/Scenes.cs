@@ -103,6 +103,7 @@ public static class Scenes
             new GameObject("BriraroAiManager").AddComponent<BriraroAiManager>();
         new GameObject("AIEnvironment").AddComponent<AIEnvironment>();
         new GameObject("Pause").AddComponent<Pause>();
+        new GameObject("CommentaryManager").AddComponent<CommentaryManager>();
         if (arena)
             EndlessArena.Build();
         var container = new GameObject("FlowControl");

@@ -140,7 +140,6 @@ public class HackerRoomTests : IDisposable
         level.directionalLightHackerLight = new GameObject("Light").AddComponent<Light>();
         level.PistolGun = WeaponPrefabs.Pistol().GetComponent<GunPickup>().gunPrefab;
         level.EnemyVisibilityLayerMask = 1 << LayerMask.NameToLayer("Enemies");
-        new GameObject("CommentaryManager").AddComponent<CommentaryManager>();
         Run.Seconds(0.5f);
         BriraroAiController body = Body(3f, Eye.y);
         Run.Seconds(6f);

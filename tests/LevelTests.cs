@@ -234,4 +234,24 @@ public class LevelTests
         Assert.Equal(1f, material.GetFloat("_AlphaDecay"));
         Assert.Equal(0f, material.GetFloat("_PickupHighlight"));
     }
+
+    [Fact]
+    public void HeadshotsDrawAnOccasionalQuipUntilTheLevelSilencesTheCommentary()
+    {
+        Run.Start("BeltatixDarkAlley_P");
+        Run.Seconds(0.2f);
+        const string quip = "CommentaryManager.01.HEAD_SHOT__BOOM__MIND_BLOWN__HEADS";
+        int[] quips = new int[2];
+        for (int i = 0; i < 60; i++)
+        {
+            if (i == 40)
+                CommentaryManager.Instance.enabled = false;
+            TextManager.THIS.Clear();
+            CommentaryManager.RegisterAction(CommentedAction.headshot);
+            Run.Seconds(0.1f);
+            quips[i < 40 ? 0 : 1] += Run.Screen.Contains(quip) ? 1 : 0;
+        }
+        Assert.InRange(quips[0], 1, 20);
+        Assert.Equal(0, quips[1]);
+    }
 }
