@@ -189,7 +189,7 @@ public class LevelTests
     [Fact]
     public void TheChurchFlowScriptsTheLastEnemyWhoThenStopsComing()
     {
-        Run.Start("BeltatixDarkAlley_P");
+        Run.Start("TowerTop");
         Run.Seconds(0.2f);
         var church = new GameObject("Church").AddComponent<ZenrorenChurchFlowControl>();
         church.LastEnemySubTree = new GameObject("Civilian");
