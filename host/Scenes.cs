@@ -114,6 +114,7 @@ public static class Scenes
             child.SetActive(false);
             child.transform.SetParent(container.transform, false);
             child.AddComponent<LevelFlowControl>();
+            child.AddComponent<NodeCanvas.Framework.Blackboard>();
             if (timelines[i] != null)
                 child.AddComponent(timelines[i]);
             if (sceneName == "LevelTest#77 HackerRoom") child.AddComponent<HackerFlowControl>();

@@ -77,7 +77,7 @@ public class FlowHelperTests
     public void ThePlayerEnteringTriggersSetsTheFlowsVariableAndEndingAndOpensTheTrainDoors()
     {
         GameObject player = StartLevel(true);
-        Blackboard board = LevelFlowControl.Instance.gameObject.AddComponent<Blackboard>();
+        Blackboard board = LevelFlowControl.Instance.GetComponent<Blackboard>();
         var zone = new GameObject("Zone");
         zone.transform.position = new Vector3(0f, 1f, 10f);
         zone.AddComponent<BoxCollider>().isTrigger = true;
