@@ -37,18 +37,19 @@ public static class PlayerRig
         player.SetActive(false);
         player.tag = "Player";
         player.layer = LayerMask.NameToLayer("Player");
-        // PlayerController keeps the body 0.11 above the ground plus its height.
-        player.transform.position = ground + Vector3.up * 1.91f;
+        // PlayerController keeps the body 0.11 above the ground plus its height; the body stands at the eyes, 1.6 m up,
+        // the height the church walk adds to its floor waypoints to compare with the player's position.
+        player.transform.position = ground + Vector3.up * 1.6f;
 
         CharacterController controller = player.AddComponent<CharacterController>();
-        controller.height = 1.8f;
+        controller.height = 1.49f;
         controller.radius = 0.4f;
         new GameObject("Forward").transform.SetParent(player.transform, false);
 
         player.AddComponent<CameraLook>().axes = CameraLook.RotationAxes.X;
         var pitch = new GameObject("CameraLookY");
         pitch.transform.SetParent(player.transform, false);
-        pitch.transform.localPosition = new Vector3(0f, 0.7f, 0f);
+        pitch.transform.localPosition = Vector3.zero;
         pitch.AddComponent<CameraLook>().axes = CameraLook.RotationAxes.Y;
         var container = new GameObject("CameraContainer");
         container.transform.SetParent(pitch.transform, false);

@@ -35,8 +35,7 @@ public class FlowHelperTests
         GameObject player = StartLevel(true);
         var church = new GameObject("ClientChurch").AddComponent<ClientChurchFlowControl>();
         var path = new GameObject("Path").transform;
-        float floor = player.transform.position.y - 1.6f;
-        foreach (Vector3 point in new[] { new Vector3(0f, floor, 1.5f), new Vector3(1f, floor, 2.5f) })
+        foreach (Vector3 point in new[] { new Vector3(0f, 0f, 1.5f), new Vector3(1f, 0f, 2.5f) })
         {
             var waypoint = new GameObject("Waypoint").transform;
             waypoint.position = point;
@@ -47,7 +46,7 @@ public class FlowHelperTests
         Assert.False(controller.PlayerControlled);
         Assert.All(UnityEngine.Object.FindObjectsOfType<CameraLook>(), look => Assert.Equal(1f, look.sensitivityX));
         Assert.InRange(PollUntilSuccess(() => church.TakeOverControl(path), 10f), 0.5f, 9f);
-        Assert.InRange(Vector3.Distance(new Vector3(1f, floor + 1.6f, 2.5f), player.transform.position), 0f, 0.15f);
+        Assert.InRange(Vector3.Distance(new Vector3(1f, 1.6f, 2.5f), player.transform.position), 0f, 0.15f);
         church.UnlockWalking();
         church.UnlockLooking();
         Assert.True(controller.PlayerControlled);
@@ -92,7 +91,7 @@ public class FlowHelperTests
         zone.AddComponent<TrainTakeOver>().doors = doors.gameObject;
         Run.Seconds(0.5f);
         Assert.False(Variables(board).ContainsKey("ReachedTrain"));
-        player.transform.position = new Vector3(0f, 1.91f, 10f);
+        player.transform.position = new Vector3(0f, 1.6f, 10f);
         Run.Seconds(1.5f);
         Assert.True((bool)Variables(board)["ReachedTrain"]);
         Assert.True(LevelFlowControl.Instance.ENDINGTRIGGER);

@@ -152,7 +152,7 @@ public class PlayerTests
     public void InstantTeleportMovesThePlayer()
     {
         GameObject player = StartLevel();
-        PlayerActions.InstantTeleport(new Vector3(5f, 1.91f, 5f), Quaternion.identity);
+        PlayerActions.InstantTeleport(new Vector3(5f, 1.6f, 5f), Quaternion.identity);
         Run.Seconds(0.2f);
         Assert.Equal(5f, player.transform.position.x, 2);
         Assert.Equal(5f, player.transform.position.z, 2);
@@ -166,7 +166,7 @@ public class PlayerTests
         new GameObject("TeleportPower").AddComponent<TeleportPower>();
         new GameObject("AIEnvironment").AddComponent<AIEnvironment>();
         var server = new GameObject("Server");
-        server.transform.position = new Vector3(4f, 1.91f, 6f);
+        server.transform.position = new Vector3(4f, 1.6f, 6f);
         HotswitchableObject target = server.AddComponent<HotswitchableObject>();
         PlayerActions.Possess(server);
         Run.Seconds(2f);

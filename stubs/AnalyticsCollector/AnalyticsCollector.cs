@@ -51,18 +51,25 @@ public class AnalyticsCollector : IDisposable
             {
                 return;
             }
-            Stream body = context.Request.InputStream;
-            if (context.Request.Headers["Content-Encoding"] == "gzip")
-                body = new GZipStream(body, CompressionMode.Decompress);
-            string json = new StreamReader(body, Encoding.UTF8).ReadToEnd();
-            string endpoint = context.Request.Url.AbsolutePath.Trim('/');
-            bool known = context.Request.HttpMethod == "POST" && new[] { "sessions", "scenes", "actions", "customdata", "moments" }.Contains(endpoint);
-            if (known)
-                Store(endpoint, json);
-            context.Response.StatusCode = known ? 200 : 404;
-            // Each record on a connection of its own: the listener drops idle connections that a client would reuse.
-            context.Response.KeepAlive = false;
-            context.Response.Close();
+            // A connection dropped mid-request (or the listener closed under it) loses that request only.
+            try
+            {
+                Stream body = context.Request.InputStream;
+                if (context.Request.Headers["Content-Encoding"] == "gzip")
+                    body = new GZipStream(body, CompressionMode.Decompress);
+                string json = new StreamReader(body, Encoding.UTF8).ReadToEnd();
+                string endpoint = context.Request.Url.AbsolutePath.Trim('/');
+                bool known = context.Request.HttpMethod == "POST" && new[] { "sessions", "scenes", "actions", "customdata", "moments" }.Contains(endpoint);
+                if (known)
+                    Store(endpoint, json);
+                context.Response.StatusCode = known ? 200 : 404;
+                // Each record on a connection of its own: the listener drops idle connections that a client would reuse.
+                context.Response.KeepAlive = false;
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 

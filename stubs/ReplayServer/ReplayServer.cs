@@ -65,39 +65,46 @@ public class ReplayServer : IDisposable
             {
                 return;
             }
-            HttpListenerRequest request = context.Request;
-            HttpListenerResponse response = context.Response;
-            string path = request.Url.AbsolutePath;
-            byte[] reply = new byte[0];
-            response.StatusCode = 404;
-            if (request.HttpMethod == "POST" && (path == "/api/Mp4Upload" || path == "/"))
+            // A connection dropped mid-request (or the listener closed under it) loses that request only.
+            try
             {
-                Upload upload = Read(request);
-                if (upload.File == null)
+                HttpListenerRequest request = context.Request;
+                HttpListenerResponse response = context.Response;
+                string path = request.Url.AbsolutePath;
+                byte[] reply = new byte[0];
+                response.StatusCode = 404;
+                if (request.HttpMethod == "POST" && (path == "/api/Mp4Upload" || path == "/"))
                 {
-                    response.StatusCode = 400;
+                    Upload upload = Read(request);
+                    if (upload.File == null)
+                    {
+                        response.StatusCode = 400;
+                    }
+                    else
+                    {
+                        upload.Id = path == "/" && upload.Fields.ContainsKey("key") ? upload.Fields["key"] : Guid.NewGuid().ToString("n").Substring(0, 10);
+                        Store(upload, path == "/" ? ".gif" : ".mp4");
+                        response.StatusCode = 200;
+                        if (path != "/")
+                            reply = Encoding.UTF8.GetBytes("\"" + upload.Id + "\"");
+                    }
                 }
-                else
+                else if (request.HttpMethod == "GET" && path.StartsWith("/s/"))
                 {
-                    upload.Id = path == "/" && upload.Fields.ContainsKey("key") ? upload.Fields["key"] : Guid.NewGuid().ToString("n").Substring(0, 10);
-                    Store(upload, path == "/" ? ".gif" : ".mp4");
-                    response.StatusCode = 200;
-                    if (path != "/")
-                        reply = Encoding.UTF8.GetBytes("\"" + upload.Id + "\"");
+                    Upload upload = Uploads.LastOrDefault(u => u.Id == path.Substring(3));
+                    if (upload != null)
+                    {
+                        response.StatusCode = 200;
+                        response.ContentType = "video/mp4";
+                        reply = upload.File;
+                    }
                 }
+                response.OutputStream.Write(reply, 0, reply.Length);
+                response.Close();
             }
-            else if (request.HttpMethod == "GET" && path.StartsWith("/s/"))
+            catch (Exception)
             {
-                Upload upload = Uploads.LastOrDefault(u => u.Id == path.Substring(3));
-                if (upload != null)
-                {
-                    response.StatusCode = 200;
-                    response.ContentType = "video/mp4";
-                    reply = upload.File;
-                }
             }
-            response.OutputStream.Write(reply, 0, reply.Length);
-            response.Close();
         }
     }
 
