@@ -8,22 +8,19 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 
 public class AnalyticsCollector : IDisposable
 {
     public const string DefaultAddress = "http://127.0.0.1:47615/";
 
-    private readonly HttpListener _listener = new HttpListener();
+    private readonly HttpListener _listener;
     private readonly List<(string endpoint, string json)> _received = new List<(string, string)>();
     private readonly string _folder;
 
     public AnalyticsCollector(string address = DefaultAddress, string folder = null)
     {
         _folder = folder;
-        _listener.Prefixes.Add(address);
-        _listener.Start();
-        new Thread(Listen) { IsBackground = true, Name = "Analytics collector" }.Start();
+        _listener = LocalListener.Start(address, "Analytics collector", Respond);
     }
 
     // The JSON bodies received at one endpoint, in order of arrival.
@@ -38,39 +35,20 @@ public class AnalyticsCollector : IDisposable
         _listener.Close();
     }
 
-    private void Listen()
+    private void Respond(HttpListenerContext context)
     {
-        while (_listener.IsListening)
-        {
-            HttpListenerContext context;
-            try
-            {
-                context = _listener.GetContext();
-            }
-            catch (Exception)
-            {
-                return;
-            }
-            // A connection dropped mid-request (or the listener closed under it) loses that request only.
-            try
-            {
-                Stream body = context.Request.InputStream;
-                if (context.Request.Headers["Content-Encoding"] == "gzip")
-                    body = new GZipStream(body, CompressionMode.Decompress);
-                string json = new StreamReader(body, Encoding.UTF8).ReadToEnd();
-                string endpoint = context.Request.Url.AbsolutePath.Trim('/');
-                bool known = context.Request.HttpMethod == "POST" && new[] { "sessions", "scenes", "actions", "customdata", "moments" }.Contains(endpoint);
-                if (known)
-                    Store(endpoint, json);
-                context.Response.StatusCode = known ? 200 : 404;
-                // Each record on a connection of its own: the listener drops idle connections that a client would reuse.
-                context.Response.KeepAlive = false;
-                context.Response.Close();
-            }
-            catch (Exception)
-            {
-            }
-        }
+        Stream body = context.Request.InputStream;
+        if (context.Request.Headers["Content-Encoding"] == "gzip")
+            body = new GZipStream(body, CompressionMode.Decompress);
+        string json = new StreamReader(body, Encoding.UTF8).ReadToEnd();
+        string endpoint = context.Request.Url.AbsolutePath.Trim('/');
+        bool known = context.Request.HttpMethod == "POST" && new[] { "sessions", "scenes", "actions", "customdata", "moments" }.Contains(endpoint);
+        if (known)
+            Store(endpoint, json);
+        context.Response.StatusCode = known ? 200 : 404;
+        // Each record on a connection of its own: the listener drops idle connections that a client would reuse.
+        context.Response.KeepAlive = false;
+        context.Response.Close();
     }
 
     private void Store(string endpoint, string json)

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 public class ReplayServer : IDisposable
 {
@@ -26,16 +25,14 @@ public class ReplayServer : IDisposable
         public byte[] File;
     }
 
-    private readonly HttpListener _listener = new HttpListener();
+    private readonly HttpListener _listener;
     private readonly List<Upload> _uploads = new List<Upload>();
     private readonly string _folder;
 
     public ReplayServer(string address = DefaultAddress, string folder = null)
     {
         _folder = folder;
-        _listener.Prefixes.Add(address);
-        _listener.Start();
-        new Thread(Listen) { IsBackground = true, Name = "Replay server" }.Start();
+        _listener = LocalListener.Start(address, "Replay server", Respond);
     }
 
     public List<Upload> Uploads
@@ -52,60 +49,41 @@ public class ReplayServer : IDisposable
         _listener.Close();
     }
 
-    private void Listen()
+    private void Respond(HttpListenerContext context)
     {
-        while (_listener.IsListening)
+        HttpListenerRequest request = context.Request;
+        HttpListenerResponse response = context.Response;
+        string path = request.Url.AbsolutePath;
+        byte[] reply = new byte[0];
+        response.StatusCode = 404;
+        if (request.HttpMethod == "POST" && (path == "/api/Mp4Upload" || path == "/"))
         {
-            HttpListenerContext context;
-            try
+            Upload upload = Read(request);
+            if (upload.File == null)
             {
-                context = _listener.GetContext();
+                response.StatusCode = 400;
             }
-            catch (Exception)
+            else
             {
-                return;
-            }
-            // A connection dropped mid-request (or the listener closed under it) loses that request only.
-            try
-            {
-                HttpListenerRequest request = context.Request;
-                HttpListenerResponse response = context.Response;
-                string path = request.Url.AbsolutePath;
-                byte[] reply = new byte[0];
-                response.StatusCode = 404;
-                if (request.HttpMethod == "POST" && (path == "/api/Mp4Upload" || path == "/"))
-                {
-                    Upload upload = Read(request);
-                    if (upload.File == null)
-                    {
-                        response.StatusCode = 400;
-                    }
-                    else
-                    {
-                        upload.Id = path == "/" && upload.Fields.ContainsKey("key") ? upload.Fields["key"] : Guid.NewGuid().ToString("n").Substring(0, 10);
-                        Store(upload, path == "/" ? ".gif" : ".mp4");
-                        response.StatusCode = 200;
-                        if (path != "/")
-                            reply = Encoding.UTF8.GetBytes("\"" + upload.Id + "\"");
-                    }
-                }
-                else if (request.HttpMethod == "GET" && path.StartsWith("/s/"))
-                {
-                    Upload upload = Uploads.LastOrDefault(u => u.Id == path.Substring(3));
-                    if (upload != null)
-                    {
-                        response.StatusCode = 200;
-                        response.ContentType = "video/mp4";
-                        reply = upload.File;
-                    }
-                }
-                response.OutputStream.Write(reply, 0, reply.Length);
-                response.Close();
-            }
-            catch (Exception)
-            {
+                upload.Id = path == "/" && upload.Fields.ContainsKey("key") ? upload.Fields["key"] : Guid.NewGuid().ToString("n").Substring(0, 10);
+                Store(upload, path == "/" ? ".gif" : ".mp4");
+                response.StatusCode = 200;
+                if (path != "/")
+                    reply = Encoding.UTF8.GetBytes("\"" + upload.Id + "\"");
             }
         }
+        else if (request.HttpMethod == "GET" && path.StartsWith("/s/"))
+        {
+            Upload upload = Uploads.LastOrDefault(u => u.Id == path.Substring(3));
+            if (upload != null)
+            {
+                response.StatusCode = 200;
+                response.ContentType = "video/mp4";
+                reply = upload.File;
+            }
+        }
+        response.OutputStream.Write(reply, 0, reply.Length);
+        response.Close();
     }
 
     // A multipart/form-data body: each part's name (and the file part, the one with a filename or named "file").
