@@ -12,7 +12,8 @@ public static class VrRig
 
     /// <summary>
     /// Builds the VR player standing on ground: the avatar ("VrPlayer", with PlayerVR's body collider and the start,
-    /// VrGame) with the prefabs it starts from: the head (camera and the trigger a headset snaps into) and the hand
+    /// VrGame) with the prefabs it starts from: the head (camera, the trigger a headset snaps into and CameraManager, the
+    /// head its view) and the hand
     /// (VrHandController, punch, mind death wave component and a Touch or Vive model for each side, with its snap
     /// point, socket, tracked body and hand model), the systems VrGame creates (tracking, input, haptics with the
     /// presets the game plays, mind death wave, throw thresholds, the main VR scene) and the VR levels' list
@@ -44,6 +45,10 @@ public static class VrRig
         var headTrigger = head.AddComponent<SphereCollider>();
         headTrigger.isTrigger = true;
         headTrigger.radius = 0.2f;
+        // The weapons aim along CameraManager's view: its container is the head, holding the head camera's marker.
+        Child(head, "UICamera").AddComponent<Camera>();
+        Child(head, "_Camera").AddComponent<StandardCameraPrefab>().StandardCamera = head.GetComponent<Camera>();
+        head.AddComponent<CameraManager>().Container = head.transform;
 
         var hand = Child(prefabs, "Hand");
         VrHandController handController = hand.AddComponent<VrHandController>();
