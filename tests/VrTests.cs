@@ -154,6 +154,25 @@ public class VrTests
     }
 
     [Fact]
+    public void ASwingIntoAnEnemysBodyPunchesItWithTheHandsBuzzOnlyWhilePunchingIsOn()
+    {
+        VrPlayerAvatar avatar = StartVr();
+        BriraroAiController enemy = Enemy();
+        avatar.GetComponent<VrKeyTracking>().RightHand = enemy.transform.Find("Body/Torso").position - Vector3.forward * 0.4f;
+        Run.Seconds(0.1f);
+        VRPunch punch = avatar.RightController.GetComponent<VRPunch>();
+        punch.enabled = false;
+        Run.Press(KeyCode.Y);
+        Run.Seconds(0.3f);
+        Assert.False(enemy.IsDead);
+        punch.enabled = true;
+        Run.Press(KeyCode.Y);
+        Run.Seconds(0.05f);
+        Assert.True(enemy.IsDead);
+        Assert.True(OVRInput.Amplitude[OVRInput.Controller.RTouch] > 0f);
+    }
+
+    [Fact]
     public void OculusTriggerHeldGivesOneDownAndOneUp()
     {
         StartVr();
