@@ -3,9 +3,9 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The VR player's actions (the PlayerActionsBase of a VR player): its life state and the flags levels set. The head
-/// is the player's own, so no look is locked, shaken or made drunk; a killed player loads the VR level again, unless
-/// the level is won on death. While WaitingForHeadshot the scene waits for the player's own shot, and nothing kills.
-/// The player has moved when the tracked head has.
+/// is the player's own, so no look is locked, shaken or made drunk; a killed player loads the VR level again (in a
+/// challenge, after the challenge's Fail and LevelRestart), unless the level is won on death. While WaitingForHeadshot
+/// the scene waits for the player's own shot, and nothing kills. The player has moved when the tracked head has.
 /// </summary>
 public class PlayerActionsVR : PlayerActionsBase
 {
@@ -37,6 +37,11 @@ public class PlayerActionsVR : PlayerActionsBase
         }
         else
         {
+            if (ChallengeManager.InChallenge)
+            {
+                ChallengeManager.Instance.GetCurrent().Fail();
+                ChallengeManager.Instance.GetCurrent().LevelRestart();
+            }
             MonoBehaviourSingleton<LevelSetupVR>.Instance.LoadLevelInternal(SceneManager.GetActiveScene().name);
         }
     }

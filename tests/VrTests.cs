@@ -310,19 +310,20 @@ public class VrTests
         ChallengeManager.Instance.StartNewChallenge(noDeath);
         noDeath.OnLevelLoadFromSelection(noDeath.Levels[1].Name);
         Assert.Equal(noDeath.Levels[1].Name, ChallengeManager.Instance.NextLevel());
-        noDeath.Fail();
+        PlayerActionsBase.Instance.Kill(Vector3.zero);
         Assert.Equal(noDeath.Levels[0].Name, ChallengeManager.Instance.NextLevel());
         EndChallenge();
     }
 
     [Fact]
-    public void AnEndlessRestartKeepsTheBestKillCount()
+    public void DyingInAnEndlessChallengeKeepsTheBestKillCount()
     {
         StartVr();
         new GameObject("Endless").AddComponent<EndlessVRFlowControl>().totalKilled = 3;
         Challenge endless = ChallengeManager.Instance.GetChallengeByName("Endless");
+        ChallengeManager.Instance.StartNewChallenge(endless);
         endless.OnLevelLoadFromSelection("VR_kitchen");
-        endless.LevelRestart();
+        PlayerActionsBase.Instance.Kill(Vector3.zero);
         Assert.Equal("H>  BEAT: 0;RH>BEST: 3", endless.GetTextToShowOnHand());
         StartVr();
         Assert.Equal(3, LevelSetupVR.Instance.GetLevelByName("VR_kitchen").BestKillCount);
