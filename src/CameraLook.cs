@@ -25,6 +25,11 @@ public class CameraLook : MonoBehaviour
 
     public static float lastFrameYmovement;
 
+    /// <summary>
+    /// The stick's up looks down; the player controller sets it from the save.
+    /// </summary>
+    public static bool InvertY;
+
     public RotationAxes axes = RotationAxes.X;
 
     /// <summary>
@@ -86,7 +91,7 @@ public class CameraLook : MonoBehaviour
     private void Update()
     {
         TwoAxisInputControl stick = InputManager.ActiveDevice.RightStick;
-        float input = axes == RotationAxes.X ? stick.X : stick.Y;
+        float input = axes == RotationAxes.X ? stick.X : (InvertY ? -stick.Y : stick.Y);
         if (DrunkMode)
         {
             drunkInput = Mathf.Lerp(drunkInput, input, Mathf.Clamp01(DrunkLag * Time.unscaledDeltaTime));

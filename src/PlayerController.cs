@@ -117,6 +117,7 @@ public class PlayerController : PlayerControllerBase
 
         PositionOnGround = this.transform.position;
         InvertY = (bool) SaveManager.Instance.GetValue("invertMouse", false);
+        CameraLook.InvertY = InvertY;
 
         // The jumping loop keeps playing from the start at zero volume. UpdateMovement fades it in
         // and out rather than starting and stopping it.

@@ -24,6 +24,9 @@ public class Settings
     public float SFXVolume = 1f;
     public LocalizationLanguageSelector.AvailableLanguage CurrentLanguage;
     public QualityType QualitySettings = QualityType.High;
+    // Kept in the save, where PlayerController reads it, not in PlayerPrefs.
+    [JsonIgnore]
+    public bool InvertMouse = (bool)SaveManager.Instance.GetValue("invertMouse", false);
 
     public static Settings Instance
     {
@@ -50,12 +53,14 @@ public class Settings
                && AmbientVolume == other.AmbientVolume
                && SFXVolume == other.SFXVolume
                && CurrentLanguage == other.CurrentLanguage
-               && QualitySettings == other.QualitySettings;
+               && QualitySettings == other.QualitySettings
+               && InvertMouse == other.InvertMouse;
     }
 
     public void SaveSettigs()
     {
         PlayerPrefs.SetString(PrefsKey, JsonConvert.SerializeObject(this));
+        SaveManager.Instance.SetValue("invertMouse", InvertMouse);
     }
 
     /// <summary>
@@ -68,6 +73,7 @@ public class Settings
         SFXVolume = copy.SFXVolume;
         CurrentLanguage = copy.CurrentLanguage;
         QualitySettings = copy.QualitySettings;
+        InvertMouse = copy.InvertMouse;
         if (MonoBehaviourSingleton<AudioManager>.Instance != null)
         {
             MonoBehaviourSingleton<AudioManager>.Instance.ChangeMixerVolume("Master", MasterVolume);

@@ -8,8 +8,10 @@ public class LuaAndTaskQueueTests
     private static string Log(Action action)
     {
         TextWriter error = Console.Error;
+        TextWriter output = Console.Out;
         var log = new StringWriter();
         Console.SetError(log);
+        Console.SetOut(log);
         try
         {
             action();
@@ -17,6 +19,7 @@ public class LuaAndTaskQueueTests
         finally
         {
             Console.SetError(error);
+            Console.SetOut(output);
         }
         return log.ToString();
     }
@@ -31,6 +34,7 @@ public class LuaAndTaskQueueTests
         });
         Assert.Contains("Hello from Lua", log);
         Assert.Contains("Lua received: Hello", log);
+        Assert.DoesNotContain("UnityScriptLoader", log);
     }
 
     [Fact]
@@ -44,6 +48,7 @@ public class LuaAndTaskQueueTests
             Run.Seconds(0.2f);
         });
         Assert.Contains("Lua received: Hello", log);
+        Assert.DoesNotContain("UnityScriptLoader", log);
     }
 
     private class Step : TaskQueue.Task

@@ -67,8 +67,32 @@ public class SettingsAppsTests
         }
     }
 
+    [Fact]
+    public void AnAppliedInvertedLookTurnsTheViewDownOnUpInTheNextLevel()
+    {
+        try
+        {
+            StartMenu();
+            Open("SETTINGS", "Controls");
+            Run.Press(KeyCode.DownArrow);
+            Run.Press(KeyCode.RightArrow);
+            Press(KeyCode.Escape);
+            Press(KeyCode.Y, 'y');
+            Assert.Equal("C:\\SETTINGS\\", Top.path);
+
+            Run.Start("OilTank2", newUser: false);
+            Run.Seconds(0.5f);
+            Run.Press(KeyCode.I);
+            Assert.True(CameraLook.CameraLookY.rotationY < 0f);
+        }
+        finally
+        {
+            Settings.Instance.InvertMouse = false;
+            Settings.Instance.SaveSettigs();
+        }
+    }
+
     [Theory]
-    [InlineData("Controls", typeof(APPControlsSettings))]
     [InlineData("Physic", typeof(APPPhysicSettings))]
     public void AGroupWithoutSettingsOpensWithOnlyTheWayBack(string item, System.Type app)
     {

@@ -108,7 +108,7 @@ public class TerminalAppsTests
     public void RecordedTextPlaysItsFramesOverItsDuration()
     {
         Run.Start("PCFirst");
-        Assert.Throws<TargetInvocationException>(() => SHGUI.Instance.LaunchAppByName("APPplayrecordedtext"));
+        Assert.NotEmpty(((APPplayrecordedtext)SHGUI.Instance.LaunchAppByName("APPplayrecordedtext")).GetRecordedFrames());
         int cells = SHGUI.Instance.resolutionX * SHGUI.Instance.resolutionY;
         var frames = new[] { 'w', 'z' }.Select(c => new TextFrame { color = new string(c, cells) }).ToList();
         APPplayrecordedtext tease = new APPplayrecordedtext(frames) { Duration = 2f };

@@ -1,7 +1,8 @@
 // Stand-in for LuaInterface: a Lua state, handed on to the MoonSharp interpreter.
 using System;
-using System.IO;
+using System.Reflection;
 using MoonSharp.Interpreter;
+using MoonSharp.Interpreter.Platforms;
 
 namespace LuaInterface
 {
@@ -11,6 +12,9 @@ namespace LuaInterface
 
         static Lua()
         {
+            // The interpreter would take the engine stand-in's types for the engine and look for script assets (and
+            // write its error to standard output); marked as detected, the platform is plain .NET and scripts load from disk.
+            typeof(PlatformAutoDetector).GetField("m_AutoDetectionsDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
             Script.GlobalOptions.CustomConverters.SetScriptToClrCustomConversion(DataType.Function, typeof(LuaFunction),
                 value => new LuaFunction(value.Function));
         }
@@ -29,7 +33,7 @@ namespace LuaInterface
 
         public object[] DoFile(string fileName)
         {
-            return LuaFunction.ToObjects(_script.DoString(File.ReadAllText(fileName), null, fileName));
+            return LuaFunction.ToObjects(_script.DoFile(fileName));
         }
     }
 }
