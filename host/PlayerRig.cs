@@ -11,11 +11,12 @@ public static class PlayerRig
     /// a blank placeholder), the yaw CameraLook X, the "Forward" child and the body model animated in the hacker room),
     /// the pitch rig (CameraLook Y) holding the camera container (its head animation following the time scale), the
     /// "_Camera" ("MainCamera"-tagged) and "UICamera" cameras CameraManager looks up, the swept collider for bullets, the
-    /// 2D crosshair with a shape per crosshair type and the hotswitch one, TimeControl, the object pool and the death camera clip. No level
-    /// geometry ships, so when nothing lies under ground a floor is built there.
+    /// 2D crosshair with a shape per crosshair type and the hotswitch one, with hotswitch the hotswitch power (TeleportPower,
+    /// whose overlay stays on the terminal), TimeControl, the object pool and the death camera clip. No level geometry
+    /// ships, so when nothing lies under ground a floor is built there.
     /// Returns the player.
     /// </summary>
-    public static GameObject Build(Vector3 ground = default(Vector3))
+    public static GameObject Build(Vector3 ground = default(Vector3), bool hotswitch = true)
     {
         Ground(ground);
         if (PoolerScript.Instance == null)
@@ -107,6 +108,9 @@ public static class PlayerRig
         playerController.groundLayers = ~(1 << player.layer);
         PlayerActions actions = player.AddComponent<PlayerActions>();
         actions.attackMask = ~(1 << player.layer);
+        actions.LookLayers = actions.attackMask;
+        if (hotswitch)
+            player.AddComponent<TeleportPower>();
 
         player.AddComponent<TimeScaleReadout>();
         player.SetActive(true);

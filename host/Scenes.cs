@@ -96,7 +96,8 @@ public static class Scenes
         }
         else
         {
-            PlayerRig.Build();
+            // A cyberspace level's intro waits for an empty terminal: its player has no hotswitch overlay there.
+            PlayerRig.Build(default(Vector3), !CyberspaceRig.IsCyberspace(sceneName));
             ReplayRig.Build();
         }
         if (BriraroAiManager.CURRENT == null)

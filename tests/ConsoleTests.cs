@@ -45,7 +45,7 @@ public class ConsoleTests
         Run.Press(KeyCode.BackQuote, '`');
         Run.Seconds(1f);
         Assert.Null(AppSHConsole.Instance);
-        Assert.Empty(SHGUI.Instance.views);
+        Assert.IsType<AppHotswitch>(Assert.Single(SHGUI.Instance.views));
         Assert.NotEqual(0f, Time.timeScale);
     }
 
@@ -57,7 +57,7 @@ public class ConsoleTests
         Run.Press(KeyCode.Escape);
         Run.Seconds(1f);
         Assert.Null(AppSHConsole.Instance);
-        Assert.Empty(SHGUI.Instance.views);
+        Assert.IsType<AppHotswitch>(Assert.Single(SHGUI.Instance.views));
     }
 
     [Fact]

@@ -163,7 +163,6 @@ public class PlayerTests
     {
         GameObject player = StartLevel();
         new GameObject("LevelFlowControl").AddComponent<LevelFlowControl>();
-        new GameObject("TeleportPower").AddComponent<TeleportPower>();
         new GameObject("AIEnvironment").AddComponent<AIEnvironment>();
         var server = new GameObject("Server");
         server.transform.position = new Vector3(4f, 1.6f, 6f);
@@ -207,14 +206,14 @@ public class PlayerTests
     public void HotswitchIntoAnEnemyTakesItsPlaceAndItsOldBodyDiesWhereThePlayerStood()
     {
         GameObject player = StartLevel();
-        new GameObject("TeleportPower").AddComponent<TeleportPower>();
-        BriraroAiController enemy = EnemyRig.Build(new Vector3(0f, 0f, 8f));
+        BriraroAiController enemy = EnemyRig.Build(new Vector3(0f, 0f, 8f), EnemyRig.Pistol());
         Run.Seconds(0.2f);
-        PlayerActions.Possess(enemy.gameObject);
+        Run.Press(KeyCode.E);
         Run.Seconds(2f);
         Assert.Equal(8f, player.transform.position.z, 0);
         Assert.Equal(0f, enemy.transform.position.z, 1);
         Assert.True(enemy.IsDead);
+        Assert.IsType<PistolGun>(HandManager.THIS.weapon);
         Assert.True(PlayerControllerBase.Instance.PlayerControlled);
     }
 }
