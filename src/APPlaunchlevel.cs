@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Launches a level once it is on screen and its delay has passed: the level becomes the current one, then its
 /// intermission scene loads (the one given, else the level's own), or the level's scene itself when there is none
-/// or it is "INTERnone". The old scene's views, on screen or queued, are dropped.
+/// or it is "INTERnone". The old scene's views, on screen or queued, are dropped and the background goes off.
 /// </summary>
 public class APPlaunchlevel : SHGUIview
 {
@@ -49,5 +49,6 @@ public class APPlaunchlevel : SHGUIview
         gui.viewQueue.Clear();
         foreach (SHGUIview view in gui.views.ToArray())
             view.KillInstant();
+        gui.TurnBackgroundOff(true);
     }
 }

@@ -105,6 +105,9 @@ public class PlayerTests
         Run.Seconds(1f);
         Assert.Equal(plays + 1, LevelSetup.CurrentLevelPlayCount);
         Assert.True(player == null);
+        Hold(KeyCode.R, 0.9f);
+        Run.Seconds(1f);
+        Assert.Equal(plays + 2, LevelSetup.CurrentLevelPlayCount);
     }
 
     [Fact]
