@@ -150,6 +150,18 @@ public class EnemyTests : IDisposable
     }
 
     [Fact]
+    public void PunchedEnemyDropsItsGunWhichFallsToTheFloorAndLiesThere()
+    {
+        StartLevel();
+        BriraroAiController enemy = EnemyRig.Build(new Vector3(0f, Eye.y - 1.3f, 1.5f), EnemyRig.Pistol());
+        enemy.sightRange = 0f;
+        Run.Seconds(0.2f);
+        Run.Press(KeyCode.Return);
+        Run.Seconds(1.5f);
+        Assert.Equal(0f, enemy.GetLastDroppedWeapon().GetComponent<Collider>().bounds.min.y, 2);
+    }
+
+    [Fact]
     public void SpawnerBringsItsEnemyInAfterItsDelayAndCountsTillThen()
     {
         StartLevel();

@@ -1,6 +1,7 @@
 // Stand-in for the engine's physics (UnityEngine.Physics, colliders, Rigidbody, CharacterController): only as far as the game's
-// results rest on it. Shapes are the colliders' world bounds (boxes); rigid bodies move by their velocity; trigger and collision
-// messages are sent when two colliders' bounds begin, stay or end to overlap.
+// results rest on it. Shapes are the colliders' world bounds (boxes); rigid bodies move by their velocity, and a falling one comes
+// to rest on the solid collider under it; trigger and collision messages are sent when two colliders' bounds begin, stay or end
+// to overlap.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,6 +115,8 @@ namespace UnityEngine
                 ConstantForce constantForce = body.GetComponent<ConstantForce>();
                 if (constantForce != null && constantForce.enabled)
                     body.velocity += constantForce.force / body.mass * dt;
+                if (body.velocity.y < 0f)
+                    Land(body, dt);
                 body.transform.position += body.velocity * dt;
                 if (body.collisionDetectionMode != CollisionDetectionMode.Discrete)
                     travelled[body] = body.velocity * dt;
@@ -139,6 +142,23 @@ namespace UnityEngine
                 if (!touching.Contains(pair) && pair.Item1 != null && pair.Item2 != null)
                     Contact(pair, "Exit");
             _touching = touching;
+        }
+
+        // A falling body that would pass the top of a solid collider under it in this step comes to rest on it.
+        private static void Land(Rigidbody body, float dt)
+        {
+            Collider own = body.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled && !c.isTrigger);
+            if (own == null)
+                return;
+            Bounds b = own.bounds;
+            foreach (RaycastHit hit in RaycastAll(new Vector3(b.center.x, b.min.y + 0.01f, b.center.z), Vector3.down, -body.velocity.y * dt + 0.01f))
+            {
+                if (hit.collider.isTrigger || hit.collider.attachedRigidbody == body)
+                    continue;
+                body.transform.position += Vector3.down * (hit.distance - 0.01f);
+                body.velocity = Vector3.zero;
+                return;
+            }
         }
 
         // A continuous body's collider covers the whole way it moved in the step, so a fast body meets thin ones.
