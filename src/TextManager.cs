@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The word overlay. A text given to DisplayQuick is cut at '|' into pieces that are shown one
 /// after another, each for the given beat of real time, after the pieces already queued. It also
-/// holds the subtitle line at the bottom and the queue of uptitle lines at the top.
+/// holds the subtitle line at the bottom and the queue of uptitle lines at the top, shown in turn as the subtitles are.
 /// </summary>
 public class TextManager : MonoBehaviour
 {
@@ -31,6 +31,7 @@ public class TextManager : MonoBehaviour
     private const float SubtitleTime = 2f;
     private const float WordBeat = 0.4f;
     private float nextSubtitleTime;
+    private float nextUptitleTime;
     private string shownText;
     private float shownUntil;
     private string subtitle = string.Empty;
@@ -389,6 +390,24 @@ public class TextManager : MonoBehaviour
         }
     }
 
+    // The queue's first line once its turn has come (null before), the next turn two seconds later; with loop the line
+    // goes back to the end of the queue.
+    private static string NextInTurn(List<string> titles, bool loop, ref float nextTime)
+    {
+        if (titles.Count == 0 || Time.unscaledTime < nextTime)
+        {
+            return null;
+        }
+        string title = titles[0];
+        titles.RemoveAt(0);
+        if (loop)
+        {
+            titles.Add(title);
+        }
+        nextTime = Time.unscaledTime + SubtitleTime;
+        return title;
+    }
+
     private static void DrawCentred(string text, int y, float fade)
     {
         SHGUI.Instance.DrawText(text, SHGUI.Instance.GetCenterX(text), y, 'w', fade, ' ', false, false);
@@ -407,16 +426,12 @@ public class TextManager : MonoBehaviour
         {
             return;
         }
-        if (subtitleQueue.Count > 0 && Time.unscaledTime >= nextSubtitleTime)
+        string title = NextInTurn(subtitleQueue, LoopSubtitles, ref nextSubtitleTime);
+        if (title != null)
         {
-            SetSubtitle(subtitleQueue[0]);
-            if (LoopSubtitles)
-            {
-                subtitleQueue.Add(subtitleQueue[0]);
-            }
-            subtitleQueue.RemoveAt(0);
-            nextSubtitleTime = Time.unscaledTime + SubtitleTime;
+            SetSubtitle(title);
         }
+        uptitle = NextInTurn(uptitles, LoopUptitles, ref nextUptitleTime) ?? uptitle;
         if (shownText != null && Time.unscaledTime < shownUntil)
         {
             return;

@@ -156,6 +156,19 @@ public class EndlessTests
     }
 
     [Fact]
+    public void TheActiveModsAreAnnouncedAtTheTopOneAfterAnother()
+    {
+        Run.Start("Nothing");
+        SaveManager.Instance.SetValue("FasterMovement", true);
+        SaveManager.Instance.SetValue("noSlomoJump", true);
+        Run.Start("PowerPlant3", newUser: false);
+        Run.Seconds(0.5f);
+        Assert.StartsWith("FasterMovement", Run.Screen.Split('\n')[0].Trim());
+        Run.Seconds(2f);
+        Assert.StartsWith("noSlomoJump", Run.Screen.Split('\n')[0].Trim());
+    }
+
+    [Fact]
     public void WinningALevelInAChallengeSavesItsProgressAsJson()
     {
         Run.Start("Nothing");
