@@ -11,7 +11,7 @@ public static class PlayerRig
     /// a blank placeholder), the yaw CameraLook X, the "Forward" child and the body model animated in the hacker room),
     /// the pitch rig (CameraLook Y) holding the camera container (its head animation following the time scale), the
     /// "_Camera" ("MainCamera"-tagged) and "UICamera" cameras CameraManager looks up, the swept collider for bullets, the
-    /// 2D crosshair with a shape per crosshair type and the hotswitch one, with hotswitch the hotswitch power (TeleportPower,
+    /// 2D crosshair with a shape per crosshair type and the hotswitch one, the hotswitch power when asked (TeleportPower,
     /// whose overlay stays on the terminal), TimeControl, the object pool and the death camera clip. No level geometry
     /// ships, so when nothing lies under ground a floor is built there.
     /// Returns the player.
