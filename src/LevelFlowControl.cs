@@ -86,7 +86,7 @@ public class LevelFlowControl : MonoBehaviour
 
     public Status IntroTextSegway(string text)
     {
-        TextManager.SetSubtitle(text);
+        TextManager.DisplayQuick(text, 1f);
         return Status.Success;
     }
 

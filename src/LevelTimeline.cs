@@ -322,7 +322,7 @@ public class LevelTimeline : MonoBehaviour
 
     public LevelPhase ConsoleCommand(string command)
     {
-        return ExecuteFunction(() => SHGUI.Instance.LaunchAppByName("AppSHConsole")).Name("ConsoleCommand " + command);
+        return ExecuteFunction(() => SHGame.Instance.ConsoleCommands.Execute(command)).Name("ConsoleCommand " + command);
     }
 
     /// <summary>

@@ -21,7 +21,7 @@ public class TextManager : MonoBehaviour
 
     /// <summary>
     /// While false, new text is turned away (clearing still works). A newly loaded scene allows
-    /// text again.
+    /// text again and starts with none: no text outlives its level.
     /// </summary>
     public bool AllowTextDisplay = true;
 
@@ -67,6 +67,7 @@ public class TextManager : MonoBehaviour
     {
         Active = true;
         AllowTextDisplay = true;
+        Clear();
     }
 
     /// <summary>

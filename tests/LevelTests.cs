@@ -236,6 +236,31 @@ public class LevelTests
     }
 
     [Fact]
+    public void AConsoleCommandPhaseRunsTheCommandAndLeavesNoConsoleOverTheLevel()
+    {
+        Run.Start("ZenrorenDonutAlley");
+        Run.Seconds(2.5f);
+        Assert.True(PlayerActions.Instance.LaughsInTheFaceOfDeath);
+        Assert.DoesNotContain(SHGUI.Instance.views, v => v is AppSHConsole);
+    }
+
+    [Fact]
+    public void TheSegwayTextEndsLikeTheOtherTimedTextsAndNotAfterItsLevel()
+    {
+        Run.Start("Beltatix_dog_ballroom_Christmas");
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        Run.Seconds(2f);
+        Assert.Contains("DDDDDD_WHY_ARE_YOU", Run.Screen);
+        Run.Seconds(1f);
+        Assert.DoesNotContain("DDDDDD_WHY_ARE_YOU", Run.Screen);
+        for (int i = 0; i < 600 && Application.loadedLevelName != next; i++)
+            Run.Press(KeyCode.Return, '\r');
+        Run.Seconds(0.1f);
+        Assert.Equal(next, Application.loadedLevelName);
+        Assert.DoesNotContain("DDDDDS>", Run.Screen);
+    }
+
+    [Fact]
     public void HeadshotsDrawAnOccasionalQuipUntilTheLevelSilencesTheCommentary()
     {
         Run.Start("BeltatixDarkAlley_P");
