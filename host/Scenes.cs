@@ -23,6 +23,11 @@ public static class Scenes
             new GameObject("piOsMenuLauncher").AddComponent<piOsMenuLauncher>();
             return;
         }
+        if (sceneName == "MenuNC")
+        {
+            BuildOldMenu();
+            return;
+        }
         if (sceneName == "Lua")
         {
             new GameObject("LuaManager").AddComponent<LuaManager>().LuaFileToLoad = "example.lua";
@@ -124,6 +129,32 @@ public static class Scenes
         if (CyberspaceRig.IsCyberspace(sceneName))
             CyberspaceRig.Build(container.transform);
         return true;
+    }
+
+    // The old menu: the intro screen, and right of it the level screen with a button per story level (intermissions
+    // aside), unlocked up to the level a new game starts.
+    private static void BuildOldMenu()
+    {
+        var root = new GameObject("MainMenu");
+        root.SetActive(false);
+        root.AddComponent<RectTransform>();
+        MainMenu menu = root.AddComponent<MainMenu>();
+        menu.LeftArrow = new GameObject("LeftArrow");
+        menu.RightArrow = new GameObject("RightArrow");
+        menu.NavigationActive = true;
+        menu.Screens.Add(new GameObject("Intro").AddComponent<IntroScreen>());
+        MenuScreen levels = new GameObject("Levels").AddComponent<MenuScreen>();
+        menu.Screens.Add(levels);
+        int newLevel = LevelSetup.GetNewLevelInfo().ID;
+        foreach (LevelInfo level in LevelSetup.Levels.Where(l => !l.IsIntermission))
+        {
+            var button = new GameObject(level.SceneFileName);
+            button.transform.SetParent(levels.transform);
+            button.AddComponent<LevelButtonHandler>().levelFilename = level.SceneFileName;
+            levels.ButtonsList.Add(button.AddComponent<UnityEngine.UI.Button>());
+            levels.ButtonsList.Last().interactable = level.ID <= newLevel;
+        }
+        root.SetActive(true);
     }
 
     // VR level scenes without "VR" in their name: barAlpha (its timeline counts the main VR scene's level loads).

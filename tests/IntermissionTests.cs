@@ -284,38 +284,19 @@ public class IntermissionTests
         Assert.True(window.finished);
     }
 
-    // The old menu as its scene holds it: the intro screen, and right of it the level screen with two level
-    // buttons of which only the first is unlocked.
-    private static MainMenu BuildOldMenu()
+    // The old menu as the host builds its scene: the intro screen, and right of it the level screen, where a new
+    // user has only the first level unlocked.
+    private static MainMenu StartOldMenu()
     {
         Run.Start("MenuNC");
-        var root = new GameObject("MainMenu");
-        root.SetActive(false);
-        root.AddComponent<RectTransform>();
-        MainMenu menu = root.AddComponent<MainMenu>();
-        menu.LeftArrow = new GameObject("LeftArrow");
-        menu.RightArrow = new GameObject("RightArrow");
-        menu.NavigationActive = true;
-        menu.Screens.Add(new GameObject("Intro").AddComponent<IntroScreen>());
-        MenuScreen levels = new GameObject("Levels").AddComponent<MenuScreen>();
-        menu.Screens.Add(levels);
-        foreach (string level in new[] { "BeltatixAddictIntro_P", "BeltatixTraitorElevator_P" })
-        {
-            var button = new GameObject(level);
-            button.transform.SetParent(levels.transform);
-            button.AddComponent<LevelButtonHandler>().levelFilename = level;
-            levels.ButtonsList.Add(button.AddComponent<Button>());
-        }
-        levels.ButtonsList[1].interactable = false;
-        root.SetActive(true);
         Run.Seconds(0.1f);
-        return menu;
+        return MainMenu.Instance;
     }
 
     [Fact]
     public void OldMenuArrowsMoveBetweenItsScreens()
     {
-        MainMenu menu = BuildOldMenu();
+        MainMenu menu = StartOldMenu();
         Run.Press(KeyCode.RightArrow);
         Assert.Same(menu.Screens[1], menu.ActiveScreen);
         Assert.Equal(-800f, menu.destX);
@@ -333,7 +314,7 @@ public class IntermissionTests
     [InlineData(KeyCode.Escape, "MenuNC")]
     public void OldMenuIntroEnterLoadsTheLastUnlockedLevelAndEscLeavesToMenuNC(KeyCode key, string scene)
     {
-        BuildOldMenu();
+        StartOldMenu();
         Run.Press(key);
         Run.Seconds(0.5f);
         Assert.Equal(scene, Application.loadedLevelName);
@@ -344,7 +325,7 @@ public class IntermissionTests
     [Fact]
     public void OldMenuLevelButtonLoadsItsLevelOnlyFromTheActiveScreen()
     {
-        MainMenu menu = BuildOldMenu();
+        MainMenu menu = StartOldMenu();
         LevelButtonHandler button = menu.Screens[1].ButtonsList[0].GetComponent<LevelButtonHandler>();
         button.OnLevelButtonClicked();
         Run.Seconds(0.5f);
