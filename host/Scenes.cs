@@ -60,7 +60,7 @@ public static class Scenes
             return;
         }
         // A tunnel intermission holds no tunnel recording here: it hands straight on to the level it was launched
-        // for (after an intermission level, to the next one; from outside the story, to the new game's level; to the
+        // for (leaving an intermission level, to the next one; from outside the story, to the new game's level; to the
         // menu, to the menu).
         LevelInfo level = LevelSetup.CurrentLevelInfo;
         if (sceneName.StartsWith("INTER") && level != null)
@@ -69,7 +69,7 @@ public static class Scenes
                 level = LevelSetup.GetLevelInfoBySceneFileName(launched);
             else if (level.ID < 0)
                 level = LevelSetup.GetNewLevelInfo();
-            else if (level.IsIntermission)
+            else if (level.IsIntermission && UnityEngine.Object.FindObjectOfType<CrossLevelData>()?.PrevoiusLevel == level.SceneFileName)
                 level = LevelSetup.GetNextLevelInfo();
             SHGUI.Instance.AddViewOnTop(new APPlaunchlevel(level, "INTERnone"));
             return;

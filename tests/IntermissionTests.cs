@@ -53,10 +53,11 @@ public class IntermissionTests
     }
 
     [Fact]
-    public void DismissingTheMessageSkipsTheChatAndSavesTheLevelReached()
+    public void DismissingTheMessageSkipsTheChatAndSavesTheIntermissionAsTheStoryEntryReached()
     {
         Run.Start("WhyAmIPlayingThis");
-        LevelInfo level = LevelSetup.CurrentLevelInfo = LevelSetup.Levels[1];
+        LevelInfo level = LevelSetup.CurrentLevelInfo;
+        Assert.True(level.IsIntermission);
         Run.Seconds(1f);
         Run.Press(KeyCode.Escape);
         Run.Seconds(1f);
@@ -64,7 +65,7 @@ public class IntermissionTests
         Assert.IsType<SHGUIcommanderview>(Run.Top);
         Assert.DoesNotContain(SHGUI.Instance.viewQueue, v => v is APPscrollconsole && ((APPscrollconsole)v).GetPendingMessagesCount() > 0);
         Assert.Same(level, SaveManager.Instance.GetValue("lastPlayedLevel"));
-        Assert.Equal(level.UniqueSHName, SaveManager.Instance.GetValue("highestfinishedLevel"));
+        Assert.Equal("WhyAmIPlayingThis", SaveManager.Instance.GetValue("highestfinishedLevel"));
     }
 
     [Fact]
@@ -79,10 +80,10 @@ public class IntermissionTests
     }
 
     [Theory]
-    [InlineData("MenuAfterBallroom")]
-    [InlineData("MenuAfterCorridor")]
-    [InlineData("MenuAfterTraitor")]
-    public void ErrorIntermissionGoesFromTheMenuExploitToTheShortTunnels(string scene)
+    [InlineData("MenuAfterBallroom", "Beltatix_dog_ballroom_Christmas")]
+    [InlineData("MenuAfterCorridor", "CageFight")]
+    [InlineData("MenuAfterTraitor", "Beltatix_dog_ballroom_P")]
+    public void ErrorIntermissionGoesFromTheMenuExploitThroughTheShortTunnelsToTheLevelAfterIt(string scene, string next)
     {
         Run.Start(scene);
         Assert.True(Until(() => Run.Top is APPErrorMessage, 2f));
@@ -91,6 +92,7 @@ public class IntermissionTests
         Assert.True(Until(() => Run.Top is SHGUIcommanderview, 2f));
         Key('\r');
         Assert.True(Until(() => Application.loadedLevelName == "INTERtunnelsIn", 10f));
+        Assert.True(Until(() => Application.loadedLevelName == next, 10f));
     }
 
     [Theory]

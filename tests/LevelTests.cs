@@ -128,7 +128,7 @@ public class LevelTests
     {
         Run.Start("Nothing");
         LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("Beltatix_dog_ballroom_P");
-        Assert.Equal("Beltatix_dog_ballroom_Christmas", LevelSetup.GetNextLevelInfo().SceneFileName);
+        Assert.Equal("MenuAfterBallroom", LevelSetup.GetNextLevelInfo().SceneFileName);
         GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.ID == 2);
         try
         {

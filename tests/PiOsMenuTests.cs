@@ -117,7 +117,7 @@ public class PiOsMenuTests
         Enter(2f);
         Assert.Equal("PCFirst", Application.loadedLevelName);
 
-        StartMenu(("highestfinishedLevel", "BeltatixDarkAlley_P"));
+        StartMenu(("highestfinishedLevel", "ApproachingPassword"));
         Open("LEVELS");
         Assert.NotEqual(Locked, Level("BeltatixDesperadosBar_P").suffix);
         Assert.Equal(Locked, Level("BeltatixDonutAlley").suffix);
@@ -290,7 +290,7 @@ public class PiOsMenuTests
         StartMenu(("highestfinishedLevel", "BeltatixAddictIntro_P"));
         Open("superhot.exe");
         Run.Seconds(2f);
-        Assert.Equal("BeltatixDarkAlley_P", Application.loadedLevelName);
+        Assert.Equal("EveryoneGetsSomethingDifferent", Application.loadedLevelName);
     }
 
     [Fact]
