@@ -53,10 +53,11 @@ public class IntermissionTests
     }
 
     [Fact]
-    public void DismissingTheMessageSkipsTheChatAndSavesTheLevelReached()
+    public void DismissingTheMessageSkipsTheChatAndSavesTheIntermissionAsTheStoryEntryReached()
     {
         Run.Start("WhyAmIPlayingThis");
-        LevelInfo level = LevelSetup.CurrentLevelInfo = LevelSetup.Levels[1];
+        LevelInfo level = LevelSetup.CurrentLevelInfo;
+        Assert.True(level.IsIntermission);
         Run.Seconds(1f);
         Run.Press(KeyCode.Escape);
         Run.Seconds(1f);
@@ -64,7 +65,7 @@ public class IntermissionTests
         Assert.IsType<SHGUIcommanderview>(Run.Top);
         Assert.DoesNotContain(SHGUI.Instance.viewQueue, v => v is APPscrollconsole && ((APPscrollconsole)v).GetPendingMessagesCount() > 0);
         Assert.Same(level, SaveManager.Instance.GetValue("lastPlayedLevel"));
-        Assert.Equal(level.UniqueSHName, SaveManager.Instance.GetValue("highestfinishedLevel"));
+        Assert.Equal("WhyAmIPlayingThis", SaveManager.Instance.GetValue("highestfinishedLevel"));
     }
 
     [Fact]
@@ -79,10 +80,10 @@ public class IntermissionTests
     }
 
     [Theory]
-    [InlineData("MenuAfterBallroom")]
-    [InlineData("MenuAfterCorridor")]
-    [InlineData("MenuAfterTraitor")]
-    public void ErrorIntermissionGoesFromTheMenuExploitToTheShortTunnels(string scene)
+    [InlineData("MenuAfterBallroom", "Beltatix_dog_ballroom_Christmas")]
+    [InlineData("MenuAfterCorridor", "CageFight")]
+    [InlineData("MenuAfterTraitor", "Beltatix_dog_ballroom_P")]
+    public void ErrorIntermissionGoesFromTheMenuExploitThroughTheShortTunnelsToTheLevelAfterIt(string scene, string next)
     {
         Run.Start(scene);
         Assert.True(Until(() => Run.Top is APPErrorMessage, 2f));
@@ -91,6 +92,7 @@ public class IntermissionTests
         Assert.True(Until(() => Run.Top is SHGUIcommanderview, 2f));
         Key('\r');
         Assert.True(Until(() => Application.loadedLevelName == "INTERtunnelsIn", 10f));
+        Assert.True(Until(() => Application.loadedLevelName == next, 10f));
     }
 
     [Theory]
@@ -284,38 +286,19 @@ public class IntermissionTests
         Assert.True(window.finished);
     }
 
-    // The old menu as its scene holds it: the intro screen, and right of it the level screen with two level
-    // buttons of which only the first is unlocked.
-    private static MainMenu BuildOldMenu()
+    // The old menu as the host builds its scene: the intro screen, and right of it the level screen, where a new
+    // user has only the first level unlocked.
+    private static MainMenu StartOldMenu()
     {
         Run.Start("MenuNC");
-        var root = new GameObject("MainMenu");
-        root.SetActive(false);
-        root.AddComponent<RectTransform>();
-        MainMenu menu = root.AddComponent<MainMenu>();
-        menu.LeftArrow = new GameObject("LeftArrow");
-        menu.RightArrow = new GameObject("RightArrow");
-        menu.NavigationActive = true;
-        menu.Screens.Add(new GameObject("Intro").AddComponent<IntroScreen>());
-        MenuScreen levels = new GameObject("Levels").AddComponent<MenuScreen>();
-        menu.Screens.Add(levels);
-        foreach (string level in new[] { "BeltatixAddictIntro_P", "BeltatixTraitorElevator_P" })
-        {
-            var button = new GameObject(level);
-            button.transform.SetParent(levels.transform);
-            button.AddComponent<LevelButtonHandler>().levelFilename = level;
-            levels.ButtonsList.Add(button.AddComponent<Button>());
-        }
-        levels.ButtonsList[1].interactable = false;
-        root.SetActive(true);
         Run.Seconds(0.1f);
-        return menu;
+        return MainMenu.Instance;
     }
 
     [Fact]
     public void OldMenuArrowsMoveBetweenItsScreens()
     {
-        MainMenu menu = BuildOldMenu();
+        MainMenu menu = StartOldMenu();
         Run.Press(KeyCode.RightArrow);
         Assert.Same(menu.Screens[1], menu.ActiveScreen);
         Assert.Equal(-800f, menu.destX);
@@ -333,7 +316,7 @@ public class IntermissionTests
     [InlineData(KeyCode.Escape, "MenuNC")]
     public void OldMenuIntroEnterLoadsTheLastUnlockedLevelAndEscLeavesToMenuNC(KeyCode key, string scene)
     {
-        BuildOldMenu();
+        StartOldMenu();
         Run.Press(key);
         Run.Seconds(0.5f);
         Assert.Equal(scene, Application.loadedLevelName);
@@ -344,7 +327,7 @@ public class IntermissionTests
     [Fact]
     public void OldMenuLevelButtonLoadsItsLevelOnlyFromTheActiveScreen()
     {
-        MainMenu menu = BuildOldMenu();
+        MainMenu menu = StartOldMenu();
         LevelButtonHandler button = menu.Screens[1].ButtonsList[0].GetComponent<LevelButtonHandler>();
         button.OnLevelButtonClicked();
         Run.Seconds(0.5f);

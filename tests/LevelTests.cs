@@ -128,7 +128,7 @@ public class LevelTests
     {
         Run.Start("Nothing");
         LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("Beltatix_dog_ballroom_P");
-        Assert.Equal("Beltatix_dog_ballroom_Christmas", LevelSetup.GetNextLevelInfo().SceneFileName);
+        Assert.Equal("MenuAfterBallroom", LevelSetup.GetNextLevelInfo().SceneFileName);
         GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.ID == 2);
         try
         {
@@ -233,6 +233,31 @@ public class LevelTests
         Run.Seconds(0.1f);
         Assert.Equal(1f, material.GetFloat("_AlphaDecay"));
         Assert.Equal(0f, material.GetFloat("_PickupHighlight"));
+    }
+
+    [Fact]
+    public void AConsoleCommandPhaseRunsTheCommandAndLeavesNoConsoleOverTheLevel()
+    {
+        Run.Start("ZenrorenDonutAlley");
+        Run.Seconds(2.5f);
+        Assert.True(PlayerActions.Instance.LaughsInTheFaceOfDeath);
+        Assert.DoesNotContain(SHGUI.Instance.views, v => v is AppSHConsole);
+    }
+
+    [Fact]
+    public void TheSegwayTextEndsLikeTheOtherTimedTextsAndNotAfterItsLevel()
+    {
+        Run.Start("Beltatix_dog_ballroom_Christmas");
+        string next = LevelSetup.GetNextLevelInfo().SceneFileName;
+        Run.Seconds(2f);
+        Assert.Contains("DDDDDD_WHY_ARE_YOU", Run.Screen);
+        Run.Seconds(1f);
+        Assert.DoesNotContain("DDDDDD_WHY_ARE_YOU", Run.Screen);
+        for (int i = 0; i < 600 && Application.loadedLevelName != next; i++)
+            Run.Press(KeyCode.Return, '\r');
+        Run.Seconds(0.1f);
+        Assert.Equal(next, Application.loadedLevelName);
+        Assert.DoesNotContain("DDDDDS>", Run.Screen);
     }
 
     [Fact]
