@@ -10,6 +10,13 @@ public static class Scenes
 {
     private static readonly Type[] _gameTypes = typeof(SHGUI).Assembly.GetTypes();
 
+    // The engine's build list (level indices): the scenes GameData names, in its order.
+    static Scenes()
+    {
+        EngineLoop.BuildScenes.AddRange(XDocument.Parse(Resources.Load<TextAsset>("GameData").text).Descendants("Level")
+            .Select(l => (string)l.Attribute("scene")).Distinct());
+    }
+
     public static void Build(string sceneName)
     {
         string launched = LevelSetup.CurrentLevelInfo?.SceneFileName;

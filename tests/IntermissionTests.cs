@@ -356,28 +356,19 @@ public class IntermissionTests
         Assert.Equal("BeltatixAddictIntro_P", Application.loadedLevelName);
     }
 
+    // The engine's level indices follow GameData's scenes: the index after a level's is the next level's scene.
     [Fact]
     public void IntermissionScreenStopsThePlayerAndLoadsTheNextSceneOnAClick()
     {
-        Run.Start("MenuNC");
-        var player = new GameObject("Player");
-        player.tag = "Player";
-        player.AddComponent<CharacterController>();
-        PlayerController controller = player.AddComponent<PlayerController>();
+        Run.Start("BeltatixDarkAlley_P");
+        PlayerController controller = UnityEngine.Object.FindObjectOfType<PlayerController>();
         new GameObject("IntermissionScreen").AddComponent<IntermissionScreen>();
-        EngineLoop.BuildScenes.AddRange(new[] { "MenuNC", "BeltatixAddictIntro_P" });
-        try
-        {
-            Run.Seconds(0.1f);
-            Assert.False(controller.enabled);
-            Key('\r');
-            Run.Seconds(0.1f);
-            Assert.Equal("BeltatixAddictIntro_P", Application.loadedLevelName);
-        }
-        finally
-        {
-            EngineLoop.BuildScenes.Clear();
-        }
+        Run.Seconds(0.1f);
+        Assert.False(controller.enabled);
+        Key('\r');
+        Run.Seconds(0.1f);
+        int next = LevelSetup.Levels.FindIndex(l => l.SceneFileName == "BeltatixDarkAlley_P") + 1;
+        Assert.Equal(LevelSetup.Levels[next].SceneFileName, Application.loadedLevelName);
     }
 
     [Fact]
