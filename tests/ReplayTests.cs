@@ -72,6 +72,33 @@ public class ReplayTests
         Assert.Contains("\"Victory\": true", spec);
     }
 
+    // OilTank2 is won at once and hands on to the next level while its capture is still draining: each level's
+    // capture is written with its spec and uploaded once, and the next level's records and ends on its own.
+    [Fact]
+    public void ALevelHandingOnAtOnceUploadsEachLevelsCaptureOnce()
+    {
+        if (Directory.Exists(Folder))
+            Directory.Delete(Folder, true);
+        using (var server = new ReplayServer())
+        {
+            Run.Start("OilTank2", replays: true);
+            PlayUntil(() => Application.loadedLevelName != "OilTank2");
+            string next = Application.loadedLevelName;
+            Play(2f);
+            PlayerActionsBase.Instance.state = PlayerState.LevelWin;
+            PlayUntil(() => server.Uploads.Count == 2);
+            Play(1f);
+
+            Assert.Equal(new[] { "OilTank2", next }, server.Uploads.Select(u => u.Headers["X-Level"]));
+            foreach (ReplayServer.Upload upload in server.Uploads)
+            {
+                string video = Directory.GetFiles(Folder, "*_" + upload.Headers["X-Level"] + ".mp4").Single();
+                Assert.Equal(File.ReadAllBytes(video), upload.File);
+                Assert.True(Duration(video) > 0.1);
+            }
+        }
+    }
+
     [Fact]
     public void TheListHoldsTheNewReplayAndThePlayerPlaysItFromItsFileUrl()
     {

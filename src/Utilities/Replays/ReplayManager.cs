@@ -136,6 +136,13 @@ namespace Utilities.Replays
 
         public void StartNewCapture()
         {
+            // A capture still draining its frames (the level handed on at once) is closed and uploaded first.
+            if (IsCaptureEnding)
+            {
+                MonoBehaviourSingleton<DelayedInvokeMarshal>.Instance.Enqueue(() => StartNewCapture(), 0f, true);
+                return;
+            }
+
             if (_currentEncoderStream != null)
             {
                 _currentEncoderStream.Close();
@@ -467,7 +474,14 @@ namespace Utilities.Replays
 
         private void CloseStreamAndUpload()
         {
-            UnityEngine.Debug.Log("Closing capture. Writing file " + _currentOutputPath);
+            // A close left queued from a capture that is already closed finds none ending.
+            if (!IsCaptureEnding)
+            {
+                return;
+            }
+
+            string videoPath = _currentOutputPath;
+            UnityEngine.Debug.Log("Closing capture. Writing file " + videoPath);
             
             if (_framePipingThread != null
                 && _framePipingThread.IsAlive)
@@ -491,7 +505,7 @@ namespace Utilities.Replays
             FramesCaptured = 0;
             FramesDropped = 0;
             IsCaptureEnding = false;
-            KillstagramController.Instance.UploadCurrentReplayToKillstagram();
+            KillstagramController.Instance.UploadCurrentReplayToKillstagram(videoPath);
         }
 
         public List<EncodedReplaySpec> GetCompleteReplayList()

@@ -109,12 +109,14 @@ namespace Assets.Scripts.Utilities.Replays
 			return false;
 		}
 		
-		public void UploadCurrentReplayToKillstagram()
+		/// <summary>
+		/// Uploads the video just closed (the level may have handed on before it was closed).
+		/// </summary>
+		public void UploadCurrentReplayToKillstagram(string videoPath)
 		{
 			// Set before the thread starts. Every completion path that runs clears it again.
 			_uploading = true;
 
-			var videoPath = global::Utilities.Replays.ReplayManager.Instance.GetMostRecentReplayPathForCurrentLevel();
 			// The metadata file sits beside the video. For example, replays/run.mp4 pairs with
 			// replays/run.replayspec.
 			var metadataPath = Path.Combine(Path.GetDirectoryName(videoPath), Path.GetFileNameWithoutExtension(videoPath) + ".replayspec");
