@@ -17,14 +17,11 @@ public static class Program
         args = Array.FindAll(args, a => a != "--analytics");
         EngineLoop.SceneBuilder = analytics ? (Action<string>)BuildWithAnalytics : Scenes.Build;
         EngineLoop.LoadFirstScene(args.Length > 0 ? args[0] : "PCFirst");
-        if (analytics)
+        Console.CancelKeyPress += (sender, e) =>
         {
-            Console.CancelKeyPress += (sender, e) =>
-            {
-                e.Cancel = true;
-                _interrupted = true;
-            };
-        }
+            e.Cancel = true;
+            _interrupted = true;
+        };
         new Thread(ReadKeys) { IsBackground = true }.Start();
         var clock = Stopwatch.StartNew();
         double last = 0;

@@ -230,6 +230,33 @@ public class ReplayTests
         Assert.Empty(Directory.GetFiles(Folder, "*.replayspec"));
     }
 
+    // Ctrl+C in the running program quits through Application.Quit, as Esc does: the video is still finished.
+    [Fact]
+    public void CtrlCInTheProgramStillFinishesTheVideo()
+    {
+        if (Directory.Exists(Folder))
+            Directory.Delete(Folder, true);
+        var host = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + Level)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        });
+        host.BeginOutputReadLine();
+        host.BeginErrorReadLine();
+        for (int i = 0; i < 100 && !(Directory.Exists(Folder) && Directory.GetFiles(Folder, "*.mp4").Length > 0); i++)
+            Thread.Sleep(100);
+        Thread.Sleep(2000);
+        Process.Start("kill", "-INT " + host.Id).WaitForExit();
+
+        Assert.True(host.WaitForExit(10000));
+        Assert.Equal(0, host.ExitCode);
+        string video = Directory.GetFiles(Folder, "*.mp4").Single();
+        for (int i = 0; i < 50 && Duration(video) == 0; i++)
+            Thread.Sleep(100);
+        Assert.True(Duration(video) > 0.1);
+    }
+
     [Fact]
     public void WorkHandedOverFromAnotherThreadRunsOnTheMainThreadInTheNextFrame()
     {
