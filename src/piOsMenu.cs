@@ -1008,6 +1008,12 @@ public class piOsMenu : MonoBehaviour
 
     private void AppendReplayList(SHGUIcommanderview l)
     {
+        SHGUIcommanderbutton button = null;
+        foreach (var spec in Utilities.Replays.ReplayManager.Instance.GetCompleteReplayList())
+        {
+            PrepareReplayCommanderButton(ref button, new FileInfo(spec.Path), spec.LevelName, l);
+            l.AddButtonView(button);
+        }
     }
 
     private void PrepareReplayCommanderButton(ref SHGUIcommanderbutton b, FileInfo fileInfo, string sceneName, SHGUIcommanderview l)

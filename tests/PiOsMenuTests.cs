@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +62,21 @@ public class PiOsMenuTests
     private static SHGUIcommanderbutton Level(string name)
     {
         return Menu.buttons.Find(b => b.LevelToBeLoadedName == name);
+    }
+
+    // The REPLAYS folder holds a button per recorded replay, named by its file and launching its level.
+    [Fact]
+    public void TheReplaysFolderListsARecordedReplayThatLaunchesItsLevel()
+    {
+        ReplayTests.PlayAndWin();
+        StartMenu();
+        Open("REPLAYS");
+        Utilities.Replays.ReplayManager.EncodedReplaySpec spec = Utilities.Replays.ReplayManager.Instance.GetCompleteReplayList().Single();
+        SHGUIcommanderbutton replay = Select(b => b.LevelToBeLoaded == spec.LevelName);
+        Assert.Equal(System.IO.Path.GetFileName(spec.Path).Substring(0, 12), replay.prefix);
+
+        Enter(2f);
+        Assert.Equal(spec.LevelName, Application.loadedLevelName);
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public class ReplayTests
 
     // A level played for a few seconds and then won: the capture ends, its file is finished and its upload is tried.
     // Frames are given real time too, as the encoder's pipe works on its own thread.
-    private static void PlayAndWin()
+    internal static void PlayAndWin()
     {
         if (Directory.Exists(Folder))
             Directory.Delete(Folder, true);
