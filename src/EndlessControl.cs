@@ -239,7 +239,13 @@ public class EndlessControl : MonoBehaviour
             // the game is paused or slowed.
             SummaryCamera.transform.position = SummaryCameraOriginalPos + Vector3.up * Mathf.Sin(Time.unscaledTime / 3.0f) * 0.05f;
 
-            if (state == EndlessControlState.Summary)
+            // The replay edit screen over the summary takes the keys, also in the frame its Esc hands back.
+            if (state == EndlessControlState.Summary && replayEdit != null)
+            {
+                if (replayEdit.remove)
+                    replayEdit = null;
+            }
+            else if (state == EndlessControlState.Summary)
             {
                 // Esc opens the modifiers console (on a keyboard it is also the Start button).
                 if (Input.GetKeyDown(KeyCode.Escape))
@@ -271,6 +277,11 @@ public class EndlessControl : MonoBehaviour
                         SaveManager.Instance.SetValue("menuStartInterpolator", "TerminalIn");
                         SHGUI.Instance.LaunchLevelAppTunnels("SHMenu");
                     }, 0.6f);
+                }
+                // Action3 (E) opens the replay edit screen over the summary when the game had kills.
+                else if (summaryApp.showReplayEditInfo && InputManager.ActiveDevice.Action3.WasPressed)
+                {
+                    replayEdit = SHGUI.Instance.LaunchAppByName("APPeditreplay") as APPeditreplay;
                 }
 
 
@@ -635,6 +646,7 @@ public class EndlessControl : MonoBehaviour
     }
 
     APPendlesssummary summaryApp;
+    APPeditreplay replayEdit;
     int levelKillCount = 0;
     /// <summary>
     /// Saves the personal bests, tears down the enemies and spawners, and opens the summary app.

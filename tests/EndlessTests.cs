@@ -155,6 +155,29 @@ public class EndlessTests
         Assert.DoesNotContain("FasterMovement", Run.Screen);
     }
 
+    // E in the summary of a game with kills opens the replay edit screen over it, which takes the keys (Enter marks a
+    // clip there, it doesn't restart); its Esc hands back to the summary.
+    [Fact]
+    public void EInTheSummaryOpensTheReplayEditScreenWhoseEscHandsBack()
+    {
+        Run.Start("PowerPlant3");
+        EnemyRig.Build(new Vector3(0f, 0f, 20f));
+        Run.Seconds(Run.Frame);
+        KillAll();
+        Die();
+        EndlessControl arena = Object.FindObjectOfType<EndlessControl>();
+        Assert.Contains("KILLSTAGRAM_SHARE_INPUT", Run.Screen);
+
+        Run.Press(KeyCode.E, 'e');
+        Assert.IsType<APPeditreplay>(Run.Top);
+        Run.Press(KeyCode.Return, '\r');
+        Run.Press(KeyCode.Escape);
+        Run.Seconds(1f);
+        Assert.DoesNotContain(SHGUI.Instance.views, v => v is APPeditreplay);
+        Assert.Equal(EndlessControl.EndlessControlState.Summary, arena.state);
+        Assert.Contains("KILLSTAGRAM_SHARE_INPUT", Run.Screen);
+    }
+
     [Fact]
     public void WinningALevelInAChallengeSavesItsProgressAsJson()
     {
