@@ -72,8 +72,8 @@ public class ReplayTests
         Assert.Contains("\"Victory\": true", spec);
     }
 
-    // OilTank2 is won at once and hands on to the next level while its capture is still draining: each level's
-    // capture is written with its spec and uploaded once, and the next level's records and ends on its own.
+    // A won level hands on at once, as a level's end loads the next one, while its capture is still draining; the next
+    // level, OilTank2, is won as it starts: each capture is written with its spec and uploaded once, in its turn.
     [Fact]
     public void ALevelHandingOnAtOnceUploadsEachLevelsCaptureOnce()
     {
@@ -81,15 +81,16 @@ public class ReplayTests
             Directory.Delete(Folder, true);
         using (var server = new ReplayServer())
         {
-            Run.Start("OilTank2", replays: true);
-            PlayUntil(() => Application.loadedLevelName != "OilTank2");
-            string next = Application.loadedLevelName;
+            Run.Start(Level, replays: true);
             Play(2f);
             PlayerActionsBase.Instance.state = PlayerState.LevelWin;
+            PlayUntil(() => ReplayManager.Instance.IsCaptureEnding);
+            LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("OilTank2");
+            LevelSetup.LoadLevel("OilTank2");
             PlayUntil(() => server.Uploads.Count == 2);
             Play(1f);
 
-            Assert.Equal(new[] { "OilTank2", next }, server.Uploads.Select(u => u.Headers["X-Level"]));
+            Assert.Equal(new[] { Level, "OilTank2" }, server.Uploads.Select(u => u.Headers["X-Level"]));
             foreach (ReplayServer.Upload upload in server.Uploads)
             {
                 string video = Directory.GetFiles(Folder, "*_" + upload.Headers["X-Level"] + ".mp4").Single();

@@ -136,11 +136,10 @@ namespace Utilities.Replays
 
         public void StartNewCapture()
         {
-            // A capture still draining its frames (the level handed on at once) is closed and uploaded first.
+            // A capture still draining its frames (its level handed on at once) is closed and uploaded first.
             if (IsCaptureEnding)
             {
-                MonoBehaviourSingleton<DelayedInvokeMarshal>.Instance.Enqueue(() => StartNewCapture(), 0f, true);
-                return;
+                CloseStreamAndUpload();
             }
 
             if (_currentEncoderStream != null)
@@ -303,6 +302,12 @@ namespace Utilities.Replays
 
         private void GetBytesFromProxyTexture()
         {
+            // A copy left queued from a capture closed early finds the pipe reset.
+            if (_framePipeState == FramePipeState.WaitingForFrame)
+            {
+                return;
+            }
+
             // Make a copy.
             Color32[] rawTextureData = _proxyTexture.GetPixels32();
 
