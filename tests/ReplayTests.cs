@@ -20,7 +20,7 @@ public class ReplayTests
 
     // A level played for a few seconds and then won: the capture ends, its file is finished and its upload is tried.
     // Frames are given real time too, as the encoder's pipe works on its own thread.
-    private static void PlayAndWin()
+    internal static void PlayAndWin()
     {
         if (Directory.Exists(Folder))
             Directory.Delete(Folder, true);
@@ -70,6 +70,34 @@ public class ReplayTests
         string spec = File.ReadAllText(Path.ChangeExtension(video, ".replayspec"));
         Assert.Contains("\"LevelName\": \"" + Level + "\"", spec);
         Assert.Contains("\"Victory\": true", spec);
+    }
+
+    // A won level hands on at once, as a level's end loads the next one, while its capture is still draining; the next
+    // level, OilTank2, is won as it starts: each capture is written with its spec and uploaded once, in its turn.
+    [Fact]
+    public void ALevelHandingOnAtOnceUploadsEachLevelsCaptureOnce()
+    {
+        if (Directory.Exists(Folder))
+            Directory.Delete(Folder, true);
+        using (var server = new ReplayServer())
+        {
+            Run.Start(Level, replays: true);
+            Play(2f);
+            PlayerActionsBase.Instance.state = PlayerState.LevelWin;
+            PlayUntil(() => ReplayManager.Instance.IsCaptureEnding);
+            LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("OilTank2");
+            LevelSetup.LoadLevel("OilTank2");
+            PlayUntil(() => server.Uploads.Count == 2);
+            Play(1f);
+
+            Assert.Equal(new[] { Level, "OilTank2" }, server.Uploads.Select(u => u.Headers["X-Level"]));
+            foreach (ReplayServer.Upload upload in server.Uploads)
+            {
+                string video = Directory.GetFiles(Folder, "*_" + upload.Headers["X-Level"] + ".mp4").Single();
+                Assert.Equal(File.ReadAllBytes(video), upload.File);
+                Assert.True(Duration(video) > 0.1);
+            }
+        }
     }
 
     [Fact]
@@ -201,6 +229,33 @@ public class ReplayTests
             Thread.Sleep(100);
         Assert.True(Duration(video) > 0.1);
         Assert.Empty(Directory.GetFiles(Folder, "*.replayspec"));
+    }
+
+    // Ctrl+C in the running program quits through Application.Quit, as Esc does: the video is still finished.
+    [Fact]
+    public void CtrlCInTheProgramStillFinishesTheVideo()
+    {
+        if (Directory.Exists(Folder))
+            Directory.Delete(Folder, true);
+        var host = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + Level)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        });
+        host.BeginOutputReadLine();
+        host.BeginErrorReadLine();
+        for (int i = 0; i < 100 && !(Directory.Exists(Folder) && Directory.GetFiles(Folder, "*.mp4").Length > 0); i++)
+            Thread.Sleep(100);
+        Thread.Sleep(2000);
+        Process.Start("kill", "-INT " + host.Id).WaitForExit();
+
+        Assert.True(host.WaitForExit(10000));
+        Assert.Equal(0, host.ExitCode);
+        string video = Directory.GetFiles(Folder, "*.mp4").Single();
+        for (int i = 0; i < 50 && Duration(video) == 0; i++)
+            Thread.Sleep(100);
+        Assert.True(Duration(video) > 0.1);
     }
 
     [Fact]

@@ -136,6 +136,12 @@ namespace Utilities.Replays
 
         public void StartNewCapture()
         {
+            // A capture still draining its frames (its level handed on at once) is closed and uploaded first.
+            if (IsCaptureEnding)
+            {
+                CloseStreamAndUpload();
+            }
+
             if (_currentEncoderStream != null)
             {
                 _currentEncoderStream.Close();
@@ -296,6 +302,12 @@ namespace Utilities.Replays
 
         private void GetBytesFromProxyTexture()
         {
+            // A copy left queued from a capture closed early finds the pipe reset.
+            if (_framePipeState == FramePipeState.WaitingForFrame)
+            {
+                return;
+            }
+
             // Make a copy.
             Color32[] rawTextureData = _proxyTexture.GetPixels32();
 
@@ -467,7 +479,14 @@ namespace Utilities.Replays
 
         private void CloseStreamAndUpload()
         {
-            UnityEngine.Debug.Log("Closing capture. Writing file " + _currentOutputPath);
+            // A close left queued from a capture that is already closed finds none ending.
+            if (!IsCaptureEnding)
+            {
+                return;
+            }
+
+            string videoPath = _currentOutputPath;
+            UnityEngine.Debug.Log("Closing capture. Writing file " + videoPath);
             
             if (_framePipingThread != null
                 && _framePipingThread.IsAlive)
@@ -491,7 +510,7 @@ namespace Utilities.Replays
             FramesCaptured = 0;
             FramesDropped = 0;
             IsCaptureEnding = false;
-            KillstagramController.Instance.UploadCurrentReplayToKillstagram();
+            KillstagramController.Instance.UploadCurrentReplayToKillstagram(videoPath);
         }
 
         public List<EncodedReplaySpec> GetCompleteReplayList()
