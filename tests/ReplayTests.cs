@@ -237,7 +237,8 @@ public class ReplayTests
     {
         if (Directory.Exists(Folder))
             Directory.Delete(Folder, true);
-        var host = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + Level)
+        // Started with Ctrl+C's signal at its default, also where the tests run with it ignored (a background job).
+        var host = Process.Start(new ProcessStartInfo("env", "--default-signal=INT dotnet \"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + Level)
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -250,7 +251,10 @@ public class ReplayTests
         Thread.Sleep(2000);
         Process.Start("kill", "-INT " + host.Id).WaitForExit();
 
-        Assert.True(host.WaitForExit(10000));
+        bool exited = host.WaitForExit(10000);
+        if (!exited)
+            host.Kill(true);
+        Assert.True(exited);
         Assert.Equal(0, host.ExitCode);
         string video = Directory.GetFiles(Folder, "*.mp4").Single();
         for (int i = 0; i < 50 && Duration(video) == 0; i++)
