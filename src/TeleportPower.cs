@@ -86,6 +86,18 @@ public class TeleportPower : MonoBehaviourSingleton<TeleportPower>
         }
     }
 
+    /// <summary>
+    /// The overlay leaves the terminal with the power (the level's end), so the next scene's views come on screen.
+    /// </summary>
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (OverlayApp != null)
+        {
+            OverlayApp.KillInstant();
+        }
+    }
+
     public void SetReady()
     {
         time = cooldownTime;

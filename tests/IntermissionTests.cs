@@ -95,6 +95,16 @@ public class IntermissionTests
         Assert.True(Until(() => Application.loadedLevelName == next, 10f));
     }
 
+    [Fact]
+    public void AWonLevelHandsOnToTheIntermissionAfterItWhichComesOnScreen()
+    {
+        Run.Start("BeltatixDonutAlley");
+        Run.Seconds(1f);
+        LevelFlowControl.Instance.LoadNextLevel();
+        Assert.True(Until(() => Application.loadedLevelName == "JustStop", 2f));
+        Assert.True(Until(() => Run.Top is APPmessage, 2f));
+    }
+
     [Theory]
     [InlineData("HolyGrail")]
     [InlineData("TopFloor")]
