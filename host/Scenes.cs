@@ -10,11 +10,12 @@ public static class Scenes
 {
     private static readonly Type[] _gameTypes = typeof(SHGUI).Assembly.GetTypes();
 
+    private static readonly XDocument _gameData = XDocument.Parse(Resources.Load<TextAsset>("GameData").text);
+
     // The engine's build list (level indices): the scenes GameData names, in its order.
     static Scenes()
     {
-        EngineLoop.BuildScenes.AddRange(XDocument.Parse(Resources.Load<TextAsset>("GameData").text).Descendants("Level")
-            .Select(l => (string)l.Attribute("scene")).Distinct());
+        EngineLoop.BuildScenes.AddRange(_gameData.Descendants("Level").Select(l => (string)l.Attribute("scene")).Distinct());
     }
 
     public static void Build(string sceneName)
@@ -91,15 +92,14 @@ public static class Scenes
     // ("LevelFlowControlLevel1" -> Variant1 or Variant_1). Named ones are built off; LevelSetup switches one on.
     private static bool BuildLevel(string sceneName)
     {
-        var data = XDocument.Parse(Resources.Load<TextAsset>("GameData").text);
-        string[] flowNames = data.Descendants("Level").Where(l => (string)l.Attribute("scene") == sceneName)
+        string[] flowNames = _gameData.Descendants("Level").Where(l => (string)l.Attribute("scene") == sceneName)
             .Select(l => (string)l.Attribute("flowControl") ?? "LevelFlowControl").Distinct().ToArray();
         // A VR level scene (its name holds "VR"; GameData lists none) runs its own timeline with the VR player.
         bool vr = flowNames.Length == 0 && (sceneName.Contains("VR") || _vrScenesNamedOtherwise.Contains(sceneName));
         if (vr)
             flowNames = new[] { "LevelFlowControl" };
         Type[] timelines = flowNames.Select(flowName => TimelineOf(sceneName, flowName)).ToArray();
-        bool arena = EndlessArena.IsArena(data, sceneName);
+        bool arena = EndlessArena.IsArena(_gameData, sceneName);
         if (timelines.All(t => t == null) && !arena)
             return false;
         if (vr)
