@@ -69,6 +69,7 @@ public class TextManager : MonoBehaviour
         Active = true;
         AllowTextDisplay = true;
         Clear();
+        ClearStatic();
     }
 
     /// <summary>

@@ -79,6 +79,20 @@ public class PiOsMenuTests
         Assert.Equal(spec.LevelName, Application.loadedLevelName);
     }
 
+    // A new user has no replay folder yet: REPLAYS opens and holds only the way back.
+    [Fact]
+    public void TheReplaysFolderOpensEmptyBeforeTheFirstReplay()
+    {
+        string replays = System.IO.Path.Combine(Application.persistentDataPath, "Screenshots", "Replays");
+        if (System.IO.Directory.Exists(replays))
+            System.IO.Directory.Delete(replays, true);
+        StartMenu();
+        Open("REPLAYS");
+
+        Assert.Equal("C:\\REPLAYS\\", Menu.path);
+        Assert.Single(Menu.buttons);
+    }
+
     [Fact]
     public void FoldersFromTheDataOpenShowDescriptionsAndEscGoesBack()
     {

@@ -175,8 +175,10 @@ public class ReplayTests
         }
     }
 
+    // The error stays on the screen until the next scene (here the menu, as Q in the endless summary loads it), which
+    // starts without it.
     [Fact]
-    public void AnUploadWithTheServerDownShowsTheError()
+    public void AnUploadWithTheServerDownShowsTheErrorUntilTheNextScene()
     {
         PlayAndWin();
         PlayUntil(() => Run.Screen.Contains("UPLOADING"));
@@ -184,6 +186,9 @@ public class ReplayTests
         Assert.Contains("ERROR", Run.Screen);
         Assert.Contains("UPLOADING", Run.Screen);
         Assert.False(SaveManager.Instance.SaveData.ContainsKey("repleyUploaded"));
+        LevelSetup.LoadLevel("SHMenu");
+        Run.Seconds(0.5f);
+        Assert.DoesNotContain("UPLOADING", Run.Screen);
     }
 
     [Fact]

@@ -516,10 +516,12 @@ namespace Utilities.Replays
         public List<EncodedReplaySpec> GetCompleteReplayList()
         {
             // Strips the file placeholder from the format to get the replay folder.
-            // Directory.GetFiles throws if the folder does not exist yet.
+            // Until the first capture creates the folder there is no replay.
             string outputDir = Application.persistentDataPath + Path.GetDirectoryName (OutputPathFormat);
-            string[] files = Directory.GetFiles(outputDir, "*.replayspec");
             var list = new List<EncodedReplaySpec>();
+            if (!Directory.Exists(outputDir))
+                return list;
+            string[] files = Directory.GetFiles(outputDir, "*.replayspec");
             for (int i = 0; i < files.Length; i++)
             {
                 string fileName = files[i];
