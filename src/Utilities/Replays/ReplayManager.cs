@@ -137,10 +137,7 @@ namespace Utilities.Replays
         public void StartNewCapture()
         {
             // A capture still draining its frames (its level handed on at once) is closed and uploaded first.
-            if (IsCaptureEnding)
-            {
-                CloseStreamAndUpload();
-            }
+            CloseStreamAndUpload();
 
             if (_currentEncoderStream != null)
             {
