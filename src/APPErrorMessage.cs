@@ -58,7 +58,7 @@ public class APPErrorMessage : SHGUIview {
 		back = AddSubView( new SHGUIrect(-3, -1, num+4, 3, '0', '▒', 2));
 		frame = AddSubView(new SHGUIframe(-2, -1, num + 3, 3, c, null));
 		AddSubView(blink);
-		this.text = blink.AddSubView(new SHGUItext(message, num / 2 - 1, 1, c2, false));
+		this.text = blink.AddSubView(new SHGUItext(message, (num - message.Length) / 2, 1, c2, false));
 		instructions2 = AddSubView(new SHGUItext(text, 1, 3, 'z', false));
 		instructions2.hidden = true;
 		instructionX = message.Length;
