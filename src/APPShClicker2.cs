@@ -65,11 +65,13 @@ public class APPShClicker2 : SHGUIview
 			this.clicker = false;
 			this.DisplayNext();
 		}
-		if (InputManager.ActiveDevice.RightBumper.WasPressed || InputManager.ActiveDevice.RightTrigger > 0.5f || InputManager.ActiveDevice.Action1.WasPressed)
+		bool triggerDown = InputManager.ActiveDevice.RightTrigger > 0.5f;
+		if (InputManager.ActiveDevice.RightBumper.WasPressed || (triggerDown && this.unclicked) || InputManager.ActiveDevice.Action1.WasPressed)
 		{
 			this.clicker = true;
 			this.DisplayNext();
 		}
+		this.unclicked = !triggerDown;
 		if (this.speed > 0.95f)
 		{
 			MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPnextlevel");
