@@ -228,8 +228,8 @@ public class APPeditreplay : SHGUIview
         }
         previousMode = currentMode;
 
-        // Once any capture or upload state is reached, interactionBlocked is never cleared here,
-        // so marking and cancel stay disabled for this view's lifetime.
+        // Once any capture or upload state is reached, interactionBlocked stays set until an upload
+        // error times back to TurboFresh, so marking and cancel stay disabled until then.
         if (currentMode == EditReplayMode.CapturingPrepare || currentMode == EditReplayMode.Capturing || currentMode == EditReplayMode.CapturingComplete || currentMode == EditReplayMode.Uploading || currentMode == EditReplayMode.UploadComplete || currentMode == EditReplayMode.UploadError){
             interactionBlocked = true;
             ShowBlinkMessage(null);
@@ -244,6 +244,7 @@ public class APPeditreplay : SHGUIview
         {
             if (timer < 0f) {
                 currentMode = EditReplayMode.TurboFresh;
+                interactionBlocked = false;
             }
         }
 
