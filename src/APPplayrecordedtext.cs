@@ -224,7 +224,7 @@ public class APPplayrecordedtext : SHGUIview
 				else
 				{
 					currentFrame = recordedTexts.Count -1;
-					CurrentProgress = 1;
+					CurrentProgress = 0;
 				}
 			}
 
