@@ -15,6 +15,7 @@ public class AppMusic : SHGUIappbase
 
         audio = MonoBehaviourSingleton<SHGUI>.Instance.gameObject.AddComponent<AudioSource>();
         audio.clip = clip;
+        audio.loop = loop;
 
         volumeFadeinTime = fadeinTime;
 		audioVolume = volume;
