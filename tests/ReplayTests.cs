@@ -216,6 +216,18 @@ public class ReplayTests
             Assert.Equal("image/gif", upload.Fields["Content-Type"]);
             Assert.Equal(bytes, upload.File);
         }
+        // With the server down the upload still ends, without a response.
+        using (var finished = new ManualResetEventSlim())
+        {
+            bool answered = true;
+            GfycatUpload.PostGifAsync(gif, null, (response, k) =>
+            {
+                answered = response != null;
+                finished.Set();
+            });
+            Assert.True(finished.Wait(5000));
+            Assert.False(answered);
+        }
     }
 
     [Fact]

@@ -67,38 +67,50 @@ namespace Assets.NGif
 				// therefore has to be set before GetRequestStream.
 				request.AllowWriteStreamBuffering = false;
 
-				using (var fileStream = File.OpenRead(fileName))
+				HttpWebResponse response;
+				try
 				{
-					using (var stream = request.GetRequestStream())
+					using (var fileStream = File.OpenRead(fileName))
 					{
-						stream.Write(header, 0, header.Length);
-
-						var buffer = new byte[4096];
-						int bytesRead;
-						int totalBytesSent = 0;
-						// Progress is reported once per 4096-byte chunk. For a 10000-byte file it
-						// reports 4096, 8192, then 10000.
-						while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
+						using (var stream = request.GetRequestStream())
 						{
-							stream.Write(buffer, 0, bytesRead);
-							totalBytesSent += bytesRead;
+							stream.Write(header, 0, header.Length);
 
-							if (progressCallback != null)
+							var buffer = new byte[4096];
+							int bytesRead;
+							int totalBytesSent = 0;
+							// Progress is reported once per 4096-byte chunk. For a 10000-byte file it
+							// reports 4096, 8192, then 10000.
+							while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
 							{
-								progressCallback.Invoke(totalBytesSent, fileStreamLength);
+								stream.Write(buffer, 0, bytesRead);
+								totalBytesSent += bytesRead;
+
+								if (progressCallback != null)
+								{
+									progressCallback.Invoke(totalBytesSent, fileStreamLength);
+								}
 							}
+
+							stream.Write(footer, 0, footer.Length);
 						}
-
-						stream.Write(footer, 0, footer.Length);
 					}
-				}
 
-				// The request stream is already closed at this point, so the full body has been
-				// sent before the response is awaited.
-				var response = request.GetResponse();
+					// The request stream is already closed at this point, so the full body has been
+					// sent before the response is awaited.
+					response = (HttpWebResponse)request.GetResponse();
+				}
+				catch (WebException ex)
+				{
+					response = ex.Response as HttpWebResponse;
+				}
+				catch (Exception)
+				{
+					response = null;
+				}
 				if (finishedCallback != null)
 				{
-					finishedCallback.Invoke((HttpWebResponse)response, key);
+					finishedCallback.Invoke(response, key);
 				}
 			}).Start();
 		}
