@@ -101,6 +101,8 @@ public class ConsoleTests
         Assert.Contains("> Invalid arguments", Run.Screen);
         Enter("get x");
         Assert.Contains("> Value not found", Run.Screen);
+        Enter("god yes");
+        Assert.Contains("> Syntax Error", Run.Screen);
 
         Enter("cls");
         Assert.DoesNotContain("Command not found", Run.Screen);

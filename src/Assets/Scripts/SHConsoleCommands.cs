@@ -197,10 +197,17 @@ namespace Assets.Scripts
             if (commandFields.ContainsKey(alias))
             {
                 var cfi = commandFields[alias];
-                // The parsed value may be null when parsing fails; setting null into a value-type
-                // field or property throws.
-                cfi.SetValue(ParseArgument(value, cfi.Type));
-                message = string.Empty;
+                // The parsed value is null when parsing fails; the field is then left as it is.
+                var parsed = ParseArgument(value, cfi.Type);
+                if (parsed != null)
+                {
+                    cfi.SetValue(parsed);
+                    message = string.Empty;
+                }
+                else
+                {
+                    message = "Invalid value";
+                }
             }
 
             return message;
@@ -557,10 +564,13 @@ namespace Assets.Scripts
                 object param = null;
                 if (i < commandNameAndArgs.Length)
                 {
-                    // ParseArgument returns null when parsing fails, so a bad value reaches Invoke
-                    // as null; for a value-type parameter Invoke then substitutes the type's
-                    // default value.
+                    // ParseArgument returns null when parsing fails, so a bad value ends the call
+                    // with a syntax error.
                     param = ParseArgument(commandNameAndArgs[i], commandMethod.Parameters[i - 1].Type);      
+                    if (param == null)
+                    {
+                        return result;
+                    }
                 }
                 else if (commandMethod.Parameters[i - 1].Optional)
                 {
