@@ -397,7 +397,10 @@ public class BriraroAiBodyPart : MonoBehaviour
     {
         if (_body.controller.ReduceAndGetStunHitpointCount() <= 0 && !BodyPartMeshCutter.IsArmored)
         {
-            TutorialManager.CURRENT.SetPlayerKnowledge("takedown", true);
+            if (TutorialManager.CURRENT != null)
+            {
+                TutorialManager.CURRENT.SetPlayerKnowledge("takedown", true);
+            }
 
             _body.Kill();
 
