@@ -146,7 +146,7 @@ public class CameraManager : MonoBehaviour
 	{
 		// Passing the standard camera ends a replacement; passing it when nothing is replaced does
 		// nothing.
-		if (camera == StandardCamera && isReplacingCamera)
+		if ((camera == StandardCamera || camera == _standardCamera) && isReplacingCamera)
 		{
 			ReturnToStandardCamera();
 		}
