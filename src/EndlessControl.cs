@@ -511,6 +511,7 @@ public class EndlessControl : MonoBehaviour
         int killsRequired = 0;
 
         int totalKills = (int)SaveManager.Instance.GetValue("totalKills", 0);
+        NextUnlockAt = 0;
         for (int i = 0; i < MODS.Count; i++)
         {
             strId = MODS[i].Attribute("id").Value;
@@ -526,6 +527,10 @@ public class EndlessControl : MonoBehaviour
             // value. Locked modifiers are forced off and saved as off every time the console is
             // drawn.
             bool locked = totalKills < killsRequired;
+            if (locked && (NextUnlockAt <= totalKills || killsRequired < NextUnlockAt))
+            {
+                NextUnlockAt = killsRequired;
+            }
 
             FieldInfo field = mods.Find(f => f.Name == modBoolName);
 
@@ -592,8 +597,8 @@ public class EndlessControl : MonoBehaviour
             SaveManager.Instance.Save();
         }
 
-        // Shows NextUnlockAt minus totalKills. NextUnlockAt is never assigned in this class, so it
-        // stays 0 here.
+        // Shows NextUnlockAt minus totalKills. NextUnlockAt holds the lowest killsRequired among
+        // the locked modifiers.
         line.Add(string.Format("EndlessControl.16.N_NNEXT_UNLOCK_IN_0_KILLS_N_NTYPE".T(), NextUnlockAt - totalKills));
 
 
@@ -686,10 +691,10 @@ public class EndlessControl : MonoBehaviour
 
             if (CurrentMode == EndlessMode.RaceToKillCount)
             {
-                // A race time only counts as a new best when exactly raceToKillCount kills were
+                // A race time only counts as a new best when at least raceToKillCount kills were
                 // reached.
                 if (endlessTime < LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.raceToKillBestTime
-                    && raceToKillCount - currentKillCount == 0)
+                    && raceToKillCount - currentKillCount <= 0)
                 {
                     LevelSetup.CurrentLevelInfo.endlessInfo.EndlessKillInfo.raceToKillBestTime = endlessTime;
                 }

@@ -86,7 +86,8 @@ public class EndlessTests
     {
         EndlessControl arena = Launch("oldboy_Endless");
         Assert.Equal(EndlessControl.EndlessMode.RaceToKillCount, arena.CurrentMode);
-        for (int i = 0; i < 20; i++)
+        // Kills past the target in the frame that reaches it still make the race's time a best.
+        for (int i = 0; i < 22; i++)
             EnemyRig.Build(new Vector3(i, 0f, 20f));
         Run.Seconds(Run.Frame);
         KillAll();
