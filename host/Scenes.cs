@@ -149,6 +149,7 @@ public static class Scenes
         MainMenu menu = root.AddComponent<MainMenu>();
         menu.LeftArrow = new GameObject("LeftArrow");
         menu.RightArrow = new GameObject("RightArrow");
+        menu.FadeoutBlack = new GameObject("FadeoutBlack").AddComponent<UnityEngine.UI.Image>();
         menu.NavigationActive = true;
         menu.Screens.Add(new GameObject("Intro").AddComponent<IntroScreen>());
         MenuScreen levels = new GameObject("Levels").AddComponent<MenuScreen>();

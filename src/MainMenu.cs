@@ -75,6 +75,9 @@ public class MainMenu : MonoBehaviour
         // Eases toward the target alpha about 4x per second. It runs even while navigation is off,
         // so the fade keeps going after a level is chosen.
         fadeoutAlpha += (fadeoutAlphaDest - fadeoutAlpha) * Time.unscaledDeltaTime * 4;
+        Color fadeColor = FadeoutBlack.color;
+        fadeColor.a = fadeoutAlpha;
+        FadeoutBlack.color = fadeColor;
 
         if (!NavigationActive)
         {
