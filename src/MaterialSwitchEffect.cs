@@ -16,6 +16,8 @@ public class MaterialSwitchEffect : MonoBehaviour
 
 	protected float delay = 0;
 
+	private bool spreadingBlack = false;
+
 	
 	/// <summary>
 	/// Progress over 0 to 1: the first half ramps BlackFocus up, the second half keeps it at 1. HDR
@@ -24,6 +26,7 @@ public class MaterialSwitchEffect : MonoBehaviour
 	/// </summary>
 	public void SwitchToBlackUpdate(MaterialSwitchEffect invoker = null)
     {
+		if (spreadingBlack) return;
 		if (Renderer != null) 
 		{
 			Progress += Manager.Speed * Time.unscaledDeltaTime;
@@ -46,6 +49,7 @@ public class MaterialSwitchEffect : MonoBehaviour
 				HDRProgress = 1 - ((Progress - 0.5f) * 2);
 				BlackFocusProgress = 1;
 			}
+			Renderer.material.SetFloat(Manager.HDRValueHandle, Manager.HDR.Evaluate(HDRProgress));
 
 			Renderer.material.SetFloat(Manager.BlackFocusValueHandle, BlackFocusProgress);
 
@@ -53,16 +57,18 @@ public class MaterialSwitchEffect : MonoBehaviour
 			
 			if (Progress > 0.5f)
 			{
+				spreadingBlack = true;
 	            for (int i = 0; i < ConnectedEffects.Count; i++)
 	            {
 	                var connected = ConnectedEffects[i];
-	                // Skipping the caller prevents bouncing straight back. Longer cycles in the
-	                // graph can still make a node update more than once per frame.
+	                // Skipping the caller prevents bouncing straight back; a node that is still
+	                // spreading returns at once, so longer cycles end too.
 	                if (connected != invoker)
 	                {
 	                    connected.SwitchToBlackUpdate(this);
 	                }
 	            }
+				spreadingBlack = false;
 			}
         }
     }
@@ -101,6 +107,7 @@ public class MaterialSwitchEffect : MonoBehaviour
 				BlackFocusProgress = 1 - Progress;
 				
 				prevProgress = Progress;
+				Renderer.material.SetFloat(Manager.HDRValueHandle, Manager.HDR.Evaluate(HDRProgress));
 			}
 			else
 			{
