@@ -52,11 +52,12 @@ public class MindControlSequence
 
 	public void ClearSequence()
 	{
-		// Cancels pending words but leaves them in the list.
+		// Cancels pending words and removes them from the list.
 		foreach (MindControlWord mindControlWord in this.words)
 		{
 			mindControlWord.CancelDisplayingWord();
 		}
+		this.words.Clear();
 	}
 
 	public List<MindControlWord> words;
