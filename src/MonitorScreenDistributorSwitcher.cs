@@ -95,6 +95,11 @@ public class MonitorScreenDistributorSwitcher : MonoBehaviour
 			return;
 		}
 
+		if (currentDefinition != null && currentDefinition != msdd)
+		{
+			currentDefinition.overridableOnStop();
+		}
+
 		currentDefinition = msdd;
 
 		// maxDelay and withSound are always passed as false and -1 here, so switch parameters do
