@@ -12,9 +12,10 @@ public class MonitorScreenVideoDistributor : MonitorScreenDistributorDefinition
 	public override void overridableOnPause()
 	{
 		movieTexture.Pause();
+		wasPlaying = false;
 		if (audioSource != null)
 		{
-			audioSource.Stop();
+			audioSource.Pause();
 		}
 	}
 	
@@ -33,6 +34,10 @@ public class MonitorScreenVideoDistributor : MonitorScreenDistributorDefinition
 		if (audioSource == null && movieTexture.audioClip != null)
 		{
 			audioSource = MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(movieTexture.audioClip, TargetPosition);
+		}
+		else if (audioSource != null)
+		{
+			audioSource.Play();
 		}
 		movieTexture.Play();
 		// Looping is forced off so the end can be detected and OnFinish raised.
