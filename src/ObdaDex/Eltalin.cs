@@ -521,8 +521,8 @@ namespace ObdaDex
                 return float.PositiveInfinity;
             }
             // Device positions are in tracking space, so they are moved into world space through
-            // the user root before the distance is measured.
-            return Vector3.Distance(Point, _UserRoot.TransformPoint(TrackingInfo.Position));
+            // the user root, when one is known, before the distance is measured.
+            return Vector3.Distance(Point, _UserRoot != null ? _UserRoot.TransformPoint(TrackingInfo.Position) : TrackingInfo.Position);
         }
 
         internal void CollectMoments()
