@@ -24,12 +24,20 @@ namespace ObdaDex.Misc
         private bool _hasTriggeredQuit = false;
         private bool _isDelayingQuit = false;
         private const float _maxDelayedQuitTime = 4f;  // four seconds max
+        private float _delayedQuitDeadline = 0f;  // unscaled time at which Quit is forced
 
         private void Update()
         {
             if(_isDelayingQuit)
             {
-                CheckIfCanQuit();
+                if(Time.realtimeSinceStartup >= _delayedQuitDeadline)
+                {
+                    Quit();
+                }
+                else
+                {
+                    CheckIfCanQuit();
+                }
             }
 
 			if(QuitOnEscape && Input.GetKeyDown(KeyCode.Escape))
@@ -78,10 +86,12 @@ namespace ObdaDex.Misc
                 if (isStillTransmitting)
                 {
                     _isDelayingQuit = true;
+                    _delayedQuitDeadline = Time.realtimeSinceStartup + _maxDelayedQuitTime;
 
                     Application.CancelQuit();
                     // Hard upper bound: Quit runs after four seconds even if transmitting never
-                    // ends, while Update polls for an earlier finish.
+                    // ends (Update also checks an unscaled-time deadline, so a zero time scale
+                    // cannot hold it back), while Update polls for an earlier finish.
                     Invoke("Quit", _maxDelayedQuitTime);
                 }
                 else
