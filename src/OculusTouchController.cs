@@ -54,7 +54,7 @@ public class OculusTouchController : TouchController
 			case Controller.RightController:
 				return OVRInput.Axis1D.PrimaryHandTrigger;
             default:
-                return OVRInput.Axis1D.SecondaryIndexTrigger;
+                return OVRInput.Axis1D.SecondaryHandTrigger;
         }
     }
 

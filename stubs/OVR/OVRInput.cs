@@ -23,7 +23,8 @@ public static class OVRInput
     {
         PrimaryIndexTrigger,
         PrimaryHandTrigger,
-        SecondaryIndexTrigger
+        SecondaryIndexTrigger,
+        SecondaryHandTrigger
     }
 
     public enum Button
