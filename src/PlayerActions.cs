@@ -732,6 +732,7 @@ public class PlayerActions : PlayerActionsBase
 		player.transform.position = enemyPos;
 
 		enemy.GetComponent<NavMeshAgent>().enabled = false;
+		enemy.transform.position = playerPos;
 
 		enemy.GetComponent<BriraroAiController>().InstantAimAtTarget(player);
 
