@@ -205,12 +205,11 @@ public class SpeedrunChallenge : Challenge
     public override void Init()
     {
         CurrentLevelID = 0;
-        foreach (LevelSetupVR.LevelInfoVR levelInfoVR in LevelSetupVR.Instance.LevelsInfo)
+        foreach (LevelSetupVR.LevelInfoVR levelInfoVR in Levels)
         {
             if (levelInfoVR.ChallengeReady)
             {
-                // Same rule as the constructor, but counted over all challenge-ready levels rather
-                // than this challenge's list.
+                // Same rule as the constructor, counted over this challenge's challenge-ready levels.
                 bool bla = !VRModifiers.Instance.SpeedrunGT
                 ? levelInfoVR.BestRT != 0 && levelInfoVR.BestRT < levelInfoVR.RealTime
                 : levelInfoVR.BestGT != 0 && levelInfoVR.BestGT < levelInfoVR.GameTime;
