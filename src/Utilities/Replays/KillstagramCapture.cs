@@ -64,6 +64,11 @@ namespace Utilities.Replays
 				client.Headers.Add("UploaderFingerprint", Assets.Scripts.Utilities.Replays.KillstagramIdManager.Instance.DeviceFingerprint);
 				client.UploadFileCompleted += (sender, args) =>
 			   {
+				   if (args.Error != null || args.Cancelled)
+				   {
+					   OnUploadFailed(args.Error != null ? args.Error.Message : "Upload cancelled");
+					   return;
+				   }
 				   var str = System.Text.Encoding.UTF8.GetString(args.Result);
 				   // An empty reply or one over 100 characters counts as a failure. Otherwise the
 				   // quotes are trimmed, so "\"abc\"" becomes <APIAddress>/s/abc.
