@@ -114,8 +114,11 @@ namespace Utilities.Replays
             {
                 case ReplayRecorderState.Recording:
                     {
-                        ReplayManager.Instance.CaptureFrame();
-                        _captureNextFrame = false;
+                        if (_captureNextFrame)
+                        {
+                            ReplayManager.Instance.CaptureFrame();
+                            _captureNextFrame = false;
+                        }
                         break;
                     }
             }
@@ -134,8 +137,11 @@ namespace Utilities.Replays
             {
                 case ReplayRecorderState.Recording:
                     {
-                        ReplayManager.Instance.CaptureFrame();
-                        _captureNextFrame = false;
+                        if (_captureNextFrame)
+                        {
+                            ReplayManager.Instance.CaptureFrame();
+                            _captureNextFrame = false;
+                        }
                         break;
                     }
             }
