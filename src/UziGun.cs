@@ -59,9 +59,9 @@ public class UziGun : Gun
 	private IEnumerator ShootSeries() {
 		TimeControl.GetNewSimplifiedTimeShifter(attackTimeShiftDurationAmount.x, attackTimeShiftDurationAmount.y);
 		currentBulletInSerie = 0;
-		// The loop ends only when the count exceeds bulletsInSeries or ammo runs out; shots are
+		// The loop ends only when the count reaches bulletsInSeries or ammo runs out; shots are
 		// spaced by attackDelay, with one frame yielded per check.
-		while (currentBulletInSerie <= bulletsInSeries) {
+		while (currentBulletInSerie < bulletsInSeries) {
 			if (Time.time - lastAttackTime > attackDelay) {
 				if (ammoCount != 0) {
 					ShootUziBullets();
