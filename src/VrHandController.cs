@@ -149,7 +149,7 @@ public class VrHandController : MonoBehaviour
     {
         // The inspector array wins when it is set; components found on this object are used only
         // when none were assigned.
-        if (actions == null)
+        if (actions == null || actions.Length == 0)
         {
             actions = GetComponents<HandActionComponent>();
         }
@@ -560,6 +560,10 @@ public class VrHandController : MonoBehaviour
                         {
                             PickupItem(hoveredPickup);
                         }
+                    }
+                    else
+                    {
+                        TryPlayingVibrationOnHover(null);
                     }
                 }
                 else
