@@ -63,7 +63,7 @@ public class Weapon : MonoBehaviour
 	{
 		for (int i = 0; i < this.AnimationControllers.Count; i++)
 		{
-			this.AnimationControllers[i].StopPlayback();
+			this.AnimationControllers[i].Rebind();
 		}
 	}
 

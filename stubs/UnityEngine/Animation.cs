@@ -84,8 +84,10 @@ namespace UnityEngine
             return new AnimatorStateInfo();
         }
 
-        public void StopPlayback()
+        // Back to the controller's start: the parameters set so far are dropped.
+        public void Rebind()
         {
+            _parameters.Clear();
         }
     }
 
