@@ -39,27 +39,26 @@ public class APPErrorMessage : SHGUIview {
 	}
 
 
-	private void Init(string aMessage){
-		string message = aMessage;
+	private void Init(string message){
 		messageContent = message;
 
-		char c = 'z';
-		char c2 = 'w';
+		char frameColor = 'z';
+		char textColor = 'w';
 
-		string text = LocalizationManager.Instance.GetLocalized("press any key");
+		string prompt = LocalizationManager.Instance.GetLocalized("press any key");
 		// Box width is the longer of the message and the prompt. With a 5-char message and a
-		// 13-char prompt, num is 13 and x is resolutionX/2 - 6.
-		int num = ((text.Length > this.messageContent.Length) ? text.Length : this.messageContent.Length);
+		// 13-char prompt, boxWidth is 13 and x is resolutionX/2 - 6.
+		int boxWidth = ((prompt.Length > this.messageContent.Length) ? prompt.Length : this.messageContent.Length);
 
-		x = SHGUI.Instance.resolutionX/2 - num / 2;
+		x = SHGUI.Instance.resolutionX/2 - boxWidth / 2;
 		y = 9;
 		allowCursorDraw = false;
 		blink = new SHGUIblinkview(blinkTime).SetFlipped();
-		back = AddSubView( new SHGUIrect(-3, -1, num+4, 3, '0', '▒', 2));
-		frame = AddSubView(new SHGUIframe(-2, -1, num + 3, 3, c, null));
+		back = AddSubView( new SHGUIrect(-3, -1, boxWidth+4, 3, '0', '▒', 2));
+		frame = AddSubView(new SHGUIframe(-2, -1, boxWidth + 3, 3, frameColor, null));
 		AddSubView(blink);
-		this.text = blink.AddSubView(new SHGUItext(message, (num - message.Length) / 2, 1, c2, false));
-		instructions2 = AddSubView(new SHGUItext(text, 1, 3, 'z', false));
+		this.text = blink.AddSubView(new SHGUItext(message, (boxWidth - message.Length) / 2, 1, textColor, false));
+		instructions2 = AddSubView(new SHGUItext(prompt, 1, 3, 'z', false));
 		instructions2.hidden = true;
 		instructionX = message.Length;
 		instructionY = instructions2.y;
@@ -160,29 +159,29 @@ public class APPErrorMessage : SHGUIview {
 			}
 			// Pops up to queueSkips queued views; a null once the queue runs out is skipped.
 			for( int j = 0; j < queueSkips; j++){
-				SHGUIview s = SHGUI.Instance.PopViewFromQueue();
-				if( s != null)
-					s.KillInstant();
+				SHGUIview queuedView = SHGUI.Instance.PopViewFromQueue();
+				if( queuedView != null)
+					queuedView.KillInstant();
 
 			}
 		}else{
 
-			char c = 'w';
+			char textColor = 'w';
 			// Removes the previous taunt so only one is shown at a time.
 			if( restrictInstruction != null){
 				restrictInstruction.KillInstant();
-				c = 'w';
+				textColor = 'w';
 			}
 			if( color == 'r'){
-				c = 'r';
+				textColor = 'r';
 			}
 			restrictInstruction = null;
 			// Random.Range with ints excludes the max, giving an index from 0 to Count-1. The list
 			// must not be empty when restrictDismissing is true.
-			string i = restrictedInstructions[ UnityEngine.Random.Range(0, restrictedInstructions.Count)];
+			string taunt = restrictedInstructions[ UnityEngine.Random.Range(0, restrictedInstructions.Count)];
 			restrictInstruction = new SHGUItempview(1);
 
-			restrictInstruction.AddSubView( new SHGUItext(i, instructionX, instructionY, c, false ).GoFromRight());
+			restrictInstruction.AddSubView( new SHGUItext(taunt, instructionX, instructionY, textColor, false ).GoFromRight());
 
 			AddSubView( restrictInstruction);
 			PunchIn(0.8f);
