@@ -15,10 +15,10 @@ public class LevelSelect : MonoBehaviour
     /// </summary>
     public void Initialize()
     {
-        ThrowableItem thrwbl = this.GetComponentInChildren<ThrowableItem>();
-        thrwbl.LevelName = LevelName;
-        thrwbl.triggersChallenges = triggersChallenges;
-        thrwbl.OnDestroy += OnPyramideDestroy;
+        ThrowableItem throwable = this.GetComponentInChildren<ThrowableItem>();
+        throwable.LevelName = LevelName;
+        throwable.triggersChallenges = triggersChallenges;
+        throwable.OnDestroy += OnPyramideDestroy;
 
         // Resetting the shared flag here lets a freshly initialized selector load again.
         LevelLoaded = false;
@@ -51,10 +51,10 @@ public class LevelSelect : MonoBehaviour
 
     public void SwitchMaterial(bool red)
     {
-        MaterialSwitcher ms = GetComponentInChildren<MaterialSwitcher>();
-        if (ms != null)
+        MaterialSwitcher materialSwitcher = GetComponentInChildren<MaterialSwitcher>();
+        if (materialSwitcher != null)
         {
-            ms.MaterialSwitch(red);
+            materialSwitcher.MaterialSwitch(red);
         }
     }
 }
