@@ -62,25 +62,25 @@ public class AppRaycast : SHGUIappbase
     {
         // The prefab is instantiated only to read its meshes and is destroyed once the triangles
         // have been copied out.
-        var test = Object.Instantiate(Resources.Load("mad")) as GameObject;
+        var model = Object.Instantiate(Resources.Load("mad")) as GameObject;
 
-        var meshFilters = test.GetComponentsInChildren<MeshFilter>();
-        foreach (var mf in meshFilters)
+        var meshFilters = model.GetComponentsInChildren<MeshFilter>();
+        foreach (var meshFilter in meshFilters)
         {
-            Vector3[] v = mf.mesh.vertices;
-            for (int m = 0; m < mf.mesh.subMeshCount; m++)
+            Vector3[] vertices = meshFilter.mesh.vertices;
+            for (int m = 0; m < meshFilter.mesh.subMeshCount; m++)
             {
-                int[] indices = mf.mesh.GetIndices(m);
+                int[] indices = meshFilter.mesh.GetIndices(m);
                 for (int i = 0; i < indices.Length; i += 3)
                 {
                     // Assumes every submesh uses triangle topology, so indices come in groups of
                     // three.
-                    polygons.Add(new VrPolygon(v[indices[i]], v[indices[i + 1]], v[indices[i + 2]]));
+                    polygons.Add(new VrPolygon(vertices[indices[i]], vertices[indices[i + 1]], vertices[indices[i + 2]]));
                 }
             }
         }
 
-        Object.Destroy(test);
+        Object.Destroy(model);
         Debug.Log("polyCount: " + polygons.Count);
 
     }
@@ -95,7 +95,7 @@ public class AppRaycast : SHGUIappbase
         Ray ray = new Ray();
         float closestPolygonDistance = float.MaxValue;
         ray.origin = CameraPosition;
-        char c;
+        char colorDigit;
         for (int x = 0; x < MonoBehaviourSingleton<SHGUI>.Instance.resolutionX; x++)
         {
             for (int y = 0; y < MonoBehaviourSingleton<SHGUI>.Instance.resolutionY; y++)
@@ -111,10 +111,10 @@ public class AppRaycast : SHGUIappbase
                     if (tempDistance >= 0f && tempDistance < closestPolygonDistance)
                     {
                         closestPolygonDistance = tempDistance;
-                        // Stops searching once a hit lies closer than 2 units, since the d > 14
+                        // Stops searching once a hit lies closer than 2 units, since the hitShade > 14
                         // test only passes for the nearest shades.
-                        int d = shading.Length - 1 - Mathf.Clamp((int)(tempDistance/2f), 0, shading.Length - 1);
-                        if (d > 14)
+                        int hitShade = shading.Length - 1 - Mathf.Clamp((int)(tempDistance/2f), 0, shading.Length - 1);
+                        if (hitShade > 14)
                         {
                             break;
                         }
@@ -129,10 +129,10 @@ public class AppRaycast : SHGUIappbase
                     int shadeId = shading.Length - 1 - Mathf.Clamp((int)(closestPolygonDistance/2f), 0, shading.Length - 1);
                     char shadeChar = shading[shadeId];
                     shadeId = Mathf.Clamp(shadeId - 9, 1, 9);
-                    c = shadeId.ToString()[0];
+                    colorDigit = shadeId.ToString()[0];
                     // The row is flipped because ray y grows upward while screen rows grow
                     // downward.
-                    MonoBehaviourSingleton<SHGUI>.Instance.SetPixelFront(shadeChar, x, MonoBehaviourSingleton<SHGUI>.Instance.resolutionY - y, c);
+                    MonoBehaviourSingleton<SHGUI>.Instance.SetPixelFront(shadeChar, x, MonoBehaviourSingleton<SHGUI>.Instance.resolutionY - y, colorDigit);
                 }
 
             }
