@@ -146,12 +146,12 @@ public class CyberspaceFlowControl : MonoBehaviour
         float distanceToStart = Vector3.Distance(MonoBehaviourSingleton<PlayerControllerBase>.Instance.gameObject.transform.position, awStart);
 
         //1. odciecie dystansu Y
-        Vector3 direction = MonoBehaviourSingleton<PlayerControllerBase>.Instance.gameObject.transform.position;
-        direction.y = 0;
+        Vector3 playerPosition = MonoBehaviourSingleton<PlayerControllerBase>.Instance.gameObject.transform.position;
+        playerPosition.y = 0;
         Vector3 end = awStop.position;
         end.y = 0;
 
-        float distanceToEnd = Vector3.Distance(direction, end);
+        float distanceToEnd = Vector3.Distance(playerPosition, end);
 
         // This value is computed and clamped but never used afterwards.
         float shoothSpeedControl = Mathf.Min(distanceToEnd, distanceToStart);
