@@ -90,8 +90,8 @@ public class EndlessChallenge : Challenge
         {
             if (levelInfoVR.KillsNeeded > 0)
             {
-                bool bla = levelInfoVR.BestKillCount > levelInfoVR.KillsNeeded;
-                CurrentLevelID += bla ? 1 : 0;
+                bool levelDone = levelInfoVR.BestKillCount > levelInfoVR.KillsNeeded;
+                CurrentLevelID += levelDone ? 1 : 0;
             }
         }
     }
