@@ -156,7 +156,7 @@ public class Explosive : MonoBehaviour
     /// </summary>
     public Vector3[] UniformPointsOnSphere(float numberOfPoints)
     {
-        List<Vector3> bob = new List<Vector3>();
+        List<Vector3> points = new List<Vector3>();
 
         float increment = Mathf.PI * (3.0f - Mathf.Sqrt(5.0f));
 
@@ -174,13 +174,13 @@ public class Explosive : MonoBehaviour
 
             float z = Mathf.Sin(phi) * r;
 
-            var test = new Vector3(x, y, z);
+            var point = new Vector3(x, y, z);
 
-            if (!bob.Contains(test))
-                bob.Add(test);
+            if (!points.Contains(point))
+                points.Add(point);
         }
 
-        return bob.ToArray();
+        return points.ToArray();
     }
 
     protected virtual void Countdown()
@@ -273,13 +273,13 @@ public class Explosive : MonoBehaviour
             }
         }
 
-        GameObject obj = col.gameObject;
+        GameObject hitObject = col.gameObject;
 
         // Random.value may be exactly 0, so this check passes almost always but not quite always.
         if (UnityEngine.Random.value > 0)
             if (currentRadius < effectiveRadius)
             {
-                Shatterable shatterable = obj.GetComponent<Shatterable>();
+                Shatterable shatterable = hitObject.GetComponent<Shatterable>();
 
                 if (shatterable != null)
                 {
@@ -288,7 +288,7 @@ public class Explosive : MonoBehaviour
                     ShatterableScheduler.Add(new ShatterOrder().ShatterNoForce(shatterable));
                 }
 
-                BreakGlass breakGlass = obj.GetComponent<BreakGlass>();
+                BreakGlass breakGlass = hitObject.GetComponent<BreakGlass>();
 
                 if (breakGlass != null)
                 {
@@ -296,10 +296,10 @@ public class Explosive : MonoBehaviour
                 }
 
                 // An enemy's body part reached by the growing blast explodes with the enemy.
-                BriraroAiBodyPart bodyPart = obj.GetComponent<BriraroAiBodyPart>();
-                if (bodyPart != null && (obj.transform.position - transform.position).magnitude < currentRadius)
+                BriraroAiBodyPart bodyPart = hitObject.GetComponent<BriraroAiBodyPart>();
+                if (bodyPart != null && (hitObject.transform.position - transform.position).magnitude < currentRadius)
                 {
-                    bodyPart.ExploadReaction(obj.transform.position - transform.position);
+                    bodyPart.ExploadReaction(hitObject.transform.position - transform.position);
                 }
             }
     }
