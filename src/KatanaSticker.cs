@@ -39,10 +39,10 @@ public class KatanaSticker : MonoBehaviour
 	{
 		if (!this.nailed)
 		{
-			Rigidbody component = this.KatanaPickup.GetComponent<Rigidbody>();
-			if (component != null)
+			Rigidbody body = this.KatanaPickup.GetComponent<Rigidbody>();
+			if (body != null)
 			{
-				Vector3 velocity = component.velocity;
+				Vector3 velocity = body.velocity;
 				// Hits are only checked while speed exceeds magnitude, 2 by default.
 				if (velocity.magnitude > this.magnitude)
 				{
@@ -53,16 +53,16 @@ public class KatanaSticker : MonoBehaviour
 					layerMask |= 1 << LayerMask.NameToLayer("Props");
 					layerMask |= 1 << LayerMask.NameToLayer("Glass");
 					RaycastHit raycastHit;
-					Vector3 vector = RaycastEnd.position - RaycastStart.position;
+					Vector3 blade = RaycastEnd.position - RaycastStart.position;
 					// The ray runs along the blade from RaycastStart to RaycastEnd, so only hits
 					// on that segment count.
-					if (Physics.Raycast(this.RaycastStart.position, vector.normalized, out raycastHit, vector.magnitude, layerMask))
+					if (Physics.Raycast(this.RaycastStart.position, blade.normalized, out raycastHit, blade.magnitude, layerMask))
 					{
-						BreakGlass component2 = raycastHit.collider.gameObject.GetComponent<BreakGlass>();
-						if (component2 != null)
+						BreakGlass breakGlass = raycastHit.collider.gameObject.GetComponent<BreakGlass>();
+						if (breakGlass != null)
 						{
-							component2.Break();
-							component2.InitRadialScattering(raycastHit.point, component.velocity * -1f);
+							breakGlass.Break();
+							breakGlass.InitRadialScattering(raycastHit.point, body.velocity * -1f);
 						}
 						else
 						{
@@ -75,15 +75,15 @@ public class KatanaSticker : MonoBehaviour
 							// crossing up with up gives a zero vector.
 							this.surfaceTangent = Vector3.Cross((!this.surfaceNormal.Equals(Vector3.up)) ? this.surfaceNormal : Vector3.right, Vector3.up);
 							MonoBehaviourSingleton<AudioManager>.Instance.PlaySound(AudioManager.AudioClipsGameObjects["Sounds/katana_wall_hit"], this.pivot, 0f, 128, false);
-							Vector3 normalized = (this.pivot - this.KatanaPickup.transform.position).normalized;
-							Vector3 from = -this.surfaceNormal;
+							Vector3 bladeDirection = (this.pivot - this.KatanaPickup.transform.position).normalized;
+							Vector3 inwardNormal = -this.surfaceNormal;
 							// The angle in degrees between the blade direction and the inward
 							// normal, overshot by 1.5: 40° becomes a 60° first swing.
-							this.angle = 57.29578f * (float)Math.Acos((double)Vector3.Dot(normalized, from));
-							this.axis = Vector3.Cross(normalized, from);
+							this.angle = 57.29578f * (float)Math.Acos((double)Vector3.Dot(bladeDirection, inwardNormal));
+							this.axis = Vector3.Cross(bladeDirection, inwardNormal);
 							this.currentAngle = 0f;
 							this.angle *= 1.5f;
-							StaticParticles.InstantiateParticles(this.WallImpactParticles, this.pivot + this.ParticlesSpawnPointOffset, Quaternion.FromToRotation(Vector3.up, from), null, 0);
+							StaticParticles.InstantiateParticles(this.WallImpactParticles, this.pivot + this.ParticlesSpawnPointOffset, Quaternion.FromToRotation(Vector3.up, inwardNormal), null, 0);
 							BriraroAiManager.CURRENT.AlertInRadius(base.transform.position, 5f, 0.2f, 5f);
 						}
 					}
@@ -92,13 +92,13 @@ public class KatanaSticker : MonoBehaviour
 		}
 		else if (this.nailed && this.totalLoops > this.loops)
 		{
-			float num = 0f;
+			float swingStep = 0f;
 			if (!this.backwards)
 			{
 				if (this.currentAngle < this.angle)
 				{
-					num = this.rotationSpeed * Time.deltaTime;
-					this.currentAngle += num;
+					swingStep = this.rotationSpeed * Time.deltaTime;
+					this.currentAngle += swingStep;
 					if (this.currentAngle >= this.angle)
 					{
 						this.backwards = true;
@@ -113,9 +113,9 @@ public class KatanaSticker : MonoBehaviour
 			}
 			else if (this.currentAngle < this.angle)
 			{
-				num = this.rotationSpeed * Time.deltaTime;
-				this.currentAngle += num;
-				num = -num;
+				swingStep = this.rotationSpeed * Time.deltaTime;
+				this.currentAngle += swingStep;
+				swingStep = -swingStep;
 				if (this.currentAngle >= this.angle)
 				{
 					this.backwards = false;
@@ -124,7 +124,7 @@ public class KatanaSticker : MonoBehaviour
 					this.currentAngle = 0f;
 				}
 			}
-			this.KatanaPickup.transform.RotateAround(this.pivot, axis, num);
+			this.KatanaPickup.transform.RotateAround(this.pivot, axis, swingStep);
 		}
 	}
 }
