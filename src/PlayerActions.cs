@@ -56,9 +56,9 @@ public class PlayerActions : PlayerActionsBase
 
 
 
-		var windmuszkaSolution = GameObject.Find("_SegwayOmni");
+		var segwayOmni = GameObject.Find("_SegwayOmni");
 
-		if (windmuszkaSolution != null)
+		if (segwayOmni != null)
 		{
 			WydmuszkaMode = true;
 		}
@@ -68,9 +68,9 @@ public class PlayerActions : PlayerActionsBase
 
 
 		customCollider = GetComponentInChildren<CustomCollider>();
-		customCollider.OnCollision += (g) =>
+		customCollider.OnCollision += (hitBody) =>
 		{
-			Kill(g.transform.position - g.GetComponent<Rigidbody>().velocity.normalized * 5f);
+			Kill(hitBody.transform.position - hitBody.GetComponent<Rigidbody>().velocity.normalized * 5f);
 		};
 	}
 
@@ -103,8 +103,8 @@ public class PlayerActions : PlayerActionsBase
 
 		if (WydmuszkaMode)
 		{
-			Antialiasing a = FindObjectOfType<Antialiasing>();
-			a.enabled = false;
+			Antialiasing antialiasing = FindObjectOfType<Antialiasing>();
+			antialiasing.enabled = false;
 		}
 
 	}
@@ -195,15 +195,15 @@ public class PlayerActions : PlayerActionsBase
 			// Rumble strength comes from the angle to the target plus the resistance. For example,
 			// an angle of 45 gives 0.5; a stick dot of -0.5 adds 0.5, making 1.0. Clamping to
 			// 0.1..1.1 and subtracting 0.1 leaves 0.9, so the output always stays within 0..1.
-			var weirdValue = angleToCross / 90f;
-			weirdValue = weirdValue + (dotVal * -1f);
+			var rumbleStrength = angleToCross / 90f;
+			rumbleStrength = rumbleStrength + (dotVal * -1f);
 
-			weirdValue = Mathf.Clamp(weirdValue, 0.1f, 1.1f);
+			rumbleStrength = Mathf.Clamp(rumbleStrength, 0.1f, 1.1f);
 
-			weirdValue = weirdValue - 0.1f;
+			rumbleStrength = rumbleStrength - 0.1f;
 
 			// The left motor gets half the strength of the right one.
-			InputManager.ActiveDevice.Vibrate(weirdValue/2, weirdValue);
+			InputManager.ActiveDevice.Vibrate(rumbleStrength/2, rumbleStrength);
 
 			// The turn speed equals the remaining angle in degrees, so the pull eases off as the
 			// view nears the target. It uses unscaled time, so it still turns while the game is
@@ -585,11 +585,7 @@ public class PlayerActions : PlayerActionsBase
 			GlowHitter.HitDieHard();
 
 
-			PlayerActions p = this;
-			AudioManager a = AudioManager.Instance;
-			AudioClip clip = deathSound;
-			AudioMixerGroup m = AudioManager.Instance.mixerInterfaceSFX;
-			p.playerDyingFadeOut = a.PlayClip(clip, null, 0.7f, m, 128, false, false, true, true);
+			playerDyingFadeOut = AudioManager.Instance.PlayClip(deathSound, null, 0.7f, AudioManager.Instance.mixerInterfaceSFX, 128, false, false, true, true);
 
 
 			if (ForceDeathInterpolator != -1)
@@ -1414,13 +1410,13 @@ public class PlayerActions : PlayerActionsBase
 	public static void InstantTeleportToPosition(Vector3 position)
 	{
 		var player = GameObject.FindWithTag("Player");
-		var old = player.transform.position;
+		var oldPosition = player.transform.position;
 		player.transform.position = position;
 
 		Quaternion lookRotation;
 		// If position equals the old position, the direction is zero and LookRotation has no
 		// defined facing.
-		lookRotation = Quaternion.LookRotation((old - position).normalized);
+		lookRotation = Quaternion.LookRotation((oldPosition - position).normalized);
 
 		Vector3 horizontalRotation = lookRotation.eulerAngles;
 		horizontalRotation.y = 0;
