@@ -100,29 +100,29 @@ public class SHGUIanimationtimeline : SHGUIview
 			}
 			return;
 		}
-		SHGUIanimationphase shguanimationphase = this.phases[this.phase];
-		bool flag = false;
+		SHGUIanimationphase current = this.phases[this.phase];
+		bool skipped = false;
 		// Every phase before SkipToPhase runs Start, Skip and End in one frame, so its callbacks
 		// still fire in order.
 		while (this.phase < this.SkipToPhase)
 		{
-			shguanimationphase = this.phases[this.phase];
-			shguanimationphase.Start();
-			shguanimationphase.Skip();
-			shguanimationphase.End();
+			current = this.phases[this.phase];
+			current.Start();
+			current.Skip();
+			current.End();
 			this.phase++;
-			flag = true;
+			skipped = true;
 		}
 		// The frame that skips does not also update the phase it lands on.
-		if (flag)
+		if (skipped)
 		{
 			return;
 		}
-		shguanimationphase.Update();
+		current.Update();
 		// A phase that ends advances the index; the next phase starts on the following update.
-		if (shguanimationphase.finished)
+		if (current.finished)
 		{
-			shguanimationphase.End();
+			current.End();
 			this.phase++;
 		}
 	}
@@ -131,8 +131,8 @@ public class SHGUIanimationtimeline : SHGUIview
 	{
 		if (this.phases != null && this.phase < this.phases.Count)
 		{
-			SHGUIanimationphase shguanimationphase = this.phases[this.phase];
-			shguanimationphase.Redraw();
+			SHGUIanimationphase current = this.phases[this.phase];
+			current.Redraw();
 		}
 	}
 
@@ -142,26 +142,26 @@ public class SHGUIanimationtimeline : SHGUIview
 		{
 			this.subtitle.Kill();
 		}
-		int num = 0;
-		int num2 = 0;
+		int lineLength = 0;
+		int longestLine = 0;
 		// Finds the longest line, which is used to center the text around column 32. The last line
 		// is checked only if a later character follows it.
 		for (int i = 0; i < content.Length; i++)
 		{
-			if (num > num2)
+			if (lineLength > longestLine)
 			{
-				num2 = num;
+				longestLine = lineLength;
 			}
 			if (content[i] == '\n')
 			{
-				num = 0;
+				lineLength = 0;
 			}
 			else
 			{
-				num++;
+				lineLength++;
 			}
 		}
-		this.subtitle = (base.AddSubView(new SHGUItext(content, 32 - num2 / 2, 18, color, false)) as SHGUItext);
+		this.subtitle = (base.AddSubView(new SHGUItext(content, 32 - longestLine / 2, 18, color, false)) as SHGUItext);
 	}
 
 	public override void Redraw(int offx, int offy)
@@ -244,9 +244,9 @@ public class SHGUIanimationtimeline : SHGUIview
 		}
 		// Duration -1 makes a new phase end on its first update unless a duration or end condition
 		// is set.
-		SHGUIanimationphase shguanimationphase = new SHGUIanimationphase(string.Empty).SetDuration(-1f);
-		this.phases.Add(shguanimationphase);
-		return shguanimationphase;
+		SHGUIanimationphase newPhase = new SHGUIanimationphase(string.Empty).SetDuration(-1f);
+		this.phases.Add(newPhase);
+		return newPhase;
 	}
 
 	public SHGUIanimationphase AddMultiChatPhase(string[] chatContent, bool defaultInteractive, bool[] overridesForDefaults = null)
@@ -281,20 +281,20 @@ public class SHGUIanimationtimeline : SHGUIview
 	{
 		// Each "|"-separated word gets its own phase, lasting its display time plus the gap, e.g.
 		// 0.4 + 0.3 = 0.7 s.
-		string[] array = text.Split(new char[]
+		string[] words = text.Split(new char[]
 		{
 			'|'
 		});
 		List<SHGUIanimationphase> list = new List<SHGUIanimationphase>();
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < words.Length; i++)
 		{
 			// Copied into a local so each callback keeps its own word.
-			string textX = array[i];
-			SHGUIanimationphase item = this.NewPhase().OnStart(delegate()
+			string word = words[i];
+			SHGUIanimationphase wordPhase = this.NewPhase().OnStart(delegate()
 			{
-				MonoBehaviourSingleton<SHGUI>.Instance.DisplayFiglet(textX, singleWordTime, font, withOutline, this);
+				MonoBehaviourSingleton<SHGUI>.Instance.DisplayFiglet(word, singleWordTime, font, withOutline, this);
 			}).EndAfter(singleWordTime + delayBetweenWords);
-			list.Add(item);
+			list.Add(wordPhase);
 		}
 		return list;
 	}
