@@ -178,18 +178,18 @@ public class TheyAreYourTools_C_2FlowControlVariantDog3 : LevelTimeline
     /// Runs a prompt, waits for escape with a static punch on release, then shows the reply and
     /// holds it long enough for its segments.
     /// </summary>
-    void AddTryDisconnectPhase(string text1, float delay1, string text2, float delay2){
+    void AddTryDisconnectPhase(string prompt, float promptDelay, string reply, float replyDelay){
         NewPhase().OnStart(()=>{Pause.Instance.MenuAllowed = false;}).EndInstantly();
-        DisplayText(text1,delay1);
+        DisplayText(prompt,promptDelay);
         AddWaitForEscapePhase().OnEnd(()=>{MonoBehaviourSingleton<CameraEffectsManager>.Instance["StaticPunch"].Play();});
         NewPhase().OnStart(()=>{
             TextManager.THIS.Clear();
             TextManager.SetSHGUISubtitle(string.Empty,true);
             }).EndInstantly();
-        DisplayText( text2, delay2 );
+        DisplayText( reply, replyDelay );
         // Hold time scales with the number of '|' separated segments plus one, e.g. "A|B" with
         // delay 3 waits 3 * (2 + 1) = 9 seconds.
-        WaitRealtime( delay2 * (text2.Split(new char[] {'|'}).Length + 1)   );
+        WaitRealtime( replyDelay * (reply.Split(new char[] {'|'}).Length + 1)   );
     }
 
     /// <summary>
