@@ -285,7 +285,7 @@ namespace Utilities.Replays
                 return;
             }
 
-            RenderTexture tmp = RenderTexture.active;
+            RenderTexture previousActive = RenderTexture.active;
 
             RenderTexture.active = frame;
             // ReadPixels reads from RenderTexture.active, hence the temporary swap, restored
@@ -294,7 +294,7 @@ namespace Utilities.Replays
             _proxyTexture.Apply();
             // The pipe thread picks up this state and schedules the byte copy.
             _framePipeState = FramePipeState.AcquiredProxyTexture;
-            RenderTexture.active = tmp;
+            RenderTexture.active = previousActive;
         }
 
         private void GetBytesFromProxyTexture()
