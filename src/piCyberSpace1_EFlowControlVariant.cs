@@ -131,7 +131,7 @@ public class piCyberSpace1_EFlowControlVariant_0 : LevelTimeline
 			shapingSource = AudioManager.Instance.PlayClip(AudioManager.AudioClips["CyberShaping"], null, 0.5f, AudioManager.Instance.mixerInterfaceSFX, 128, true, false, true, true);
 		}, false);
 		this.RunSHApp(shaping, false, false);
-		APProar Proar = new APProar();
+		APProar roar = new APProar();
 		this.ExecuteFunction(delegate
 		{
 			shapingSource.gameObject.AddComponent<AudioFadeOutAndDestroy>();
@@ -141,8 +141,8 @@ public class piCyberSpace1_EFlowControlVariant_0 : LevelTimeline
 		}, false);
 		// The roar app is launched and then also run as a step, so the pillars, the unblocked
 		// input and the removal of the exit only follow once it ends.
-		base.ImplementedAction(() => this.flow.LaunchSHGUIApp(Proar, true, false));
-		this.RunSHApp(Proar, true, true);
+		base.ImplementedAction(() => this.flow.LaunchSHGUIApp(roar, true, false));
+		this.RunSHApp(roar, true, true);
 		this.Activate(this.EndingPillars);
 		this.ExecuteFunction(delegate
 		{
@@ -336,13 +336,13 @@ public class piCyberSpace1_EFlowControlVariant_0 : LevelTimeline
 		SHGUIguruchatwindow popup = null;
 		drawBrainProgressTimeline.NewPhase().OnStart(delegate
 		{
-			string str2 = "piCyberSpace1_EFlowControlVariant_0.05.WE_WILL_TEACH_YOU".T();
+			string message = "piCyberSpace1_EFlowControlVariant_0.05.WE_WILL_TEACH_YOU".T();
 			popup = new SHGUIguruchatwindow(null);
 			popup.showInstructions = false;
 			popup.SetAlign(SHAlign.Center);
-			popup.SetContent("^Fr^Cr^M2" + str2);
+			popup.SetContent("^Fr^Cr^M2" + message);
 			popup.PunchIn(1f);
-			popup.x = MonoBehaviourSingleton<SHGUI>.Instance.GetCenterX(str2);
+			popup.x = MonoBehaviourSingleton<SHGUI>.Instance.GetCenterX(message);
 			popup.y = MonoBehaviourSingleton<SHGUI>.Instance.GetCenterY() - 1;
 			drawBrainProgressTimeline.AddSubView(popup);
 		})
@@ -423,22 +423,21 @@ public class piCyberSpace1_EFlowControlVariant_1 : LevelTimeline
 			AudioManager.Instance.PlayClip(AudioManager.AudioClips["HOTSWITCH_USED_END"], null, 0.5f, AudioManager.Instance.mixerInterfaceSFX, 128, false, false, true, true);
 			// Lasts 3 s to match the 3 s wait that follows, covering the screen until the popup is
 			// added.
-			SHGUItempview tmpview = new SHGUItempview(3f);
-			tmpview.dontDrawViewsBelow = true;
-			tmpview.allowCursorDraw = false;
-			MonoBehaviourSingleton<SHGUI>.Instance.AddViewOnTop(tmpview);
+			SHGUItempview blackoutView = new SHGUItempview(3f);
+			blackoutView.dontDrawViewsBelow = true;
+			blackoutView.allowCursorDraw = false;
+			MonoBehaviourSingleton<SHGUI>.Instance.AddViewOnTop(blackoutView);
 		}, false);
 		this.WaitRealtime(3f);
 		this.ExecuteFunction(delegate
 		{
-			SHGUItempview tmpview = new SHGUItempview(6.5f);
-			tmpview.AddSubView(new APPingamepopup("piCyberSpace1_EFlowControlVariant_1.01.YOU_ARE_STILL_WEAK_NOW_BACK_TO".T(), SHAlign.Center, false).SetShowInstructions(false));
-			tmpview.dontDrawViewsBelow = true;
-			tmpview.allowCursorDraw = false;
-			SHGUItempview shgutempview = tmpview;
+			SHGUItempview popupView = new SHGUItempview(6.5f);
+			popupView.AddSubView(new APPingamepopup("piCyberSpace1_EFlowControlVariant_1.01.YOU_ARE_STILL_WEAK_NOW_BACK_TO".T(), SHAlign.Center, false).SetShowInstructions(false));
+			popupView.dontDrawViewsBelow = true;
+			popupView.allowCursorDraw = false;
 			// Moves the popup view one column to the right.
-			shgutempview.x++;
-			MonoBehaviourSingleton<SHGUI>.Instance.AddViewOnTop(tmpview);
+			popupView.x++;
+			MonoBehaviourSingleton<SHGUI>.Instance.AddViewOnTop(popupView);
 		}, false);
 		// The wait is 0.5 s longer than the 6.5 s view, leaving a short gap before the cage
 		// appears.
