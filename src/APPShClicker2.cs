@@ -126,16 +126,16 @@ public class APPShClicker2 : SHGUIview
 	public void fullSUPER(string overrideText)
 	{
 		List<OverlayWord> list = new List<OverlayWord>();
-		AudioClip value = AudioManager.AudioClips["Sounds/Source/super2"];
-		bool flag = false;
+		AudioClip clip = AudioManager.AudioClips["Sounds/Source/super2"];
+		bool isOverride = false;
 		string text = "SUPER";
 		if (!string.IsNullOrEmpty(overrideText))
 		{
 			text = overrideText;
-			flag = true;
+			isOverride = true;
 		}
-		list.Add(new OverlayWord(text).SetAnimationType(TextOverlayAnimationTypes.NoEffect, 2f).SetFont(TextOverlayFonts.RobotoThin).SetAudio(value).SetSizeScale(0.8f).SetColor(Color.white).SetBlackFading(false));
-		if (flag)
+		list.Add(new OverlayWord(text).SetAnimationType(TextOverlayAnimationTypes.NoEffect, 2f).SetFont(TextOverlayFonts.RobotoThin).SetAudio(clip).SetSizeScale(0.8f).SetColor(Color.white).SetBlackFading(false));
+		if (isOverride)
 		{
 			list[0].SetFont(TextOverlayFonts.RobotoRegular);
 		}
@@ -145,16 +145,16 @@ public class APPShClicker2 : SHGUIview
 	public void fullHOT(string overrideText)
 	{
 		List<OverlayWord> list = new List<OverlayWord>();
-		AudioClip value = AudioManager.AudioClips["Sounds/Source/hot2"];
-		bool flag = false;
+		AudioClip clip = AudioManager.AudioClips["Sounds/Source/hot2"];
+		bool isOverride = false;
 		string text = "HOT";
 		if (!string.IsNullOrEmpty(overrideText))
 		{
 			text = overrideText;
-			flag = true;
+			isOverride = true;
 		}
-		list.Add(new OverlayWord(text).SetAnimationType(TextOverlayAnimationTypes.NoEffect, 2f).SetFont(TextOverlayFonts.RobotoBold).SetAudio(value).SetSizeScale(0.8f).SetColor(Color.white).SetBlackFading(false));
-		if (flag)
+		list.Add(new OverlayWord(text).SetAnimationType(TextOverlayAnimationTypes.NoEffect, 2f).SetFont(TextOverlayFonts.RobotoBold).SetAudio(clip).SetSizeScale(0.8f).SetColor(Color.white).SetBlackFading(false));
+		if (isOverride)
 		{
 			list[0].SetFont(TextOverlayFonts.RobotoRegular);
 		}
