@@ -118,7 +118,7 @@ public class APPeditreplay : SHGUIview
         int y = timelineY;
 
 
-        char c = specialColor;
+        char markerColor = specialColor;
         // Reset each draw; GlitchOutMarkedFrames reads them, and -1 means nothing marked.
         firstMarkedFrameX = -1;
         lastMarkedFrameX = -1;
@@ -147,16 +147,16 @@ public class APPeditreplay : SHGUIview
 
             if (marking)
             {
-                c = specialColor;
+                markerColor = specialColor;
             }
             else
             {
-                c = standardColor;
+                markerColor = standardColor;
             }
 
             if (currentMode == EditReplayMode.Capturing)
             {
-                c = specialColor;
+                markerColor = specialColor;
                 if (didMarkSomething)
                 {
                     if (scrambled && !first)
@@ -177,8 +177,8 @@ public class APPeditreplay : SHGUIview
             if (first && !beginningReached)
             {
                 beginningReached = true;
-                SHGUI.Instance.SetPixelFront('|', x, y - 1, c);
-                SHGUI.Instance.SetPixelFront('|', x, y + 1, c);
+                SHGUI.Instance.SetPixelFront('|', x, y - 1, markerColor);
+                SHGUI.Instance.SetPixelFront('|', x, y + 1, markerColor);
 
 
                 if (marking)
@@ -194,8 +194,8 @@ public class APPeditreplay : SHGUIview
         if (!beginningReached)
         {
             x --;
-            SHGUI.Instance.SetPixelFront('|', x, y - 1, c);
-            SHGUI.Instance.SetPixelFront('|', x, y + 1, c);
+            SHGUI.Instance.SetPixelFront('|', x, y - 1, markerColor);
+            SHGUI.Instance.SetPixelFront('|', x, y + 1, markerColor);
 
 
             if (marking)
@@ -337,7 +337,7 @@ public class APPeditreplay : SHGUIview
         if (lastMarkedFrameX == -1 || firstMarkedFrameX == -1)
             return;
 
-        SHGUIview t = new SHGUItempview(0.05f);
+        SHGUIview flashView = new SHGUItempview(0.05f);
         StringBuilder sb = new StringBuilder();
         int i;
         for (i = firstMarkedFrameX; i < lastMarkedFrameX; i++)
@@ -345,10 +345,10 @@ public class APPeditreplay : SHGUIview
             sb.Append('█');
         }
         SHGUItext textField = new SHGUItext(sb.ToString(), firstMarkedFrameX,timelineY,specialColor,false);
-        t.AddSubView(textField);
-        t.PunchIn(1f);
-        t.overrideFadeOutSpeed = 0.5f;
-        AddSubView(t);
+        flashView.AddSubView(textField);
+        flashView.PunchIn(1f);
+        flashView.overrideFadeOutSpeed = 0.5f;
+        AddSubView(flashView);
     }
 
     void OnModeChanged()
