@@ -24,8 +24,7 @@ namespace Assets.NGif
 			{
 				// The object key is the first 9 hex characters of a dash-free GUID. It is handed
 				// back to finishedCallback so the caller can identify the upload.
-				var key2 = Guid.NewGuid().ToString("n").Substring(0, 9);
-				var key = key2;
+				var key = Guid.NewGuid().ToString("n").Substring(0, 9);
 				var param = new Dictionary<string, string>
 				{
 					{ "key", key },
