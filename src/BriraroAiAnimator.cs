@@ -825,9 +825,9 @@ public class BriraroAiAnimator : MonoBehaviour
     {
         force = force.normalized * 1000;
         Kill();
-        ConstantForce c = GetComponent<BodyMeshCutter>().GetBodyPart(BodyMeshCutter.BodyPart.Head).RigidBodies[0].gameObject.AddComponent<ConstantForce>();
-        c.force = force;
-        Destroy(c, 0.5f);
+        ConstantForce headForce = GetComponent<BodyMeshCutter>().GetBodyPart(BodyMeshCutter.BodyPart.Head).RigidBodies[0].gameObject.AddComponent<ConstantForce>();
+        headForce.force = force;
+        Destroy(headForce, 0.5f);
     }
 
     public void Kill(float killTime = 5.0f)
@@ -1350,10 +1350,10 @@ public class BriraroAiAnimator : MonoBehaviour
 
     public Transform GetMuzzleTransform()
     {
-        GunBriraroAiWeapon ret = weapon as GunBriraroAiWeapon;
-        if (ret != null)
+        GunBriraroAiWeapon gun = weapon as GunBriraroAiWeapon;
+        if (gun != null)
         {
-            return ret.bulletSpawnPoint;
+            return gun.bulletSpawnPoint;
         }
 
         return null;
