@@ -118,13 +118,13 @@ public class EndlessControl : MonoBehaviour
         NextUnlockableEndless.Clear();
         for (int i = 0; i < LevelSetup.EndlessLevels.Count; i++)
         {
-            LevelInfo LI = LevelSetup.EndlessLevels[i];
+            LevelInfo level = LevelSetup.EndlessLevels[i];
 
-            if (LI.endlessInfo.isPossibleToUnlock
-                && !LI.endlessInfo.storyFinishedRequired
-                && LI.endlessInfo.isLocked)
+            if (level.endlessInfo.isPossibleToUnlock
+                && !level.endlessInfo.storyFinishedRequired
+                && level.endlessInfo.isLocked)
             {
-                NextUnlockableEndless.Add(LI);
+                NextUnlockableEndless.Add(level);
             }
         }
     }
@@ -143,8 +143,8 @@ public class EndlessControl : MonoBehaviour
         {
             if (modifiers[y].FieldType == typeof(bool))
             {
-                bool v = (bool)modifiers[y].GetValue(GameplayModifiers.Instance);
-                if (v)
+                bool isActive = (bool)modifiers[y].GetValue(GameplayModifiers.Instance);
+                if (isActive)
                 {
                     ActiveMods.Add(MODS.Find(m => m.Attribute("boolName").Value == modifiers[y].Name).Attribute("longName").Value.T());
                 }
@@ -186,11 +186,11 @@ public class EndlessControl : MonoBehaviour
             {
                 for (int i = 0; i < NextUnlockableEndless.Count; i++)
                 {
-                    LevelInfo LI = NextUnlockableEndless[i];
+                    LevelInfo level = NextUnlockableEndless[i];
 
-                    if (!LI.endlessInfo.isLocked)
+                    if (!level.endlessInfo.isLocked)
                     {
-                        if (LI.Mode == LevelProfiles.Mode.Endless)
+                        if (level.Mode == LevelProfiles.Mode.Endless)
                         {
                             TextManager.DisplayQuick("EndlessControl.01.NEW_ENDLESS_ARENA_UNLOCKED".T(), 1.5f);
                             EndlessUnlocked = true;
@@ -339,8 +339,8 @@ public class EndlessControl : MonoBehaviour
             }
 
             // The seconds are cast to int for display, e.g. 20.0 shows as 20.
-            string s = string.Format("EndlessControl.06.YOU_HAVE_0_SECONDS".T(), (int)endlessTime);
-            TextManager.DisplayQuick(s, 0.4f);
+            string message = string.Format("EndlessControl.06.YOU_HAVE_0_SECONDS".T(), (int)endlessTime);
+            TextManager.DisplayQuick(message, 0.4f);
             OtherModesUpdate();
         }
         else if (CurrentMode == EndlessMode.RaceToKillCount)
@@ -355,8 +355,8 @@ public class EndlessControl : MonoBehaviour
                 endlessTime = 0;
             }
 
-            string s = string.Format("EndlessControl.07.YOU_NEED_0_KILLS".T(), raceToKillCount);
-            TextManager.DisplayQuick(s, 0.8f);
+            string message = string.Format("EndlessControl.07.YOU_NEED_0_KILLS".T(), raceToKillCount);
+            TextManager.DisplayQuick(message, 0.8f);
             OtherModesUpdate();
         }
     }
@@ -504,7 +504,7 @@ public class EndlessControl : MonoBehaviour
         ConsoleString line = new ConsoleString();
         bool anyChanged = false;
 
-        int current = 0;
+        int modId = 0;
         string strId = string.Empty;
         string strName = string.Empty;
         string modBoolName = string.Empty;
@@ -517,7 +517,7 @@ public class EndlessControl : MonoBehaviour
             strId = MODS[i].Attribute("id").Value;
             // The id and killsRequired attributes are parsed with Int32.Parse, so a missing or
             // non-numeric value throws.
-            current = Int32.Parse(strId);
+            modId = Int32.Parse(strId);
             strName = MODS[i].Attribute("name").Value.T();
             modBoolName = MODS[i].Attribute("boolName").Value;
             killsRequired = Int32.Parse(MODS[i].Attribute("killsRequired").Value);
@@ -541,7 +541,7 @@ public class EndlessControl : MonoBehaviour
                 continue;
             }
 
-            if (toggleMod == current && !locked)
+            if (toggleMod == modId && !locked)
             {
                 field.SetValue(GameplayModifiers.Instance, !(bool)field.GetValue(GameplayModifiers.Instance));
                 SaveManager.Instance.SetValue(field.Name, (bool)field.GetValue(GameplayModifiers.Instance));
@@ -554,18 +554,18 @@ public class EndlessControl : MonoBehaviour
                 anyChanged = true;
             }
 
-            bool value = (bool)field.GetValue(GameplayModifiers.Instance);
-            string red;
-            if (!value)
+            bool isOn = (bool)field.GetValue(GameplayModifiers.Instance);
+            string colorCode;
+            if (!isOn)
             {
-                red = "^Cw";
+                colorCode = "^Cw";
             }
             else
             {
-                red = "^Cr";
+                colorCode = "^Cr";
             }
 
-            line.Add(red);
+            line.Add(colorCode);
 
             if (locked)
             {
@@ -624,11 +624,11 @@ public class EndlessControl : MonoBehaviour
             return;
         }
 
-        int i = -1;
-        bool ok = Int32.TryParse(command, out i);
+        int modId = -1;
+        bool ok = Int32.TryParse(command, out modId);
         if (ok)
         {
-            ShowModifiersConsole(i);
+            ShowModifiersConsole(modId);
         }
         else
         {
