@@ -90,8 +90,7 @@ public class HackerRoomVRFlowControlDemoBackup : LevelTimeline
         // The phase ends only on a shot fired while the gun points at the player.
         var aimForTheHead = NewPhase().EndCondition(() =>
         {
-            var aimValue = true;
-            return pistolScript.HasBeenShot && pistolScript.IsAimingAtPlayer == aimValue;
+            return pistolScript.HasBeenShot && pistolScript.IsAimingAtPlayer;
         });
 
         ExitZwischenplatz(true);
