@@ -23,20 +23,19 @@ public class IntroScreen : MenuScreen
 			// The last interactable button is the level that gets started.
 			Button button = this.RightScreen.ButtonsList.FindLast(delegate(Button btn)
 			{
-				bool result = true;
-				return btn.interactable == result;
+				return btn.interactable;
 			});
-			string highestValue = (string)SaveManager.Instance.GetValue("highestfinishedLevel", "nope");
+			string highestFinishedLevel = (string)SaveManager.Instance.GetValue("highestfinishedLevel", "nope");
 			// Once the final level has been finished, the chosen level is kept on a persistent
 			// object and MenuNC is loaded instead.
-			if (highestValue == LevelSetup.Levels[LevelSetup.Levels.Count - 1].SceneFileName)
+			if (highestFinishedLevel == LevelSetup.Levels[LevelSetup.Levels.Count - 1].SceneFileName)
 			{
-				GameObject gameObject = new GameObject("PersistentData", new Type[]
+				GameObject persistentData = new GameObject("PersistentData", new Type[]
 				{
 					typeof(CrossLevelData)
 				});
-				gameObject.GetComponent<CrossLevelData>().PrevoiusLevel = button.GetComponent<LevelButtonHandler>().levelFilename;
-				UnityEngine.Object.DontDestroyOnLoad(gameObject);
+				persistentData.GetComponent<CrossLevelData>().PrevoiusLevel = button.GetComponent<LevelButtonHandler>().levelFilename;
+				UnityEngine.Object.DontDestroyOnLoad(persistentData);
 				button.GetComponent<LevelButtonHandler>().levelFilename = "MenuNC";
 			}
 			button.GetComponent<LevelButtonHandler>().OnLevelButtonClicked(true);
@@ -45,20 +44,19 @@ public class IntroScreen : MenuScreen
 		// as coming from the intro.
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			Button button2 = this.RightScreen.ButtonsList.FindLast(delegate(Button btn)
+			Button button = this.RightScreen.ButtonsList.FindLast(delegate(Button btn)
 			{
-				bool result = true;
-				return btn.interactable == result;
+				return btn.interactable;
 			});
-			GameObject gameObject2 = new GameObject("PersistentData", new Type[]
+			GameObject persistentData = new GameObject("PersistentData", new Type[]
 			{
 				typeof(CrossLevelData)
 			});
-			gameObject2.GetComponent<CrossLevelData>().PrevoiusLevel = button2.GetComponent<LevelButtonHandler>().levelFilename;
-			gameObject2.GetComponent<CrossLevelData>().ExitedFromIntro = true;
-			UnityEngine.Object.DontDestroyOnLoad(gameObject2);
-			button2.GetComponent<LevelButtonHandler>().levelFilename = "MenuNC";
-			button2.GetComponent<LevelButtonHandler>().LoadAssignedLevel();
+			persistentData.GetComponent<CrossLevelData>().PrevoiusLevel = button.GetComponent<LevelButtonHandler>().levelFilename;
+			persistentData.GetComponent<CrossLevelData>().ExitedFromIntro = true;
+			UnityEngine.Object.DontDestroyOnLoad(persistentData);
+			button.GetComponent<LevelButtonHandler>().levelFilename = "MenuNC";
+			button.GetComponent<LevelButtonHandler>().LoadAssignedLevel();
 		}
 	}
 
