@@ -53,16 +53,16 @@ public class KatanaThrow : MonoBehaviour
 			// Speed over 0.1 is needed, so a resting katana breaks nothing.
 			if (velocity.magnitude > 0.1f)
 			{
-				BreakGlass component = other.gameObject.GetComponent<BreakGlass>();
-				component.Break();
-				component.InitRadialScattering(this.KatanaPickup.transform.position, this.ParentRigidBody.velocity.normalized * 20f);
+				BreakGlass glass = other.gameObject.GetComponent<BreakGlass>();
+				glass.Break();
+				glass.InitRadialScattering(this.KatanaPickup.transform.position, this.ParentRigidBody.velocity.normalized * 20f);
 				MonoBehaviourSingleton<PlayerActionsBase>.Instance.ShakeGlowReaction(0.1f);
 			}
 		}
 		else if (other.gameObject.layer == LayerMask.NameToLayer("Pickups"))
 		{
-			Vector3 velocity2 = this.ParentRigidBody.velocity;
-			if (velocity2.magnitude > 0.1f)
+			Vector3 velocity = this.ParentRigidBody.velocity;
+			if (velocity.magnitude > 0.1f)
 			{
 				GunPickup gunPickup = other.gameObject.GetComponent<GunPickup>();
 				if (gunPickup == null)
