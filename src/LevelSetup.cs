@@ -120,8 +120,8 @@ public class LevelSetup : MonoBehaviour
             // throws on blank entries or spaces.
             foreach (string exID in element.Attribute("excludeFromChallenges").Value.Split(','))
             {
-                int cid = int.Parse(exID);
-                li.ExcludeFromChallenges.Add(cid);
+                int challengeId = int.Parse(exID);
+                li.ExcludeFromChallenges.Add(challengeId);
             }
         }
 
@@ -291,10 +291,10 @@ public class LevelSetup : MonoBehaviour
         // number to the level's name.
         if (element.Attribute("id") != null)
         {
-            LevelID l = new LevelID();
-            l.ID = int.Parse(element.Attribute("id").Value);
-            l.LevelSHName = li.UniqueSHName;
-            LevelIDs.Add(l);
+            LevelID levelId = new LevelID();
+            levelId.ID = int.Parse(element.Attribute("id").Value);
+            levelId.LevelSHName = li.UniqueSHName;
+            LevelIDs.Add(levelId);
         }
 
         EndlessLevels.Add(li);
@@ -457,8 +457,8 @@ public class LevelSetup : MonoBehaviour
         {
             if (gameDataXml == null)
             {
-                TextAsset load = (TextAsset)Resources.Load("GameData");
-                gameDataXml = XDocument.Parse(load.text);
+                TextAsset gameDataAsset = (TextAsset)Resources.Load("GameData");
+                gameDataXml = XDocument.Parse(gameDataAsset.text);
             }
             if (Levels.Count < 2)
             {
@@ -479,8 +479,8 @@ public class LevelSetup : MonoBehaviour
     {
         if (gameDataXml == null)
         {
-            TextAsset load = Resources.Load<TextAsset>("GameData");
-            gameDataXml = XDocument.Parse(load.text);
+            TextAsset gameDataAsset = Resources.Load<TextAsset>("GameData");
+            gameDataXml = XDocument.Parse(gameDataAsset.text);
         }
 
         // The guard runs after the XML is cached, so a second call returns without re-adding mods.
@@ -488,18 +488,18 @@ public class LevelSetup : MonoBehaviour
             return;
 
         IEnumerable<XElement> element = gameDataXml.Descendants("Mods");
-        IEnumerable<XElement> levels = element.Descendants("Mod");
-        IList<XElement> modsList = levels as IList<XElement> ?? levels.ToList();
+        IEnumerable<XElement> modElements = element.Descendants("Mod");
+        IList<XElement> modsList = modElements as IList<XElement> ?? modElements.ToList();
         for (var i = 0; i < modsList.Count(); i++)
         {
-            ModInfo mi = new ModInfo();
+            ModInfo modInfo = new ModInfo();
             FieldInfo[] fields = typeof(GameplayModifiers).GetFields();
 
-            mi.Mod = fields.ToList().Find((field) => field.FieldType == typeof(bool) &&
+            modInfo.Mod = fields.ToList().Find((field) => field.FieldType == typeof(bool) &&
                                                      field.Name == modsList[i].Attribute("boolName").Value);
-            mi.ID = int.Parse(modsList[i].Attribute("id").Value);
+            modInfo.ID = int.Parse(modsList[i].Attribute("id").Value);
 
-            GameplayModifiers.AllMods.Add(mi);
+            GameplayModifiers.AllMods.Add(modInfo);
         }
     }
 
@@ -511,35 +511,35 @@ public class LevelSetup : MonoBehaviour
     {
         if (gameDataXml == null)
         {
-            TextAsset load = Resources.Load<TextAsset>("GameData");
-            gameDataXml = XDocument.Parse(load.text);
+            TextAsset gameDataAsset = Resources.Load<TextAsset>("GameData");
+            gameDataXml = XDocument.Parse(gameDataAsset.text);
         }
 
         if (GameplayModifiers.AllChallenges.Count > 0)
             return;
 
         IEnumerable<XElement> element = gameDataXml.Descendants("Challenges");
-        IEnumerable<XElement> levels = element.Descendants("challenge");
-        IList<XElement> challengeList = levels as IList<XElement> ?? levels.ToList();
+        IEnumerable<XElement> challengeElements = element.Descendants("challenge");
+        IList<XElement> challengeList = challengeElements as IList<XElement> ?? challengeElements.ToList();
         for (int i = 0; i < challengeList.Count(); i++)
         {
-            var c = new ChallengeInfo();
-            c.Name = challengeList[i].Attribute("name").Value;
-            c.ID = int.Parse(challengeList[i].Attribute("id").Value);
+            var challenge = new ChallengeInfo();
+            challenge.Name = challengeList[i].Attribute("name").Value;
+            challenge.ID = int.Parse(challengeList[i].Attribute("id").Value);
             if (challengeList[i].Attribute("grandPrize") != null)
-                c.GrandPrize = challengeList[i].Attribute("grandPrize").Value;
+                challenge.GrandPrize = challengeList[i].Attribute("grandPrize").Value;
             if (challengeList[i].Attribute("unlockRequirement") != null)
-                c.UnlockRequirement = int.Parse(challengeList[i].Attribute("unlockRequirement").Value);
+                challenge.UnlockRequirement = int.Parse(challengeList[i].Attribute("unlockRequirement").Value);
             string[] chmods = challengeList[i].Attribute("mods").Value.Split(',');
             List<FieldInfo> mods = new List<FieldInfo>();
             for (int j = 0; j < chmods.Length; j++)
             {
                 string modCurrentID = chmods[j];
                 int modId = int.Parse(modCurrentID);
-                ModInfo f = GameplayModifiers.AllMods.Find(m => m.ID == modId);
-                c.ModFields.Add(f);
+                ModInfo modInfo = GameplayModifiers.AllMods.Find(m => m.ID == modId);
+                challenge.ModFields.Add(modInfo);
             }
-            GameplayModifiers.AllChallenges.Add(c);
+            GameplayModifiers.AllChallenges.Add(challenge);
         }
 
         challengesPrepared = true;
@@ -566,11 +566,11 @@ public class LevelSetup : MonoBehaviour
     {
         foreach (ChallengeInfo challengeInfo in GameplayModifiers.AllChallenges)
         {
-            var v = SaveManager.Instance.GetValue("challengeProgressInfo" + challengeInfo.ID);
-            if (v != null)
+            var savedValue = SaveManager.Instance.GetValue("challengeProgressInfo" + challengeInfo.ID);
+            if (savedValue != null)
             {
-                string s = v as string;
-                var savedData = JsonConvert.DeserializeObject<ChallengeProgressInfo>(s);
+                string json = savedValue as string;
+                var savedData = JsonConvert.DeserializeObject<ChallengeProgressInfo>(json);
                 if (!GameplayModifiers.ChallengeProgressData.ContainsKey(challengeInfo.ID))
                 {
                     GameplayModifiers.ChallengeProgressData.Add(challengeInfo.ID, savedData);
@@ -627,16 +627,16 @@ public class LevelSetup : MonoBehaviour
 
             for (int i = 0; i < components.Length; i++)
             {
-                var comp = components[i];
-                if (comp.Length == 0)
+                var componentName = components[i];
+                if (componentName.Length == 0)
                     continue;
 
-                if (comp.StartsWith("rpl:"))
+                if (componentName.StartsWith("rpl:"))
                 {
                     continue;
                 }
-                Type t = Type.GetType(comp);
-                go.AddComponent(t);
+                Type componentType = Type.GetType(componentName);
+                go.AddComponent(componentType);
             }
         }
 
@@ -647,7 +647,7 @@ public class LevelSetup : MonoBehaviour
             // flow controls, matched by name.
             GameObject flowControlContainer = GameObject.FindGameObjectWithTag("FlowControl");
 
-            bool shouldChange = false;
+            bool anyActive = false;
 
 
             // Find if there is any FlowControl already active, EX: CoolDown level after the track level
@@ -657,14 +657,14 @@ public class LevelSetup : MonoBehaviour
 
                 if (child.gameObject.activeSelf)
                 {
-                    shouldChange = true;
+                    anyActive = true;
                     break;
                 }
             }
 
             // Switching happens only if no child is already active. A flow control left running,
             // such as a cooldown after a track level, is kept.
-            if (!shouldChange)
+            if (!anyActive)
             {
                 for (int i = 0; i < flowControlContainer.transform.childCount; i++)
                 {
@@ -679,21 +679,21 @@ public class LevelSetup : MonoBehaviour
         IsMenu = GameObject.Find("_SegwayOmni") != null;
         if (IsEndless)
         {
-            EndlessControl blah = FindObjectOfType<EndlessControl>();
+            EndlessControl endlessControl = FindObjectOfType<EndlessControl>();
 
             switch (CurrentLevelInfo.Mode)
             {
                 case EndlessControl.EndlessMode.RaceToKillCount:
-                    blah.CurrentMode = EndlessControl.EndlessMode.RaceToKillCount;
+                    endlessControl.CurrentMode = EndlessControl.EndlessMode.RaceToKillCount;
                     break;
                 case EndlessControl.EndlessMode.TimedLimited:
-                    blah.CurrentMode = EndlessControl.EndlessMode.TimedLimited;
+                    endlessControl.CurrentMode = EndlessControl.EndlessMode.TimedLimited;
                     break;
                 default:
-                    blah.CurrentMode = EndlessControl.EndlessMode.Standard;
+                    endlessControl.CurrentMode = EndlessControl.EndlessMode.Standard;
                     break;
             }
-            blah.isTimedRealTime = CurrentLevelInfo.IsRealTimed;
+            endlessControl.isTimedRealTime = CurrentLevelInfo.IsRealTimed;
         }
     }
 
@@ -703,8 +703,7 @@ public class LevelSetup : MonoBehaviour
     /// </summary>
     public void SwitchToFlowControl(string flowControlName)
     {
-        string flowControl = flowControlName;
-        if (!string.IsNullOrEmpty(flowControl))
+        if (!string.IsNullOrEmpty(flowControlName))
         {
             GameObject flowControlCont = GameObject.FindGameObjectWithTag("FlowControl");
             bool shouldChange = false;
@@ -713,7 +712,7 @@ public class LevelSetup : MonoBehaviour
                 for (int i = 0; i < flowControlCont.transform.childCount; i++)
                 {
                     Transform child = flowControlCont.transform.GetChild(i);
-                    child.gameObject.SetActive(child.name.Equals(flowControl));
+                    child.gameObject.SetActive(child.name.Equals(flowControlName));
                 }
             }
         }
@@ -972,9 +971,9 @@ public class LevelSetup : MonoBehaviour
                     0.2f,
                     MonoBehaviourSingleton<AudioManager>.Instance.mixerInterfaceSFX);
                 CyberspaceFlowControl.PrepareForAsciiOverlay();
-                AppHotswitch ap = MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("AppHotswitch") as AppHotswitch;
+                AppHotswitch hotswitch = MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("AppHotswitch") as AppHotswitch;
                 PlayerActions.duration = 3;
-                ap.IsFilling = true;
+                hotswitch.IsFilling = true;
             }, 0.1f, true
         );
 
@@ -1057,13 +1056,13 @@ public class LevelSetup : MonoBehaviour
 
         if (GameplayModifiers.CurrentChallenge != null)
         {
-            string t = "nope";
+            string highestFinishedName = "nope";
             if (GameplayModifiers.ChallengeProgressData.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
-                t = GameplayModifiers.ChallengeProgressData[GameplayModifiers.CurrentChallenge.ID]
+                highestFinishedName = GameplayModifiers.ChallengeProgressData[GameplayModifiers.CurrentChallenge.ID]
                     .HighestFinishedLevelName;
             LevelInfo currentLevel = GetNextLevelInfo();
-            LevelInfo li = GetLevelInfoByUniqueSHName(t);
-            int levelIndex = GetLevelIndexByID(li.ID);
+            LevelInfo highestFinishedLevel = GetLevelInfoByUniqueSHName(highestFinishedName);
+            int levelIndex = GetLevelIndexByID(highestFinishedLevel.ID);
             if (currentLevel.ID >= levelIndex)
             {
                 if (GameplayModifiers.ChallengeProgressData.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
@@ -1092,7 +1091,6 @@ public class LevelSetup : MonoBehaviour
 
             nextLevelSceneName = Levels[index].SceneFileName;
 
-            int li = index;
             int highest = 0;
             LevelInfo savedInfo =
                 GetLevelInfoByUniqueSHName((string)SaveManager.Instance.GetValue("highestfinishedLevel", string.Empty));
@@ -1103,7 +1101,7 @@ public class LevelSetup : MonoBehaviour
 
             SaveManager.Instance.SetValue("WasPlayedBefore", true);
 
-            if (li >= highest)
+            if (index >= highest)
             {
                 SaveManager.Instance.SaveData["highestfinishedLevel"] =
                     Levels[GetLevelIndexByID(CurrentLevelInfo.ID)].UniqueSHName;
@@ -1123,7 +1121,7 @@ public class LevelSetup : MonoBehaviour
                 AnalProbe.CurrentPlaythrough.AttemptGametime = Time.time - GameTimeStartTime;
                 AnalProbe.CurrentPlaythrough.AttemptRealtime = Time.realtimeSinceStartup - RealTimeStartTime;
                 AnalProbe.CurrentPlaythrough.AttemptSuccessful = true;
-                AnalProbe.CurrentPlaythrough.FinishedBefore = li < highest;
+                AnalProbe.CurrentPlaythrough.FinishedBefore = index < highest;
                 AnalProbe.PushProbeAsync(AnalProbe.CurrentPlaythrough);
             }
         }
@@ -1140,7 +1138,6 @@ public class LevelSetup : MonoBehaviour
 
         nextLevelSceneName = Levels[index].SceneFileName;
 
-        int li = index;
         int highest = 0;
         LevelInfo savedInfo = GetLevelInfoByUniqueSHName((string)SaveManager.Instance.GetValue("highestfinishedLevel", string.Empty));
         if (savedInfo != null)
@@ -1150,7 +1147,7 @@ public class LevelSetup : MonoBehaviour
 
         SaveManager.Instance.SetValue("WasPlayedBefore", true);
 
-        if (li >= highest)
+        if (index >= highest)
         {
             SaveManager.Instance.SaveData["highestfinishedLevel"] = Levels[index].UniqueSHName;
         }
