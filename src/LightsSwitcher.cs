@@ -22,10 +22,10 @@ public class LightsSwitcher : MonoBehaviour
     {
         modemLightsControllers = GetComponentsInChildren<ModemLightsController>();
 
-        foreach (ModemLightsController mod in modemLightsControllers)
+        foreach (ModemLightsController controller in modemLightsControllers)
         {
-            mod.setModemIdle();
-            mod.setFloppyLoading();
+            controller.setModemIdle();
+            controller.setFloppyLoading();
         }
     }
 
@@ -35,27 +35,27 @@ public class LightsSwitcher : MonoBehaviour
     /// </summary>
     public void setModemState(SwiatelkoState state)
     {
-        foreach (ModemLightsController mod in modemLightsControllers)
+        foreach (ModemLightsController controller in modemLightsControllers)
         {
             switch (state)
             {
                 case SwiatelkoState.Working:
-                    mod.setModemIdle();
+                    controller.setModemIdle();
                     break;
                 case SwiatelkoState.Red:
-                    mod.setModemError();
+                    controller.setModemError();
                     break;
                 case SwiatelkoState.FloppyLoading:
-                    mod.setFloppyLoading();
+                    controller.setFloppyLoading();
                     break;
                 case SwiatelkoState.FloppyOff:
-                    mod.setFloppyOff();
+                    controller.setFloppyOff();
                     break;
                 case SwiatelkoState.PowerOn:
-                    mod.setPowerOn();
+                    controller.setPowerOn();
                     break;
                 case SwiatelkoState.PowerOff:
-                    mod.setPowerOff();
+                    controller.setPowerOff();
                     break;
                 default:
                     break;
