@@ -35,18 +35,18 @@ public class piCyberSpaceEraser : MonoBehaviour {
         Physics.Raycast(ray, out hitInfo, 400, this.mask, QueryTriggerInteraction.Ignore);
             if (hitInfo.collider != null)
             {
-                piCyberSpaceDestructibleBlock component = hitInfo.collider.gameObject.GetComponent<piCyberSpaceDestructibleBlock>();
+                piCyberSpaceDestructibleBlock block = hitInfo.collider.gameObject.GetComponent<piCyberSpaceDestructibleBlock>();
                 // Blocks already shrinking are skipped, so each block is counted and punched only
                 // once.
-                if (component != null && !component.destructionStarted)
+                if (block != null && !block.destructionStarted)
                 {
                     // Any one of bumper, trigger past half, or Action1 erases. Once automatic is
                     // set, merely aiming at a block erases it.
                     if (InputManager.ActiveDevice.RightBumper.IsPressed || InputManager.ActiveDevice.RightTrigger > 0.5f || InputManager.ActiveDevice.Action1.IsPressed || automatic)
                     {
-                        component.particlesPrefab = particlesPrefab;
-                        component.animateHoverMaterial = animateHoverMaterial;
-                        component.StartDestruction();
+                        block.particlesPrefab = particlesPrefab;
+                        block.animateHoverMaterial = animateHoverMaterial;
+                        block.StartDestruction();
                         // With the default 10, the tenth erase turns on automatic mode. The
                         // counter keeps going below zero after that.
                         hitCountToAutomatic--;
@@ -55,8 +55,8 @@ public class piCyberSpaceEraser : MonoBehaviour {
                     }
                     else
                     {
-                        component.animateHover = true;
-                        component.animateHoverMaterial = animateHoverMaterial;
+                        block.animateHover = true;
+                        block.animateHoverMaterial = animateHoverMaterial;
                     }
                 }
         }
