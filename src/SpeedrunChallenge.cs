@@ -28,9 +28,9 @@ public class SpeedrunChallenge : Challenge
 
         bool speedrunGt = false;
 
-        foreach (string s in mods)
+        foreach (string mod in mods)
         {
-            if (s.Equals("SpeedrunGT"))
+            if (mod.Equals("SpeedrunGT"))
             {
                 speedrunGt = true;
             }
@@ -210,10 +210,10 @@ public class SpeedrunChallenge : Challenge
             if (levelInfoVR.ChallengeReady)
             {
                 // Same rule as the constructor, counted over this challenge's challenge-ready levels.
-                bool bla = !VRModifiers.Instance.SpeedrunGT
+                bool levelDone = !VRModifiers.Instance.SpeedrunGT
                 ? levelInfoVR.BestRT != 0 && levelInfoVR.BestRT < levelInfoVR.RealTime
                 : levelInfoVR.BestGT != 0 && levelInfoVR.BestGT < levelInfoVR.GameTime;
-                CurrentLevelID += bla ? 1 : 0;
+                CurrentLevelID += levelDone ? 1 : 0;
             }
         }
     }
