@@ -30,9 +30,9 @@ public class ThrowableItemWeapon : Weapon
 		// The ground object was hidden while held; it is shown again here and marked so picking it
 		// up later skips its pickup animation callback.
 		groundObject.gameObject.SetActive(true);
-		ThrowableItem component = groundObject.GetComponent<ThrowableItem>();
-		if (component != null) {
-			component.SkipOnWeaponPickupAnimationComplete = true;
+		ThrowableItem throwableItem = groundObject.GetComponent<ThrowableItem>();
+		if (throwableItem != null) {
+			throwableItem.SkipOnWeaponPickupAnimationComplete = true;
 		}
 		return groundObject;
 	}
@@ -48,10 +48,10 @@ public class ThrowableItemWeapon : Weapon
 		MonoBehaviourSingleton<MaterialDefinitions>.Instance.IgnoreNoMaterialDefinitionError = true;
 		// The flag stays raised only while the copy is instantiated, so the copy's missing
 		// material definitions are not reported and later lookups still are.
-		Pickup pickup2 = Object.Instantiate(groundObject);
+		Pickup heldCopy = Object.Instantiate(groundObject);
 		MonoBehaviourSingleton<MaterialDefinitions>.Instance.IgnoreNoMaterialDefinitionError = false;
-		Renderer[] componentsInChildren = pickup2.GetComponentsInChildren<Renderer>();
-		foreach (Renderer renderer in componentsInChildren) {
+		Renderer[] renderers = heldCopy.GetComponentsInChildren<Renderer>();
+		foreach (Renderer renderer in renderers) {
 			renderer.shadowCastingMode = ShadowCastingMode.Off;
 			Material[] sharedMaterials = renderer.sharedMaterials;
 			for (int j = 0; j < renderer.sharedMaterials.Length; j++) {
@@ -61,33 +61,33 @@ public class ThrowableItemWeapon : Weapon
 			}
 			renderer.sharedMaterials = sharedMaterials;
 			// The held copy's renderers lose their wrapper so only the ground object keeps one.
-			RendererWrapper component = renderer.GetComponent<RendererWrapper>();
-			if (component != null) {
-				component.Destroy();
+			RendererWrapper wrapper = renderer.GetComponent<RendererWrapper>();
+			if (wrapper != null) {
+				wrapper.Destroy();
 			}
 		}
 		ThrowableItem throwableItem = pickup as ThrowableItem;
 		// The held copy becomes a kinematic, colliderless child on the Weapon layer, so it follows
 		// the weapon and takes no physics hits.
-		pickup2.transform.parent = base.transform;
-		pickup2.transform.localPosition = throwableItem.weaponContainerPosition;
-		pickup2.transform.localRotation = Quaternion.Euler(throwableItem.weaponContainerRotationEuler);
-		pickup2.name = "Container";
-		Rigidbody component2 = pickup2.GetComponent<Rigidbody>();
-		if (component2 != null) {
-			component2.isKinematic = true;
+		heldCopy.transform.parent = base.transform;
+		heldCopy.transform.localPosition = throwableItem.weaponContainerPosition;
+		heldCopy.transform.localRotation = Quaternion.Euler(throwableItem.weaponContainerRotationEuler);
+		heldCopy.name = "Container";
+		Rigidbody body = heldCopy.GetComponent<Rigidbody>();
+		if (body != null) {
+			body.isKinematic = true;
 		}
-		pickup2.gameObject.GetComponent<GunPickup>().StripToUseAsAWeapon();
-		Object.Destroy(pickup2.gameObject.GetComponent<GunPickup>());
-		Object.Destroy(pickup2.gameObject.GetComponent<Collider>());
-		pickup2.gameObject.layer = LayerMask.NameToLayer("Weapon");
+		heldCopy.gameObject.GetComponent<GunPickup>().StripToUseAsAWeapon();
+		Object.Destroy(heldCopy.gameObject.GetComponent<GunPickup>());
+		Object.Destroy(heldCopy.gameObject.GetComponent<Collider>());
+		heldCopy.gameObject.layer = LayerMask.NameToLayer("Weapon");
 		// Spin and throw-rotation settings come from the picked item, so the thrown object keeps
 		// the behaviour set on that item.
 		UseCustomAngularVelocity = throwableItem.UseCustomAngularVelocity;
 		CustomAngularVelocity = throwableItem.CustomAngularVelocity;
 		UseCustomThrowRotation = throwableItem.UseCustomThrowRotation;
 		CustomThrowRotationAxis = throwableItem.CustomThrowRotationAxis;
-		pickup2.gameObject.SetActive(true);
+		heldCopy.gameObject.SetActive(true);
 		SetupContainer();
 	}
 
