@@ -111,8 +111,8 @@ public class UziGun : Gun
 		LaunchAttackAnimation();
 		// Spread grows with each bullet in the series, scaled by starting ammo: with spread 0.3
 		// and 30 starting rounds the fifth bullet strays up to 0.04.
-		Vector2 vector = Random.insideUnitCircle * ((float)(currentBulletInSerie - 1) * maxBulletSpread / (float)startingAmmo);
-		Vector3 direction = new Vector3(muzzle.forward.x + vector.x, muzzle.forward.y + vector.y, muzzle.forward.z);
+		Vector2 spread = Random.insideUnitCircle * ((float)(currentBulletInSerie - 1) * maxBulletSpread / (float)startingAmmo);
+		Vector3 direction = new Vector3(muzzle.forward.x + spread.x, muzzle.forward.y + spread.y, muzzle.forward.z);
 		Ray ray = new Ray(muzzle.position, direction);
 		SpawnPooledBullet(ray.direction, bulletPrefab, isProjectile: false, this, lastSeriesId);
 		// The static counter is shared by every Uzi, so one muzzle flash shows per four shots
