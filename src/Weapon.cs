@@ -36,9 +36,8 @@ public class Weapon : MonoBehaviour
 		this.lastAttackTime = -19999f;
 		if (VRModifiers.Instance.FasterTimescale)
 		{
-			Weapon weapon = this;
 			// Only the time-shift amount (y) is scaled; the duration (x) stays as authored.
-			weapon.attackTimeShiftDurationAmount.y = weapon.attackTimeShiftDurationAmount.y * VRModifiers.Instance.TimeShiftModifier;
+			this.attackTimeShiftDurationAmount.y = this.attackTimeShiftDurationAmount.y * VRModifiers.Instance.TimeShiftModifier;
 		}
 	}
 
@@ -78,14 +77,14 @@ public class Weapon : MonoBehaviour
 	protected void SolidifyRigidbodies(float range = 1f)
 	{
 		// Searches a radius of 1.5 × range; for the default range of 1 the radius is 1.5.
-		Collider[] array = Physics.OverlapSphere(base.transform.position, range * 1.5f);
-		for (int i = 0; i < array.Length; i++)
+		Collider[] colliders = Physics.OverlapSphere(base.transform.position, range * 1.5f);
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			if (array[i].gameObject.GetComponent<Bullet>() != null && array[i].GetComponent<Rigidbody>() != null)
+			if (colliders[i].gameObject.GetComponent<Bullet>() != null && colliders[i].GetComponent<Rigidbody>() != null)
 			{
 				// Snaps the Bullet rigidbody position to its transform, so physics uses the
 				// current transform pose.
-				array[i].GetComponent<Rigidbody>().position = array[i].transform.position;
+				colliders[i].GetComponent<Rigidbody>().position = colliders[i].transform.position;
 			}
 		}
 	}
@@ -139,10 +138,10 @@ public class Weapon : MonoBehaviour
 		}
 		if (this.throwawayModel != null)
 		{
-			GunPickup component = this.throwawayModel.GetComponent<GunPickup>();
-			if (component != null && component.SFXThrow != null)
+			GunPickup gunPickup = this.throwawayModel.GetComponent<GunPickup>();
+			if (gunPickup != null && gunPickup.SFXThrow != null)
 			{
-				MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(component.SFXThrow, new Vector3?(base.transform.position), 1f, MonoBehaviourSingleton<AudioManager>.Instance.mixerSfxEnvironment, 128, false, false, true, true);
+				MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(gunPickup.SFXThrow, new Vector3?(base.transform.position), 1f, MonoBehaviourSingleton<AudioManager>.Instance.mixerSfxEnvironment, 128, false, false, true, true);
 			}
 			else
 			{
@@ -182,7 +181,7 @@ public class Weapon : MonoBehaviour
 	{
 		Transform standardCameraTransform = CameraManager.Instance.StandardCameraTransform;
 		this.throwAwaySpawnTransform = standardCameraTransform;
-		Vector3 vector = standardCameraTransform.forward;
+		Vector3 cameraForward = standardCameraTransform.forward;
 		Pickup throwawayGameObject = this.GetThrowawayGameObject();
 		if (throwawayGameObject == null)
 		{
@@ -195,9 +194,9 @@ public class Weapon : MonoBehaviour
 		base.gameObject.SetActive(false);
 		UnityEngine.Object.Destroy(base.gameObject);
 		HandManager.THIS.RemoveWeapon(true, false);
-		throwawayGameObject.transform.position = standardCameraTransform.position + vector * this.throwAwaySpawnDistance;
-		Vector3 vector2 = this.GetTargetPoint(10f) - throwawayGameObject.transform.position;
-		Vector3 direction = vector2.normalized;
+		throwawayGameObject.transform.position = standardCameraTransform.position + cameraForward * this.throwAwaySpawnDistance;
+		Vector3 toTarget = this.GetTargetPoint(10f) - throwawayGameObject.transform.position;
+		Vector3 direction = toTarget.normalized;
 		// A slight upward bias is added after normalizing, so the direction is no longer exactly
 		// unit length.
 		direction += new Vector3(0f, 0.05f, 0f);
@@ -304,8 +303,8 @@ public class Weapon : MonoBehaviour
 
 	public Vector3 GetTargetPoint()
 	{
-		Transform transform = Camera.main.transform;
-		return transform.position + transform.forward * 200f;
+		Transform cameraTransform = Camera.main.transform;
+		return cameraTransform.position + cameraTransform.forward * 200f;
 	}
 
 	public Vector3 GetTargetPoint(float distance)
@@ -342,11 +341,11 @@ public class Weapon : MonoBehaviour
 		{
 			this.weaponDrawSequence.Kill(false);
 		}
-		Vector3 endValue = new Vector3(-0.65f, -0.8f, -0.1f);
-		Quaternion endValue2 = Quaternion.Euler(0f, -90f, 45f);
+		Vector3 hiddenPosition = new Vector3(-0.65f, -0.8f, -0.1f);
+		Quaternion hiddenRotation = Quaternion.Euler(0f, -90f, 45f);
 		Sequence sequence = DOTween.Sequence();
-		sequence.Append(base.transform.DOLocalMove(endValue, 1.6f, false).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal).SetAutoKill(true));
-		sequence.Join(base.transform.DOLocalRotateQuaternion(endValue2, 1.6f).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal).SetAutoKill(true));
+		sequence.Append(base.transform.DOLocalMove(hiddenPosition, 1.6f, false).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal).SetAutoKill(true));
+		sequence.Join(base.transform.DOLocalRotateQuaternion(hiddenRotation, 1.6f).SetEase(Ease.OutBack).SetUpdate(UpdateType.Normal).SetAutoKill(true));
 	}
 
 	protected void OnWeaponDrawStart()
