@@ -7,18 +7,18 @@ public class APPSoftReset : SHGUIview
 	public APPSoftReset()
 	{
 		this.dontDrawViewsBelow = false;
-		int num = 32;
-		int num2 = 1;
-		SHGUIview shguiview = base.AddSubView(new SHGUIview());
-		shguiview.x = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - num / 2;
-		shguiview.y = MonoBehaviourSingleton<SHGUI>.Instance.resolutionY / 2 - 4;
-		shguiview.AddSubView(new SHGUIrect(0, 0, num, 4, '0', ' ', 2));
-		shguiview.AddSubView(new SHGUIframe(0, 0, num, 4, 'w', null));
-		this.infoText = new SHGUItext("RESETTING STORY IN PROGRESS", 1 + num2, 2, 'w', false);
-		shguiview.AddSubView(this.infoText);
-		this.indicator = new SHGUILoadingIndicator(29 + num2, 2, 0.05f, 'w');
-		shguiview.AddSubView(this.indicator);
-		shguiview.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), num - 3, 4, 'w', false).GoFromRight());
+		int width = 32;
+		int padding = 1;
+		SHGUIview panel = base.AddSubView(new SHGUIview());
+		panel.x = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - width / 2;
+		panel.y = MonoBehaviourSingleton<SHGUI>.Instance.resolutionY / 2 - 4;
+		panel.AddSubView(new SHGUIrect(0, 0, width, 4, '0', ' ', 2));
+		panel.AddSubView(new SHGUIframe(0, 0, width, 4, 'w', null));
+		this.infoText = new SHGUItext("RESETTING STORY IN PROGRESS", 1 + padding, 2, 'w', false);
+		panel.AddSubView(this.infoText);
+		this.indicator = new SHGUILoadingIndicator(29 + padding, 2, 0.05f, 'w');
+		panel.AddSubView(this.indicator);
+		panel.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), width - 3, 4, 'w', false).GoFromRight());
 	}
 
 	public override void Update()
