@@ -40,9 +40,9 @@ public class AppAsciiMorph : SHGUIview
     /// </summary>
     public AppAsciiMorph(string[] asciiArts)
     {
-        for (int num = 0; num < asciiArts.Length; num++)
+        for (int i = 0; i < asciiArts.Length; i++)
         {
-            AsciiArts.Add(MonoBehaviourSingleton<SHGUI>.Instance.GetPaddedAndCenteredAsciiArtByName(asciiArts[num]));
+            AsciiArts.Add(MonoBehaviourSingleton<SHGUI>.Instance.GetPaddedAndCenteredAsciiArtByName(asciiArts[i]));
         }
         // Init must run after the list is filled because it immediately morphs to the first entry;
         // an empty list makes the modulo in NextAsciiArt divide by zero.
@@ -68,9 +68,9 @@ public class AppAsciiMorph : SHGUIview
     private void Init()
     {
         particles = new List<SHGUImorphparticle>();
-        SHGUIrect sHGUIrect = new SHGUIrect(0, 0, MonoBehaviourSingleton<SHGUI>.Instance.resolutionX, MonoBehaviourSingleton<SHGUI>.Instance.resolutionY, '0', ' ', 2);
-        sHGUIrect.PunchIn(1f);
-        AddSubView(sHGUIrect);
+        SHGUIrect background = new SHGUIrect(0, 0, MonoBehaviourSingleton<SHGUI>.Instance.resolutionX, MonoBehaviourSingleton<SHGUI>.Instance.resolutionY, '0', ' ', 2);
+        background.PunchIn(1f);
+        AddSubView(background);
         previousMorph = string.Empty;
         allowCursorDraw = false;
         // Starting at -1 makes the first NextAsciiArt pick index 0 and leave previousMorph empty,
@@ -96,10 +96,10 @@ public class AppAsciiMorph : SHGUIview
                     char pixelBack = MonoBehaviourSingleton<SHGUI>.Instance.GetColorFront(i, j);
                     if (pixelFront != ' ')
                     {
-                        SHGUImorphparticle item = new SHGUImorphparticle(pixelFront, i, j, 'z');
-                        item.elapsedTime = -0.5f;
-                        item.travelTime = 1.5f;
-                        particles.Add(item);
+                        SHGUImorphparticle particle = new SHGUImorphparticle(pixelFront, i, j, 'z');
+                        particle.elapsedTime = -0.5f;
+                        particle.travelTime = 1.5f;
+                        particles.Add(particle);
                     }
                 }
             }
@@ -112,33 +112,33 @@ public class AppAsciiMorph : SHGUIview
                 {
                     // The art string is the screen flattened row-major; with resolutionX 80, index
                     // 170 gives row 2, column 10.
-                    int num = k / MonoBehaviourSingleton<SHGUI>.Instance.resolutionX;
-                    int num2 = k - MonoBehaviourSingleton<SHGUI>.Instance.resolutionX * num;
-                    SHGUImorphparticle item2 = new SHGUImorphparticle(previousMorph[k], num2, num, '3');
-                    item2.elapsedTime = -0.5f;
-                    item2.travelTime = 1f;
-                    item2.GlitchOnTransition = false;
-                    item2.AfterGlowTime = 0.1f;
-                    item2.finalColor = '4';
-                    particles.Add(item2);
+                    int row = k / MonoBehaviourSingleton<SHGUI>.Instance.resolutionX;
+                    int column = k - MonoBehaviourSingleton<SHGUI>.Instance.resolutionX * row;
+                    SHGUImorphparticle particle = new SHGUImorphparticle(previousMorph[k], column, row, '3');
+                    particle.elapsedTime = -0.5f;
+                    particle.travelTime = 1f;
+                    particle.GlitchOnTransition = false;
+                    particle.AfterGlowTime = 0.1f;
+                    particle.finalColor = '4';
+                    particles.Add(particle);
                 }
             }
         }
-        int num3 = particles.Count;
-        int num4 = CalculateDestinationParticleCount();
+        int sourceCount = particles.Count;
+        int destinationCount = CalculateDestinationParticleCount();
         // Padding only happens when there is at least one source particle, because Random.Range(0,
         // 0) has nothing to copy; surplus particles are kept as they are.
-        if (num3 < num4 && num3 > 0)
+        if (sourceCount < destinationCount && sourceCount > 0)
         {
-            for (int l = num3; l < num4; l++)
+            for (int l = sourceCount; l < destinationCount; l++)
             {
-                int index = UnityEngine.Random.Range(0, num3);
+                int index = UnityEngine.Random.Range(0, sourceCount);
                 SHGUImorphparticle orig = particles[index];
                 particles.Add(new SHGUImorphparticle(orig));
             }
         }
-        num3 = particles.Count;
-        num4 = CalculateDestinationParticleCount();
+        sourceCount = particles.Count;
+        destinationCount = CalculateDestinationParticleCount();
         // Shuffling makes the square-root stagger below start particles in random screen order
         // rather than scan order.
         particles = (from a in particles
@@ -146,24 +146,24 @@ public class AppAsciiMorph : SHGUIview
                      select a).ToList();
         for (int m = 0; m < particles.Count; m++)
         {
-            SHGUImorphparticle sHGUImorphparticle = particles[m];
+            SHGUImorphparticle particle = particles[m];
             // Start delays grow with the square root of the index, so late particles bunch up:
             // index 100 waits 1.5 s, index 400 waits 3 s.
-            sHGUImorphparticle.elapsedTime = (0 - 1) * Mathf.Sqrt(m) * 0.15f;
+            particle.elapsedTime = (0 - 1) * Mathf.Sqrt(m) * 0.15f;
         }
     }
 
     private int CalculateDestinationParticleCount()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < destinationMorph.Length; i++)
         {
             if (destinationMorph[i] != ' ')
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>
@@ -172,42 +172,41 @@ public class AppAsciiMorph : SHGUIview
     /// </summary>
     public void SetupMorph()
     {
-        int num = 0;
-        int num2 = 0;
+        int column = 0;
+        int row = 0;
         goalPositions = new List<GoalPosition>();
         for (int i = 0; i < destinationMorph.Length; i++)
         {
             if (destinationMorph[i] != ' ')
             {
                 GoalPosition goalPosition = new GoalPosition();
-                goalPosition.postion = new Vector2(num, num2);
+                goalPosition.postion = new Vector2(column, row);
                 goalPosition.alreadyUsed = false;
                 goalPosition.targetChar = destinationMorph[i];
-                GoalPosition item = goalPosition;
-                goalPositions.Add(item);
+                goalPositions.Add(goalPosition);
             }
-            num++;
+            column++;
             // Wraps the column counter at resolutionX so positions match the row-major layout of
             // the art string.
-            if (num >= MonoBehaviourSingleton<SHGUI>.Instance.resolutionX)
+            if (column >= MonoBehaviourSingleton<SHGUI>.Instance.resolutionX)
             {
-                num2++;
-                num = 0;
+                row++;
+                column = 0;
             }
         }
         foreach (SHGUImorphparticle particle in particles)
         {
-            Vector2 vector = FindClosestGoalPosition(particle.x, particle.y, destinationMorph, out particle.targetChar);
-            particle.SetGoal((int)vector.x, (int)vector.y);
+            Vector2 goal = FindClosestGoalPosition(particle.x, particle.y, destinationMorph, out particle.targetChar);
+            particle.SetGoal((int)goal.x, (int)goal.y);
             // Every particle is marked as assigned here, so the following loop never sends
             // anything to -10,-10.
             particle.IsAlreadyAssigned = true;
         }
-        foreach (SHGUImorphparticle particle2 in particles)
+        foreach (SHGUImorphparticle particle in particles)
         {
-            if (!particle2.IsAlreadyAssigned)
+            if (!particle.IsAlreadyAssigned)
             {
-                particle2.SetGoal(-10, -10);
+                particle.SetGoal(-10, -10);
             }
         }
     }
@@ -216,8 +215,8 @@ public class AppAsciiMorph : SHGUIview
     {
         Vector2 result = Vector2.zero;
         targetChar = ' ';
-        float num = float.MaxValue;
-        int num2 = -1;
+        float closestDistance = float.MaxValue;
+        int closestIndex = -1;
         // Once every goal is taken, used goals become eligible again, so surplus particles stack
         // onto the nearest existing character instead of going unassigned.
         bool anyLeft = goalPositions.Any((GoalPosition p) => !p.alreadyUsed);
@@ -228,27 +227,27 @@ public class AppAsciiMorph : SHGUIview
             {
                 continue;
             }
-            Vector2 vector = new Vector2(aX, aY);
-            float num3 = Vector2.Distance(vector, goalPosition.postion);
-            if (num3 < num)
+            Vector2 position = new Vector2(aX, aY);
+            float distance = Vector2.Distance(position, goalPosition.postion);
+            if (distance < closestDistance)
             {
-                num = num3;
+                closestDistance = distance;
                 result = goalPosition.postion;
                 targetChar = goalPosition.targetChar;
-                num2 = i;
+                closestIndex = i;
             }
         }
         // With no goals at all the result stays at 0,0 with a space, and no goal is marked.
-        if (num2 != -1)
+        if (closestIndex != -1)
         {
-            goalPositions[num2].alreadyUsed = true;
+            goalPositions[closestIndex].alreadyUsed = true;
         }
         return result;
     }
 
     private SHGUImorphparticle FindClosestUnusedParticle(int x, int y)
     {
-        float num = 2.14748365E+09f;
+        float closestDistance = 2.14748365E+09f;
         SHGUImorphparticle result = null;
         foreach (SHGUImorphparticle particle in particles)
         {
@@ -256,13 +255,13 @@ public class AppAsciiMorph : SHGUIview
             {
                 continue;
             }
-            Vector2 vector = new Vector2(particle.x, particle.y);
-            Vector2 b = new Vector2(x, y);
-            float num2 = Vector2.Distance(vector, b);
-            if (num2 < num)
+            Vector2 particlePosition = new Vector2(particle.x, particle.y);
+            Vector2 target = new Vector2(x, y);
+            float distance = Vector2.Distance(particlePosition, target);
+            if (distance < closestDistance)
             {
                 result = particle;
-                num = num2;
+                closestDistance = distance;
             }
         }
         // If no unassigned particle is left, a new glitch character at the origin is returned so
