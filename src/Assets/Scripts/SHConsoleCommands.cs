@@ -93,11 +93,11 @@ namespace Assets.Scripts
             }
 
             // now sort them by their autocomplete text
-            foreach (var l in commandMethods.Values)    
+            foreach (var overloads in commandMethods.Values)    
             {
                 // Sorting by Autocomplete decides which overload Execute tries first and the order
                 // of suggestions.
-                l.Sort(Comparison);
+                overloads.Sort(Comparison);
             }
         }
 
@@ -241,9 +241,9 @@ namespace Assets.Scripts
         public string ListValues()
         {
             var sb = new StringBuilder();
-            foreach (var cfi in commandFields.Keys)
+            foreach (var name in commandFields.Keys)
             {
-                sb.Append(cfi);
+                sb.Append(name);
                 sb.Append(' ');
             }
             return sb.ToString();
@@ -325,13 +325,13 @@ namespace Assets.Scripts
             {
                 get
                 {
-                    object type = null;
+                    object target = null;
                     if (!string.IsNullOrEmpty(ObjectName))
                     {
                         var fieldInfo = ClassType.GetField(ObjectName);
                         if (fieldInfo != null)
                         {
-                            type = fieldInfo.GetValue(null);
+                            target = fieldInfo.GetValue(null);
                         }
                         else
                         {
@@ -339,11 +339,11 @@ namespace Assets.Scripts
                             if (property != null)
                             {
                                 // An empty index array reads a non-indexed property.
-                                type = property.GetValue(null, new object[0]);
+                                target = property.GetValue(null, new object[0]);
                             }
                         }
                     }
-                    return type;
+                    return target;
                 }
             }
             #endregion
@@ -611,12 +611,12 @@ namespace Assets.Scripts
             }
             else if (type.Equals(typeof(bool)))
             {
-                int res = 0;
+                int number = 0;
                 // Numbers are accepted for bools: 0 is false, any other integer true; otherwise
                 // bool.TryParse handles "true" and "false".
-                if (int.TryParse(argument, out res))
+                if (int.TryParse(argument, out number))
                 {
-                    result = res == 0 ? false : true;
+                    result = number == 0 ? false : true;
                 }
                 else
                 {
