@@ -279,20 +279,20 @@ public class ClientChurchFlowControl : MonoBehaviour
 
 		float cummulatedDelay = 0.0f;
 
-		foreach (MonitorScreen m in monitors)
+		foreach (MonitorScreen monitor in monitors)
 		{
 			// Only monitors with a delay above 9999 get a staggered delay, 0.1 s more per monitor
 			// in find order.
-			if (m.delay > 9999)
+			if (monitor.delay > 9999)
 			{
-				m.delay = cummulatedDelay;
+				monitor.delay = cummulatedDelay;
 			}
 			
-			m.activated = false;
+			monitor.activated = false;
 
 			cummulatedDelay = cummulatedDelay + 0.1f;
 
-			m.tvMat = TVScreen;
+			monitor.tvMat = TVScreen;
 		}
 	}
 
