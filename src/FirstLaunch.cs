@@ -62,8 +62,8 @@ public class FirstLaunch : ConsoleScriptBase
 				defaultTags.Add(customTags[i]);
 				exploitTags.Add(customTags[i]);
 			}
-		SHGUIcommanderview menu2 = this.AddMenuWithExploitSuggestion(T("EveryoneGetsSomethingDifferent.01.UPDATING_SUPERHOT_EXE_V0_51"), 0.1f, false, defaultTags, exploitTags);
-		menu2.AddTransferInfo(T("FirstLaunch.10.M_SENDING_YOU_THE_FILES_CHECK"));
+		SHGUIcommanderview transferMenu = this.AddMenuWithExploitSuggestion(T("EveryoneGetsSomethingDifferent.01.UPDATING_SUPERHOT_EXE_V0_51"), 0.1f, false, defaultTags, exploitTags);
+		transferMenu.AddTransferInfo(T("FirstLaunch.10.M_SENDING_YOU_THE_FILES_CHECK"));
 	}
 
 	/// <summary>
