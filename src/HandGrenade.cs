@@ -36,13 +36,13 @@ public class HandGrenade : Gun
 
 	protected override void SpawnThrowawayAdditional(Pickup thrownGun)
 	{
-		Explosive component = thrownGun.GetComponent<Explosive>();
+		Explosive thrownExplosive = thrownGun.GetComponent<Explosive>();
 		// The thrown copy keeps the timer already elapsed in hand, so a partly cooked fuse
 		// continues rather than restarting.
-		component.timer = base.gameObject.GetComponent<Explosive>().timer;
+		thrownExplosive.timer = base.gameObject.GetComponent<Explosive>().timer;
 		if (this.throwArmed)
 		{
-			component.Arm();
+			thrownExplosive.Arm();
 		}
 	}
 
