@@ -36,9 +36,9 @@ public class Katana : MeleeWeapon
 		// The swing is driven by rotating this dummy; the weapon container looks at the subdummy
 		// placed 5 units ahead of it.
 		this.dummy = new GameObject().transform;
-		GameObject gameObject = new GameObject();
-		gameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-		this.subdummy = gameObject.transform;
+		GameObject subdummyObject = new GameObject();
+		subdummyObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+		this.subdummy = subdummyObject.transform;
 		this.subdummy.parent = this.dummy;
 		this.dummy.name = "KatanaAnimationDummy";
 		this.subdummy.gameObject.layer = LayerMask.NameToLayer("Weapon");
@@ -91,7 +91,7 @@ public class Katana : MeleeWeapon
 		}
 		MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(this.swingSounds[UnityEngine.Random.Range(0, this.swingSounds.Length)], default(Vector3?), 1f, MonoBehaviourSingleton<AudioManager>.Instance.mixerSfxEnvironment, 128, false, false, true, true);
 
-		GameObject gameObject = PoolerScript.Instance.GetObject(this.SwingTrailPrefab);
+		GameObject trailObject = PoolerScript.Instance.GetObject(this.SwingTrailPrefab);
 		// The previous trail is released from the socket so it stays in the world while the new
 		// one follows the blade.
 		if (currentTrailController != null)
@@ -99,7 +99,7 @@ public class Katana : MeleeWeapon
 			currentTrailController.Parent = null;
 		}
 
-		this.currentTrailController = gameObject.GetComponent<TrailController>();
+		this.currentTrailController = trailObject.GetComponent<TrailController>();
 		this.currentTrailController.Parent = this.TrailSocket;
 		base.Attack(ray, mask);
 	}
@@ -107,54 +107,54 @@ public class Katana : MeleeWeapon
 	private void AttackWithCapsuleCast(bool test = false)
 	{
 		Transform standardCameraTransform = CameraManager.Instance.StandardCameraTransform;
-		Vector3 position = standardCameraTransform.position + standardCameraTransform.right * this.attackingPlaneWidth * 0.5f;
-		Vector3 position2 = standardCameraTransform.position + standardCameraTransform.right * -1f *
+		Vector3 rightPoint = standardCameraTransform.position + standardCameraTransform.right * this.attackingPlaneWidth * 0.5f;
+		Vector3 leftPoint = standardCameraTransform.position + standardCameraTransform.right * -1f *
 			              this.attackingPlaneWidth * 0.5f;
-		position -= standardCameraTransform.forward * 0.1f;
-		position2 -= standardCameraTransform.forward * 0.1f;
+		rightPoint -= standardCameraTransform.forward * 0.1f;
+		leftPoint -= standardCameraTransform.forward * 0.1f;
 		Quaternion rotation = Quaternion.AngleAxis(this.attackingPlaneAngle, standardCameraTransform.forward);
-		position = rotation * (position - standardCameraTransform.position) + standardCameraTransform.position;
-		position2 = rotation * (position2 - standardCameraTransform.position) + standardCameraTransform.position;
+		rightPoint = rotation * (rightPoint - standardCameraTransform.position) + standardCameraTransform.position;
+		leftPoint = rotation * (leftPoint - standardCameraTransform.position) + standardCameraTransform.position;
 		// The two offset points above are computed but the hit test uses only a single centre ray
 		// of range plus 0.1.
-		RaycastHit[] array = Physics.RaycastAll(new Ray(standardCameraTransform.position, standardCameraTransform.forward),
+		RaycastHit[] hits = Physics.RaycastAll(new Ray(standardCameraTransform.position, standardCameraTransform.forward),
 			this.attackingPlaneRange + 0.1f);
 		// Reset per attack so at most one enemy body part reacts per swing.
 		this.ignoreBodyParts = false;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < hits.Length; i++)
 		{
 			// Bullets are sliced only inside the exact range; other objects also accept the extra
 			// 0.1.
-			if (array[i].distance < this.attackingPlaneRange * 1f)
+			if (hits[i].distance < this.attackingPlaneRange * 1f)
 			{
-				this.AttackBullets(array[i].collider.gameObject, array[i].point, base.gameObject, test);
+				this.AttackBullets(hits[i].collider.gameObject, hits[i].point, base.gameObject, test);
 			}
 
-			this.AttackGameObject(array[i].collider.gameObject, array[i].point, base.gameObject, test);
+			this.AttackGameObject(hits[i].collider.gameObject, hits[i].point, base.gameObject, test);
 		}
 
 		// A second, fixed 1.7 ray shatters pickups; a pickup within both ranges is shattered by
 		// both passes.
-		array = Physics.RaycastAll(new Ray(standardCameraTransform.position, standardCameraTransform.forward), 1.7f);
-		for (int j = 0; j < array.Length; j++)
+		hits = Physics.RaycastAll(new Ray(standardCameraTransform.position, standardCameraTransform.forward), 1.7f);
+		for (int j = 0; j < hits.Length; j++)
 		{
-			this.AttackGameObjectOnlyPickups(array[j].collider.gameObject, array[j].point, base.gameObject, test);
+			this.AttackGameObjectOnlyPickups(hits[j].collider.gameObject, hits[j].point, base.gameObject, test);
 		}
 	}
 
 	private void AttackGameObjectOnlyPickups(GameObject g, Vector3 point, GameObject planeGameObject, bool test)
 	{
-		GunPickup component = g.GetComponent<GunPickup>();
-		if (component != null)
+		GunPickup pickup = g.GetComponent<GunPickup>();
+		if (pickup != null)
 		{
 			if (test)
 			{
-				component.AvailablePickupEffectFadeIn();
+				pickup.AvailablePickupEffectFadeIn();
 			}
 			else
 			{
 				this.PlaySliceSound();
-				component.Shatter(false);
+				pickup.Shatter(false);
 				MonoBehaviourSingleton<PlayerActionsBase>.Instance.ShakeGlowReaction(2f, 5.5f);
 			}
 		}
@@ -162,16 +162,16 @@ public class Katana : MeleeWeapon
 
 	public void AttackBullets(GameObject g, Vector3 point, GameObject planeGameObject, bool test)
 	{
-		Bullet component = g.GetComponent<Bullet>();
-		if (component != null)
+		Bullet bullet = g.GetComponent<Bullet>();
+		if (bullet != null)
 		{
 			if (test)
 			{
-				component.AvailablePickupEffectFadeIn();
+				bullet.AvailablePickupEffectFadeIn();
 			}
 			else
 			{
-				component.SliceInHalf(planeGameObject.transform.right.normalized, 0f, true);
+				bullet.SliceInHalf(planeGameObject.transform.right.normalized, 0f, true);
 				AchievementsSystem.StartRecording(AchievementId.SliceAndDice, null);
 				AchievementsSystem.IncrementAchievementProgress(AchievementId.SliceAndDice, 1, null);
 				MonoBehaviourSingleton<PlayerActionsBase>.Instance.ShakeGlowReaction(2f, 5.5f);
@@ -181,13 +181,13 @@ public class Katana : MeleeWeapon
 
 	public virtual void AttackGameObject(GameObject g, Vector3 point, GameObject planeGameObject, bool test)
 	{
-		bool flag = false;
-		BriraroAiBodyPart component = g.GetComponent<BriraroAiBodyPart>();
-		if (component == null)
+		bool hitSomething = false;
+		BriraroAiBodyPart bodyPart = g.GetComponent<BriraroAiBodyPart>();
+		if (bodyPart == null)
 		{
 			// Falls back to a body part resolved from a custom head collider when the object
 			// carries none itself.
-			component = CustomEnemyHead.GetBodyPartFromCustomHeadCollider(g);
+			bodyPart = CustomEnemyHead.GetBodyPartFromCustomHeadCollider(g);
 		}
 
 		// Branches are exclusive: a shatterable object is never also treated as glass, pickup or
@@ -196,38 +196,38 @@ public class Katana : MeleeWeapon
 		{
 			if (!test)
 			{
-				Shatterable component2 = g.GetComponent<Shatterable>();
+				Shatterable shatterable = g.GetComponent<Shatterable>();
 				// Cut plane passes through the midpoint between the weapon and the target, normal
 				// along the weapon's up.
 				Plane plane = new Plane(planeGameObject.transform.up,
 					(planeGameObject.transform.position + g.transform.position) * 0.5f);
-				component2.ShatterPlanar(plane);
+				shatterable.ShatterPlanar(plane);
 				this.PlaySliceSound();
-				flag = true;
+				hitSomething = true;
 			}
 		}
 		else if (g.GetComponent<BreakGlass>() != null)
 		{
 			if (!test)
 			{
-				BreakGlass component3 = g.GetComponent<BreakGlass>();
-				float num = -1f;
+				BreakGlass glass = g.GetComponent<BreakGlass>();
+				float scatterSign = -1f;
 				Transform standardCameraTransform = CameraManager.Instance.StandardCameraTransform;
-				Vector3 vector = standardCameraTransform.position - standardCameraTransform.forward * 0.5f;
-				Vector3 vector2 = vector - component3.gameObject.transform.position;
-				Vector3 right = component3.gameObject.transform.right;
+				Vector3 pointBehindCamera = standardCameraTransform.position - standardCameraTransform.forward * 0.5f;
+				Vector3 glassToPoint = pointBehindCamera - glass.gameObject.transform.position;
+				Vector3 right = glass.gameObject.transform.right;
 				// Flips the scatter side so shards fly away from a point half a unit behind the
 				// camera.
-				if (Vector3.Dot(vector2, right) < 0f)
+				if (Vector3.Dot(glassToPoint, right) < 0f)
 				{
-					num = -num;
+					scatterSign = -scatterSign;
 				}
 
-				component3.Break();
-				component3.InitPlanarScattering(point, -planeGameObject.transform.up,
-					-planeGameObject.transform.right, component3.GetSmallestDimensionNormal() * num);
+				glass.Break();
+				glass.InitPlanarScattering(point, -planeGameObject.transform.up,
+					-planeGameObject.transform.right, glass.GetSmallestDimensionNormal() * scatterSign);
 				this.PlaySliceSound();
-				flag = true;
+				hitSomething = true;
 			}
 		}
 		else if (g.GetComponent<GunPickup>() != null)
@@ -240,25 +240,25 @@ public class Katana : MeleeWeapon
 			{
 				this.PlaySliceSound();
 				g.GetComponent<GunPickup>().Shatter(false);
-				flag = true;
+				hitSomething = true;
 			}
 		}
-		else if (component && !this.ignoreBodyParts && !component.GetBody().controller.IsDead)
+		else if (bodyPart && !this.ignoreBodyParts && !bodyPart.GetBody().controller.IsDead)
 		{
 			if (test)
 			{
-				component.GetBody().AvailablePickupEffectFadeIn();
+				bodyPart.GetBody().AvailablePickupEffectFadeIn();
 			}
 			else
 			{
-				component.KatanaAttackReaction(this.GetPushDirection());
+				bodyPart.KatanaAttackReaction(this.GetPushDirection());
 				this.PlaySliceSound();
-				flag = true;
+				hitSomething = true;
 				this.ignoreBodyParts = true;
 			}
 		}
 
-		if (flag)
+		if (hitSomething)
 		{
 			MonoBehaviourSingleton<PlayerActionsBase>.Instance.ShakeGlowReaction(2f, 5.5f);
 		}
@@ -268,12 +268,12 @@ public class Katana : MeleeWeapon
 	{
 		// Random sideways in [-1,1], upward in [0.5,1], always forward; e.g. (0,1,1) normalises to
 		// about (0,0.71,0.71) before going to camera space.
-		Vector3 vector = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0.5f, 1f), 1f);
-		vector.Normalize();
+		Vector3 direction = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0.5f, 1f), 1f);
+		direction.Normalize();
 		// Matrix times Vector3 converts implicitly to a point, so the camera position is added to
 		// the direction.
-		vector = CameraManager.Instance.StandardCameraTransform.localToWorldMatrix * vector;
-		return vector;
+		direction = CameraManager.Instance.StandardCameraTransform.localToWorldMatrix * direction;
+		return direction;
 	}
 
 	private void PlaySliceSound()
@@ -290,15 +290,15 @@ public class Katana : MeleeWeapon
 	public override void SpawnThrowAway()
 	{
 		this.throwAwaySpawnTransform = Camera.main.transform;
-		Vector3 vector = this.throwAwaySpawnTransform.position - Camera.main.transform.position;
-		vector = Camera.main.transform.forward;
+		Vector3 direction = this.throwAwaySpawnTransform.position - Camera.main.transform.position;
+		direction = Camera.main.transform.forward;
 		Pickup throwawayGameObject = this.GetThrowawayGameObject();
 		if (throwawayGameObject == null)
 		{
 			return;
 		}
 		throwawayGameObject.GetComponent<Rigidbody>().isKinematic = false;
-		throwawayGameObject.transform.position = Camera.main.transform.position + vector * this.throwAwaySpawnDistance;
+		throwawayGameObject.transform.position = Camera.main.transform.position + direction * this.throwAwaySpawnDistance;
 		throwawayGameObject.transform.rotation =
 			Quaternion.Euler(
 				this.throwAwaySpawnTransform.rotation.eulerAngles + new Vector3(0f, 0f, 180f));
@@ -310,12 +310,12 @@ public class Katana : MeleeWeapon
 		HandManager.THIS.RemoveWeapon(true, false);
 		if (throwawayGameObject != null)
 		{
-			Rigidbody component = throwawayGameObject.GetComponent<Rigidbody>();
+			Rigidbody body = throwawayGameObject.GetComponent<Rigidbody>();
 			// Thrown at a fixed 45 units per second along the camera view, with spin capped at 10
 			// rad/s.
-			component.velocity = Camera.main.transform.forward.normalized * 45f;
-			component.maxAngularVelocity = 10f;
-			component.angularVelocity =
+			body.velocity = Camera.main.transform.forward.normalized * 45f;
+			body.maxAngularVelocity = 10f;
+			body.angularVelocity =
 				Camera.main.transform.rotation * new Vector3(2f, 0f, 0f);
 			throwawayGameObject.GetComponent<GunPickup>().SetJustThrownByPlayer(true);
 			throwawayGameObject.GetComponent<GunPickup>().unpickableByEnemy = false;
@@ -326,38 +326,38 @@ public class Katana : MeleeWeapon
 	protected override void LaunchAttackAnimation()
 	{
 		this.LaunchAnimationTrigger("Attack");
-		float num = 0.9f;
+		float delayFactor = 0.9f;
 		this.ClearAnimationTweens();
 		Sequence sequence = DOTween.Sequence();
-		float num2 = this.attackDelay * num;
+		float swingDuration = this.attackDelay * delayFactor;
 		// The swing starts from a fixed wound-up pose each time rather than from wherever the last
 		// swing left off.
 		this.dummy.localRotation = Quaternion.Euler(330f, 135f, 0f);
 		this.Container.localPosition = this.defaultContainerPosition + new Vector3(-0.3f, 0.45f, 0f);
 		sequence.Append(this.dummy
-			.DOLocalRotateQuaternion(Quaternion.Euler(7f, 326f, 0f), num2 * 0.3f).SetEase(Ease.Linear).OnComplete(this.SwingReturnAnimation));
+			.DOLocalRotateQuaternion(Quaternion.Euler(7f, 326f, 0f), swingDuration * 0.3f).SetEase(Ease.Linear).OnComplete(this.SwingReturnAnimation));
 		sequence.Join(this.Container
-			.DOLocalMove(new Vector3(0.6f, -0.1f, 0f), num2 * 0.3f).SetEase(Ease.Linear));
+			.DOLocalMove(new Vector3(0.6f, -0.1f, 0f), swingDuration * 0.3f).SetEase(Ease.Linear));
 		this.animationTweens.Add(sequence);
 		base.Invoke("ActivateTrail", 0.02f);
 	}
 
 	private void SwingReturnAnimation()
 	{
-		float num = 2.9f;
+		float delayFactor = 2.9f;
 		Sequence sequence = DOTween.Sequence();
-		float num2 = this.attackDelay * num;
+		float returnDuration = this.attackDelay * delayFactor;
 		this.ClearAnimationTweens();
 		// With attackDelay 0.1, the hold is 0.145 s and each return step 0.203 s for the dummy,
 		// 0.29 s for the container.
-		sequence.PrependInterval(num2 * 0.5f);
-		sequence.Append(this.dummy.DOLocalMove(Vector3.zero, num2 * 0.7f).SetEase(Ease.InOutBack));
-		sequence.Append(this.dummy.DOLocalRotateQuaternion(this.defaultDummyRotation, num2 * 0.7f)
+		sequence.PrependInterval(returnDuration * 0.5f);
+		sequence.Append(this.dummy.DOLocalMove(Vector3.zero, returnDuration * 0.7f).SetEase(Ease.InOutBack));
+		sequence.Append(this.dummy.DOLocalRotateQuaternion(this.defaultDummyRotation, returnDuration * 0.7f)
 			.SetEase(Ease.InOutBack));
 		this.animationTweens.Add(sequence);
 		sequence = DOTween.Sequence();
-		sequence.Append(this.Container.DOLocalMove(this.defaultContainerPosition, num2 * 1f).SetEase(Ease.InOutBack));
-		sequence.Append(this.Container.DOLocalRotateQuaternion(this.defaultContainerRotation, num2 * 1f)
+		sequence.Append(this.Container.DOLocalMove(this.defaultContainerPosition, returnDuration * 1f).SetEase(Ease.InOutBack));
+		sequence.Append(this.Container.DOLocalRotateQuaternion(this.defaultContainerRotation, returnDuration * 1f)
 			.SetEase(Ease.InOutBack));
 		this.animationTweens.Add(sequence);
 		base.Invoke("DeactivateTrail", 0.001f);
