@@ -112,16 +112,16 @@ public class ShotGun : Gun
             velocityDelta[velocityDeltaIndex] = v;
 
         }
-        float vel = 0;
+        float sum = 0;
 
         for (int i = 0; i < velocityDelta.Count; i++)
         {
-            var del = velocityDelta[i];
-            vel += del;
+            var sample = velocityDelta[i];
+            sum += sample;
         }
         velocityDeltaIndex++;
         // Count is at least 1 here because a sample was just added or overwritten.
-        return vel / velocityDelta.Count;
+        return sum / velocityDelta.Count;
     }
 
     [HeaderAttribute("CapsuleCastParameters")]
@@ -142,20 +142,19 @@ public class ShotGun : Gun
         // infinity, and NaN skips the frame below.
         var magnitude =  distance / Time.unscaledDeltaTime;
         magnitude = SmoothVelocity(magnitude);
-        var h = transform.position - prevPos;
-        var fd = forwardDirection;
+        var movement = transform.position - prevPos;
         // An early return here leaves prevPos unchanged, so the next frame measures from the older
         // position.
         if (float.IsNaN(magnitude)) return;
         // sample around object with near gohst frame future sampling for forward object direction
 
-        var vell = SampleObjectsInRange(magnitude, h, 0.1f);
-        foreach (var ve in vell)
+        var hitParts = SampleObjectsInRange(magnitude, movement, 0.1f);
+        foreach (var bodyPart in hitParts)
         {
             // Only swings faster than 2.5 units per second shatter, but any touch still triggers
             // the haptic pulse.
             if (magnitude > 2.5f)
-                ve.MeleeeAttackReaction(ShardsChunk.DamageMode.Shatter, fd.normalized);
+                bodyPart.MeleeeAttackReaction(ShardsChunk.DamageMode.Shatter, forwardDirection.normalized);
             VrHapticSystem.SetVibration(GetComponentInParent<VrHandController>().Controller, "Punch", 1f);
         }
         // prevPos must be stored after sampling so the next frame's heading and speed use this
@@ -225,15 +224,15 @@ public class ShotGun : Gun
         var npcMask = 1 << LayerMask.NameToLayer("Enemies") | 1 << LayerMask.NameToLayer("DeadEnemies");
         forwardMobs = Physics.CapsuleCastAll(CapsuleStart.position, CapsuleEnd.position, radius, heading.normalized, projectionSampling, npcMask);
 
-        var n = new List<BriraroAiBodyPart>();
+        var bodyParts = new List<BriraroAiBodyPart>();
         foreach (var hit in forwardMobs)
         {
-            var isAffectedByMelee = hit.collider.GetComponent<BriraroAiBodyPart>();
-            if (isAffectedByMelee)
+            var bodyPart = hit.collider.GetComponent<BriraroAiBodyPart>();
+            if (bodyPart)
             {
-                n.Add(isAffectedByMelee);
+                bodyParts.Add(bodyPart);
             }
         }
-            return n.ToArray();
+            return bodyParts.ToArray();
     }
 }
