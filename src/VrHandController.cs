@@ -300,15 +300,15 @@ public class VrHandController : MonoBehaviour
 
         if (pickup.transform.parent != null)
         {
-            var gp = pickup.transform.parent.GetComponent<GunPickup>();
-            if (gp == null)
+            var parentPickup = pickup.transform.parent.GetComponent<GunPickup>();
+            if (parentPickup == null)
             {
                 // The katana is looked up through the GunPickup-typed variable, so it only
                 // resolves when KatanaPickup derives from GunPickup.
-                gp = pickup.transform.parent.GetComponent<KatanaPickup>();
+                parentPickup = pickup.transform.parent.GetComponent<KatanaPickup>();
             }
 
-            return new PickupProxy(gp);
+            return new PickupProxy(parentPickup);
         }
 
         return null;
@@ -598,11 +598,11 @@ public class VrHandController : MonoBehaviour
                         else
                         {
                             // drop item if it's thrown - physics detection of throw gesture
-                            bool condition1 = currentVelocity.magnitude >
+                            bool fastEnough = currentVelocity.magnitude >
                                               PlayerPhysicsSystem.MinLinearVelocityToThrow;
-                            bool condition2 = currentAngularVelocity.magnitude >
+                            bool spinningEnough = currentAngularVelocity.magnitude >
                                               PlayerPhysicsSystem.MinAngularVelocityToThrow;
-                            if (!CurrentPickup.GetPickup().specialThrow && condition1 && condition2 &&
+                            if (!CurrentPickup.GetPickup().specialThrow && fastEnough && spinningEnough &&
                                 !CurrentPickup.Undroppable)
                             {
                                 AchievementsSystem.IncrementAchievementProgress(AchievementId.Butterhands, 1, CurrentPickup.GetPickup());
@@ -761,10 +761,10 @@ public class VrHandController : MonoBehaviour
 
             if (CurrentPickup.IsGunPickup && CurrentPickup.GunPickupObject.AttachmentPoint != null)
             {
-                Vector3 mevec = rb.worldCenterOfMass - CurrentPickup.GunPickupObject.AttachmentPoint.position;
+                Vector3 leverArm = rb.worldCenterOfMass - CurrentPickup.GunPickupObject.AttachmentPoint.position;
                 // The lever arm from the grip to the centre of mass, crossed with the scaled throw
                 // velocity, spins guns end over end.
-                Vector3 torque = Vector3.Cross(mevec, newVelocity * 1000);
+                Vector3 torque = Vector3.Cross(leverArm, newVelocity * 1000);
                 if (CurrentPickup.GunPickupObject.aerodynamic)
                 {
                     // Aerodynamic guns thrown with both speeds above 2 fly without gravity and get
