@@ -197,11 +197,11 @@ public class piOsMenu : MonoBehaviour
                 .SetData(dir + " " + up);
             createdView.AddButtonView(button);
 
-            var guiview = MonoBehaviourSingleton<SHGUI>.Instance.GetInteractableView() as SHGUIcommanderview;           
-            if (guiview != null)
+            var parentView = MonoBehaviourSingleton<SHGUI>.Instance.GetInteractableView() as SHGUIcommanderview;           
+            if (parentView != null)
             {
                 // The path extends the parent view's path with this node's name in upper case.
-                createdView.path = guiview.path + e.Name.ToString().ToUpper() + "\\";
+                createdView.path = parentView.path + e.Name.ToString().ToUpper() + "\\";
             }  
 
            
@@ -407,8 +407,7 @@ public class piOsMenu : MonoBehaviour
                         var appLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
                         buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                         viewBuffor = appLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                        var tempButtonName = buttonName;
-                        button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                        button = new SHGUIcommanderbutton(buttonName, 'w'
                                 , x =>
                                 {
                                     MonoBehaviourSingleton<SHGUI>.Instance.viewQueue.RemoveAll(v => v is SHGUIcommanderview);
@@ -443,8 +442,7 @@ public class piOsMenu : MonoBehaviour
                     var appLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = appLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 SaveManager.Instance.ResetStory();
@@ -460,8 +458,7 @@ public class piOsMenu : MonoBehaviour
                     var appLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = appLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 SaveManager.Instance.ResetStory();
@@ -530,8 +527,7 @@ public class piOsMenu : MonoBehaviour
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     var vidLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.vid.06.VID");
                     viewBuffor = vidLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.ShowVideo(node.Attribute("vidname").Value.ToString());
@@ -546,8 +542,7 @@ public class piOsMenu : MonoBehaviour
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     var wirLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.wir.07.WIR");
                     viewBuffor = wirLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.ShowWiresSchem(node.Attribute("wirname").Value.ToString());
@@ -562,8 +557,7 @@ public class piOsMenu : MonoBehaviour
                     var appLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = appLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value.ToString());
@@ -578,8 +572,7 @@ public class piOsMenu : MonoBehaviour
                     var appLocalized = LocalizationAccessHelperExtensions.T("piOsMenu.app.05.APP");
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = appLocalized.ToString() + " " + buttonName + " " + Random.Range(0, 3000);
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.ShowArtFile(LocalizationAccessHelperExtensions.T(node.Attribute("name").Value).ToString(), node.Attribute("artname").Value.ToString(), true);
@@ -671,8 +664,8 @@ public class piOsMenu : MonoBehaviour
 
                 if (type == "web")
                 {
-                    var cc = LocalizationAccessHelperExtensions.T("piOsMenu.link.08.LINK");
-                    buttonName += cc;
+                    var linkSuffix = LocalizationAccessHelperExtensions.T("piOsMenu.link.08.LINK");
+                    buttonName += linkSuffix;
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
                     button = new SHGUIcommanderbutton(buttonName, 'w'
                             , null)
@@ -695,8 +688,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                         , x =>
                         {
                             MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPSoftReset");
@@ -712,8 +704,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply("Hide UI:" + (MainDebug.hideUI == false ? " OFF" : " ON"));
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                         , x =>
                         {
                             MainDebug.hideUI = !MainDebug.hideUI;
@@ -731,8 +722,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                         , x =>
                         {
                             MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPControlsSettings");
@@ -748,8 +738,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPGraphicsSettings");
@@ -765,8 +754,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPPhysicSettings");
@@ -782,8 +770,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_FOLDER8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("AppAudioSettings");
@@ -799,8 +786,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply("GodMode:" + (MainDebug.defaultGodmode == false ? " OFF" : " ON"));
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                             , x =>
                             {
                                 MainDebug.defaultGodmode = !MainDebug.defaultGodmode;
@@ -818,8 +804,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                         , x =>
                         {
                             MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPResetStory");
@@ -835,8 +820,7 @@ public class piOsMenu : MonoBehaviour
                 {
                     buttonName += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
                     viewBuffor = StringScrambler.GetScrambledSimply(LocalizationAccessHelperExtensions.T(node.Value).ToString());
-                    var tempButtonName = buttonName;
-                    button = new SHGUIcommanderbutton(tempButtonName, 'w'
+                    button = new SHGUIcommanderbutton(buttonName, 'w'
                         , x =>
                         {
                             MonoBehaviourSingleton<SHGUI>.Instance.LaunchAppByName("APPUnlockEverything");
@@ -857,11 +841,11 @@ public class piOsMenu : MonoBehaviour
                         .SetListLink(createdView)
                         .SetData(viewBuffor);
 
-                    var b1 = button;
+                    var attractButton = button;
                     button.SetOnActivate(x =>
                     {
                         SaveManager.Instance.SaveData["attractBlackBg"] = !(bool) SaveManager.Instance.GetValue("attractBlackBg", false);
-                        b1.SetActive((bool) SaveManager.Instance.GetValue("attractBlackBg", false));
+                        attractButton.SetActive((bool) SaveManager.Instance.GetValue("attractBlackBg", false));
                     });
                     
                     button.SetActive((bool) SaveManager.Instance.GetValue("attractBlackBg", false));
@@ -1018,23 +1002,23 @@ public class piOsMenu : MonoBehaviour
 
     private void PrepareReplayCommanderButton(ref SHGUIcommanderbutton b, FileInfo fileInfo, string sceneName, SHGUIcommanderview l)
     {
-        string element = fileInfo.Name;
-        for (; element.Length < 12; element += " ")
+        string buttonText = fileInfo.Name;
+        for (; buttonText.Length < 12; buttonText += " ")
             ;
 
-        if (element.Length > 12)
-            element = element.Substring(0, 12);
+        if (buttonText.Length > 12)
+            buttonText = buttonText.Substring(0, 12);
 
-        element += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+        buttonText += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
         string replayOfLevelText = LocalizationAccessHelperExtensions.T("piOsMenu.replayOfLevelText.09.REPLAY_OF_LEVEL_N_0_N_NRECORDED");
         string viewDescription = string.Format(replayOfLevelText, sceneName, fileInfo.LastAccessTimeUtc);
-        b = new SHGUIcommanderbutton(element, 'w')
+        b = new SHGUIcommanderbutton(buttonText, 'w')
             .SetListLink(l)
             .SetData(viewDescription);
         b.LevelToBeLoaded = sceneName;
 
-        var rpl = LocalizationAccessHelperExtensions.T("piOsMenu.rpl.10.RPL");
-        b.AdditionalComponent = rpl + fileInfo.Name;
+        var replayPrefix = LocalizationAccessHelperExtensions.T("piOsMenu.rpl.10.RPL");
+        b.AdditionalComponent = replayPrefix + fileInfo.Name;
 
         b.SetOnActivate(x =>
         {
@@ -1067,34 +1051,34 @@ public class piOsMenu : MonoBehaviour
         // A scene name of "foo" marks a divider row: a locked, dashed button with no data.
         if (element.SceneFileName == "foo")
         {
-            var element2 = "------------";
-            element2 += "│";
-            element2 += "--------";
-            var broj = string.Empty;
-            b = new SHGUIcommanderbutton(element2, 'w'
+            var dividerText = "------------";
+            dividerText += "│";
+            dividerText += "--------";
+            var dividerData = string.Empty;
+            b = new SHGUIcommanderbutton(dividerText, 'w'
             , x =>
             {
             })
                 .SetListLink(l)
-                .SetData(broj);
+                .SetData(dividerData);
             b.SetLocked(true);
 
             return;
         }
 
         // Names are padded or cut to exactly 12 characters so the "│" column lines up.
-        var element3 = customName == string.Empty ? element.UniqueSHName : customName;
-        for (; element3.Length < 12; element3 += " ")
+        var buttonText = customName == string.Empty ? element.UniqueSHName : customName;
+        for (; buttonText.Length < 12; buttonText += " ")
             ;
 
-        if (element3.Length > 12)
-            element3 = element3.Substring(0, 12);
+        if (buttonText.Length > 12)
+            buttonText = buttonText.Substring(0, 12);
 
 
         var mapstring = "│" + LocalizationAccessHelperExtensions.T("MENU_LEVEL8CHARS");
 
 
-        element3 += mapstring;
+        buttonText += mapstring;
 
         string randomWordsForMap = PrepareLevelDescription(element.Tags.ToList(), element);
 
@@ -1104,22 +1088,20 @@ public class piOsMenu : MonoBehaviour
         // Level time is only loaded for levels with a par; gTime is kept at -1.
         if(element.gameTimePar != -1f)
         {
-            var lvlinfo = element.LoadLevelTime();
-            bTime = lvlinfo.gameTime;
+            var levelTime = element.LoadLevelTime();
+            bTime = levelTime.gameTime;
         }
 
-        var levelInfo = element;
 
-
-        b = new SHGUIcommanderbutton(element3, 'w'
+        b = new SHGUIcommanderbutton(buttonText, 'w'
             , null)
             .SetListLink(l)
             .SetData(randomWordsForMap);
 
-        b.LevelToBeLoaded = levelInfo.SceneFileName;
-        b.LevelToBeLoadedName = levelInfo.UniqueSHName;
+        b.LevelToBeLoaded = element.SceneFileName;
+        b.LevelToBeLoadedName = element.UniqueSHName;
 
-        var additionalComponent = levelInfo.AdditionalComponent;
+        var additionalComponent = element.AdditionalComponent;
         if(additionalComponent != null)
         {
             b.AdditionalComponent = additionalComponent;
@@ -1140,14 +1122,13 @@ public class piOsMenu : MonoBehaviour
         }
         else
         {
-            var levelInfoData = element;
-            if (levelInfoData.LevelTime.challengesTime.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
+            if (element.LevelTime.challengesTime.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
             {
-                var timeFromMemory = levelInfoData.LevelTime.challengesTime[GameplayModifiers.CurrentChallenge.ID];
+                var timeFromMemory = element.LevelTime.challengesTime[GameplayModifiers.CurrentChallenge.ID];
                 float redThres = 0f;
-                if (levelInfoData.ChallengesTimesPars.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
+                if (element.ChallengesTimesPars.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
                 {
-                    redThres = levelInfoData.ChallengesTimesPars[GameplayModifiers.CurrentChallenge.ID];
+                    redThres = element.ChallengesTimesPars[GameplayModifiers.CurrentChallenge.ID];
                 }
 
                 if (redThres > 0f)
@@ -1174,9 +1155,9 @@ public class piOsMenu : MonoBehaviour
         {
             // The level is looked up again at activation time, first by name and then by scene, so
             // the current LevelSetup entry is launched.
-            var levelFromMemory = LevelSetup.GetLevelInfoByUniqueSHName(levelInfo.UniqueSHName);
+            var levelFromMemory = LevelSetup.GetLevelInfoByUniqueSHName(element.UniqueSHName);
             if (levelFromMemory == null)
-                levelFromMemory = LevelSetup.GetLevelInfoBySceneFileName(levelInfo.SceneFileName);
+                levelFromMemory = LevelSetup.GetLevelInfoBySceneFileName(element.SceneFileName);
 
             LevelSetup.CurrentLevelInfo = levelFromMemory;
 
@@ -1223,8 +1204,8 @@ public class piOsMenu : MonoBehaviour
                 int previousWon = -1;
                 int previousMax = -1;
 
-                var rig = GameplayModifiers.AllChallenges.Find(c => c.ID == requiredChallenge);
-                rig.GetChallengeProgress(out previousMax, out previousWon);
+                var requiredChallengeData = GameplayModifiers.AllChallenges.Find(c => c.ID == requiredChallenge);
+                requiredChallengeData.GetChallengeProgress(out previousMax, out previousWon);
 
                 // A requirement only applies when both the ID and the progress attributes exist;
                 // it is met once enough levels have been won in the required challenge.
@@ -1348,9 +1329,8 @@ public class piOsMenu : MonoBehaviour
 
         string viewBuffor = string.Empty;
         SHGUIcommanderbutton button = null;
-        foreach (var _element in baseNode.Elements())
+        foreach (var element in baseNode.Elements())
         {
-            var element = _element;
             var buttonName = string.Empty;
             if (element.Name.ToString() == "Level")
             {
@@ -1377,14 +1357,14 @@ public class piOsMenu : MonoBehaviour
 
                 var fields = typeof(GameplayModifiers).GetFields();
 
-                var finishedGame = (int)SaveManager.Instance.GetValue("totalKills", 0);
+                var totalKills = (int)SaveManager.Instance.GetValue("totalKills", 0);
 
                 bool isLocked = false;
 
                 // A mod unlocks only when the total kills meet its killsRequired and the story is
                 // finished. killsRequired of 0 or less shows the "finish story" text instead of a
                 // kill count.
-                if (int.Parse(element.Attribute("killsRequired").Value) <= finishedGame && (bool)SaveManager.Instance.GetValue("storyFinished", false))
+                if (int.Parse(element.Attribute("killsRequired").Value) <= totalKills && (bool)SaveManager.Instance.GetValue("storyFinished", false))
                 {
 
                     string modNameHeader = "^^^^^^^^^^^^^^^^^^^^^^^^^^\n^^^^^^^^ " + LocalizationAccessHelperExtensions.T(element.Attribute("name").Value).ToUpper() + ".MOD\n^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^\n\n";
@@ -1457,7 +1437,7 @@ public class piOsMenu : MonoBehaviour
                             + randomEntities + "^^^^^^^"
                             + randomEntities + ""
                             + randomEntities + "^^^^^^^^^^^^"
-                            + scoreLocalized+" "+ (int.Parse(element.Attribute("killsRequired").Value) - finishedGame) + randomEntities + randomEntities + " " + moreKillsLocalized + " ^^^^^^"
+                            + scoreLocalized+" "+ (int.Parse(element.Attribute("killsRequired").Value) - totalKills) + randomEntities + randomEntities + " " + moreKillsLocalized + " ^^^^^^"
                             + randomEntities + "^^^^^"
                             + StringScrambler.filler
                             + "^^^^^^^^^^^^^^^^^^^^ "+toUnlockLocalized+"^^^^^^^^^^^^^^^^^"
@@ -1498,15 +1478,15 @@ public class piOsMenu : MonoBehaviour
 
     void PrepareLevelCommanderButtonForXElement(ref SHGUIcommanderbutton b, XElement element, SHGUIcommanderview l, string customName = "")
     {
-        var _element3 = customName == string.Empty ? LocalizationAccessHelperExtensions.T(element.Attribute("name").Value) : customName;
-        for (; _element3.Length < 12; _element3 += " ")
+        var buttonText = customName == string.Empty ? LocalizationAccessHelperExtensions.T(element.Attribute("name").Value) : customName;
+        for (; buttonText.Length < 12; buttonText += " ")
             ;
 
-        if (_element3.Length > 12)
-            _element3 = _element3.Substring(0, 12);
+        if (buttonText.Length > 12)
+            buttonText = buttonText.Substring(0, 12);
 
 
-        _element3 += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
+        buttonText += "│" + LocalizationAccessHelperExtensions.T("MENU_ITEM8CHARS");
 
         var buttonElementRandomWordsForMap = PrepareLevelDescription(LocalizationAccessHelperExtensions.T(element.Value).ToString());
 
@@ -1517,40 +1497,36 @@ public class piOsMenu : MonoBehaviour
         {
             if (float.TryParse(element.Attribute("gt").Value, out gTime))
             {
-                var lvlinfo = LevelSetup.GetLevelInfoBySceneFileName(element.Attribute("scene").Value);
-                var levelTime = lvlinfo.LoadLevelTime();
+                var levelInfo = LevelSetup.GetLevelInfoBySceneFileName(element.Attribute("scene").Value);
+                var levelTime = levelInfo.LoadLevelTime();
 
                 bTime = levelTime.gameTime;
             }
         }
 
-        var element1 = element;
-
-        b = new SHGUIcommanderbutton(_element3, 'w'
+        b = new SHGUIcommanderbutton(buttonText, 'w'
                 , null)
             .SetListLink(l)
             .SetData(buttonElementRandomWordsForMap);
 
-        b.LevelToBeLoaded = element1.Attribute("scene").Value;
+        b.LevelToBeLoaded = element.Attribute("scene").Value;
 
-        var additionalComponentAttribute = element1.Attribute("addObject");
+        var additionalComponentAttribute = element.Attribute("addObject");
         if(additionalComponentAttribute != null)
         {
             b.AdditionalComponent = additionalComponentAttribute.Value;
         }
 
         b.LevelToBeLoadedName = LocalizationAccessHelperExtensions.T(element.Attribute("name").Value);
-        var n = b;
+        b.GTime = gTime;
+        b.BTime = bTime;
 
-        n.GTime = gTime;
-        n.BTime = bTime;
-
-        n
+        b
             .SetOnActivate(x =>
             {
-                var levelFromMemory = LevelSetup.GetLevelInfoByUniqueSHName(LocalizationAccessHelperExtensions.T(element1.Attribute("name").Value));
+                var levelFromMemory = LevelSetup.GetLevelInfoByUniqueSHName(LocalizationAccessHelperExtensions.T(element.Attribute("name").Value));
                 if (levelFromMemory == null)
-                    levelFromMemory = LevelSetup.GetLevelInfoBySceneFileName(element1.Attribute("scene").Value);
+                    levelFromMemory = LevelSetup.GetLevelInfoBySceneFileName(element.Attribute("scene").Value);
 
                 LevelSetup.CurrentLevelInfo = levelFromMemory;
 
@@ -1585,17 +1561,17 @@ public class piOsMenu : MonoBehaviour
 
 
 
-            var encrypted = "^";
+            var leadingFiller = "^";
             // The base block is 33 to 120 characters long, with one keyword per 32 characters.
             // Example: 100 gives 3 insertions.
-            var bigger = Random.Range(32, 120);
-            for (var i = 0; i < bigger; i++)
+            var fillerLength = Random.Range(32, 120);
+            for (var i = 0; i < fillerLength; i++)
             {
-                encrypted += "^";
+                leadingFiller += "^";
             }
-            for (var i = 0; i < bigger / 32; i++)
+            for (var i = 0; i < fillerLength / 32; i++)
             {
-                encrypted = encrypted.Insert(Random.Range(0, encrypted.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
+                leadingFiller = leadingFiller.Insert(Random.Range(0, leadingFiller.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
             }
 
 
@@ -1652,10 +1628,10 @@ public class piOsMenu : MonoBehaviour
 
 
 
-            var encrypted2 = StringScrambler.GetScrambledSimply(StringScrambler.filler);
+            var middleFiller = StringScrambler.GetScrambledSimply(StringScrambler.filler);
             for (var i = 0; i < 10; i++)
             {
-                encrypted2 = encrypted2.Insert(Random.Range(0, encrypted2.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
+                middleFiller = middleFiller.Insert(Random.Range(0, middleFiller.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
             }
 
             string secretLine = string.Empty;
@@ -1676,28 +1652,28 @@ public class piOsMenu : MonoBehaviour
             }
 
 
-            var encrypted3 = StringScrambler.GetScrambledSimply(StringScrambler.longfiller + StringScrambler.longfiller + StringScrambler.longfiller);
+            var trailingFiller = StringScrambler.GetScrambledSimply(StringScrambler.longfiller + StringScrambler.longfiller + StringScrambler.longfiller);
             for (var i = 0; i < 15; i++)
             {
-                encrypted3 = encrypted3.Insert(Random.Range(0, encrypted3.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
+                trailingFiller = trailingFiller.Insert(Random.Range(0, trailingFiller.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
             }
 
             // Outside a challenge timeRed is still the bare prefix, so it is dropped and no blank
             // lines are added.
             if (timeRed == "\n\n") timeRed = string.Empty;
-            return randomEntities + StringScrambler.GetScrambledSimply(encrypted) + timeRed + encrypted2 + secretLine + encrypted3;
+            return randomEntities + StringScrambler.GetScrambledSimply(leadingFiller) + timeRed + middleFiller + secretLine + trailingFiller;
         }
         else
         {
-            string nothind = StringScrambler.GetGlitchString(576);
-            int moreEChars = 25;
+            string glitchText = StringScrambler.GetGlitchString(576);
+            int keywordCount = 25;
 
-            for (var i = 0; i < moreEChars; i++)
+            for (var i = 0; i < keywordCount; i++)
             {
-                nothind = nothind.Insert(Random.Range(0, nothind.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
+                glitchText = glitchText.Insert(Random.Range(0, glitchText.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
             }
 
-            return nothind;
+            return glitchText;
         }
     }
 
@@ -1706,17 +1682,17 @@ public class piOsMenu : MonoBehaviour
     /// </summary>
     private string PrepareLevelDescription(string keywords)
     {
-        string nothind = StringScrambler.GetGlitchString(576);
+        string glitchText = StringScrambler.GetGlitchString(576);
 
         List<string> dictionary = keywords.Split(',').ToList();
 
-        int moreEChars = 25;
-        for (var i = 0; i < moreEChars; i++)
+        int keywordCount = 25;
+        for (var i = 0; i < keywordCount; i++)
         {
-            nothind = nothind.Insert(Random.Range(0, nothind.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
+            glitchText = glitchText.Insert(Random.Range(0, glitchText.Length - 1), dictionary[Random.Range(0, dictionary.Count)]);
         }
 
-        return nothind;
+        return glitchText;
     }
 
     XElement GetStoryLevelsNode()
@@ -1729,17 +1705,17 @@ public class piOsMenu : MonoBehaviour
 
     void FillLevelsList()
     {
-        var dasTagi = Resources.Load("GameData") as TextAsset;
-        var chhh = XDocument.Parse(dasTagi.text);
-        var story = chhh.Descendants("Story");
+        var gameDataAsset = Resources.Load("GameData") as TextAsset;
+        var gameData = XDocument.Parse(gameDataAsset.text);
+        var story = gameData.Descendants("Story");
         var levels = story.Descendants("Level");
     }
 
     string GetRandomTimepun()
     {
-        var dasTagi = Resources.Load("GameData") as TextAsset;
-        var chhh = XDocument.Parse(dasTagi.text);
-        var timepuns = chhh.Descendants("TimePuns");
+        var gameDataAsset = Resources.Load("GameData") as TextAsset;
+        var gameData = XDocument.Parse(gameDataAsset.text);
+        var timepuns = gameData.Descendants("TimePuns");
         var puns = timepuns.Descendants("pun");
         XElement[] elements = puns as XElement[] ?? puns.ToArray();
         // "|" in a pun is turned into a line break.
@@ -1766,39 +1742,39 @@ public class piOsMenu : MonoBehaviour
 
         // Only level buttons have LevelToBeLoaded set; the "go up" and folder buttons are filtered
         // out here.
-        var temp = children
+        var levelButtonQuery = children
             .Where(c => c != null && c.LevelToBeLoaded != string.Empty);
 
-        var temp2 = temp.ToList();
+        var levelButtons = levelButtonQuery.ToList();
 
 
         // First pass clears every lock, so a rebuilt view reflects the current save rather than an
         // earlier state.
-        for (int i = 0; i < temp.Count(); i++)
+        for (int i = 0; i < levelButtonQuery.Count(); i++)
         {
-            temp2[i].SetLocked(false);
+            levelButtons[i].SetLocked(false);
         }
 
 
-        for (int i = 0; i < temp2.Count; i++)
+        for (int i = 0; i < levelButtons.Count; i++)
         {
             string endlessLockInfo = string.Empty;
 
             // The lookup key is the display name with the additional component appended, so
             // buttons that share a name but differ in component resolve to different LevelInfos.
-            var levelInfo = LevelSetup.GetLevelInfoByUniqueSHName(temp2[i].LevelToBeLoadedName + temp2[i].AdditionalComponent);
+            var levelInfo = LevelSetup.GetLevelInfoByUniqueSHName(levelButtons[i].LevelToBeLoadedName + levelButtons[i].AdditionalComponent);
 
             // unlockEverything overrides the per-level endless lock.
             if (levelInfo.endlessInfo.isLocked && !(bool) SaveManager.Instance.GetValue("unlockEverything", false))
             {
-                temp2[i].SetLocked(true);
+                levelButtons[i].SetLocked(true);
  
-                var b = temp2[i].prefix.ToUpper();
-                temp2[i].prefix = StringScrambler.GetScrambledString(b, 0.9f, "▀▄█▌▐░▒▓■▪01 ");
+                var plainPrefix = levelButtons[i].prefix.ToUpper();
+                levelButtons[i].prefix = StringScrambler.GetScrambledString(plainPrefix, 0.9f, "▀▄█▌▐░▒▓■▪01 ");
 
-                temp2[i].suffix = LocalizationAccessHelperExtensions.T("MENU_LOCKED8CHARS");
-                temp2[i].ButtonText = temp2[i].prefix + "│" + LocalizationAccessHelperExtensions.T("MENU_LOCKED8CHARS");
-                temp2[i].RefreshText();
+                levelButtons[i].suffix = LocalizationAccessHelperExtensions.T("MENU_LOCKED8CHARS");
+                levelButtons[i].ButtonText = levelButtons[i].prefix + "│" + LocalizationAccessHelperExtensions.T("MENU_LOCKED8CHARS");
+                levelButtons[i].RefreshText();
 
                 //Unlock conditions
                 if (levelInfo.endlessInfo.isPossibleToUnlock)
@@ -1873,23 +1849,23 @@ public class piOsMenu : MonoBehaviour
                 }
                 else
                 {
-                    string encrypted2 = "^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^";
+                    string lockedFiller = "^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^";
                     // Four doublings make the filler 16 times its starting length.
-                    encrypted2 += encrypted2;
-                    encrypted2 += encrypted2;
-                    encrypted2 += encrypted2;
-                    encrypted2 += encrypted2;
+                    lockedFiller += lockedFiller;
+                    lockedFiller += lockedFiller;
+                    lockedFiller += lockedFiller;
+                    lockedFiller += lockedFiller;
 
-                    endlessLockInfo = encrypted2;
+                    endlessLockInfo = lockedFiller;
                 }
 
 
-                temp2[i].data = StringScrambler.GetScrambledSimply(endlessLockInfo);
+                levelButtons[i].data = StringScrambler.GetScrambledSimply(endlessLockInfo);
 
                 // About 3% of locked entries get a random scrolling flavour line.
                 if (UnityEngine.Random.value > 0.97f)
                 {
-                    temp2[i].AddScrollingNotification(lockedFlavours[UnityEngine.Random.Range(0, lockedFlavours.Length)], true);
+                    levelButtons[i].AddScrollingNotification(lockedFlavours[UnityEngine.Random.Range(0, lockedFlavours.Length)], true);
                 }
             }
             else
@@ -1995,7 +1971,7 @@ public class piOsMenu : MonoBehaviour
                 }
 
 
-                var bbbb = StringScrambler.GetScrambledSimply(
+                var trailingFiller = StringScrambler.GetScrambledSimply(
                     StringScrambler.longfiller +
                     StringScrambler.longfiller +
                     StringScrambler.longfiller +
@@ -2004,16 +1980,16 @@ public class piOsMenu : MonoBehaviour
                 // the first switch sets one.
                 if (endlessSuffix != string.Empty)
                 {
-                    temp2[i].suffix = endlessSuffix;
-                    temp2[i].ButtonText = temp2[i].prefix + endlessSuffix;
-                    temp2[i].RefreshText();
+                    levelButtons[i].suffix = endlessSuffix;
+                    levelButtons[i].ButtonText = levelButtons[i].prefix + endlessSuffix;
+                    levelButtons[i].RefreshText();
                 }
 
-                temp2[i].data = StringScrambler.GetScrambledSimply(encrypted + endlessType + endlessData + bbbb);
+                levelButtons[i].data = StringScrambler.GetScrambledSimply(encrypted + endlessType + endlessData + trailingFiller);
                 // About 5% of unlocked arenas get a random scrolling suggestion line.
                 if (UnityEngine.Random.value > 0.95f)
                 {
-                    temp2[i].AddScrollingNotification(endlessPropositions[UnityEngine.Random.Range(0, endlessPropositions.Length)], true);
+                    levelButtons[i].AddScrollingNotification(endlessPropositions[UnityEngine.Random.Range(0, endlessPropositions.Length)], true);
                 }
             }
         }
@@ -2059,9 +2035,9 @@ public class piOsMenu : MonoBehaviour
         int i = 0;
         var children = (MonoBehaviourSingleton<SHGUI>.Instance.GetInteractableView() as SHGUIcommanderview).buttons;
 
-        var temp = children
+        var levelButtonQuery = children
             .Where(c => c != null && c.LevelToBeLoaded != string.Empty);
-        var list = temp.ToList();
+        var list = levelButtonQuery.ToList();
 
         var lastElementIndex = LevelSetup.GetLevelIndexByName(lastFinishedLevel);
 
@@ -2113,7 +2089,7 @@ public class piOsMenu : MonoBehaviour
         // the end of the list.
         for (int j = 0; j <= i + 1; j++)
         {
-            if (j >= temp.Count())
+            if (j >= levelButtonQuery.Count())
                 break;
             list[j].SetLocked(false);
         }
@@ -2131,16 +2107,16 @@ public class piOsMenu : MonoBehaviour
         {
             list[j].SetLocked(true);
 
-            var b = list[j].prefix.ToUpper();
-            list[j].prefix = StringScrambler.GetScrambledString(b, 0.9f, "▀▄█▌▐░▒▓■▪01 ");
+            var plainText = list[j].prefix.ToUpper();
+            list[j].prefix = StringScrambler.GetScrambledString(plainText, 0.9f, "▀▄█▌▐░▒▓■▪01 ");
 
-            b = "^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^";
-            b += b;
-            b += b;
-            b += b;
-            b += b;
+            plainText = "^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^^";
+            plainText += plainText;
+            plainText += plainText;
+            plainText += plainText;
+            plainText += plainText;
 
-            list[j].data = StringScrambler.GetScrambledSimply(b);
+            list[j].data = StringScrambler.GetScrambledSimply(plainText);
 
             list[j].ButtonText = list[j].prefix + "│" + LocalizationAccessHelperExtensions.T("MENU_LOCKED8CHARS");
             list[j].RefreshText();
@@ -2159,9 +2135,9 @@ public class piOsMenu : MonoBehaviour
         string nextLevelName = string.Empty;
         var children = (MonoBehaviourSingleton<SHGUI>.Instance.GetInteractableView() as SHGUIcommanderview).buttons;
 
-        var temp = children
+        var levelButtonQuery = children
             .Where(c => c != null && c.LevelToBeLoaded != string.Empty);
-        var list = temp.ToList();
+        var list = levelButtonQuery.ToList();
 
         // Walks forwards from the given level until a shown button matches by scene file name. It
         // returns an empty string once the index passes the end of LevelSetup.Levels.
@@ -2192,9 +2168,9 @@ public class piOsMenu : MonoBehaviour
         string nextLevelName = string.Empty;
         var children = (MonoBehaviourSingleton<SHGUI>.Instance.GetInteractableView() as SHGUIcommanderview).buttons;
 
-        var temp = children
+        var levelButtonQuery = children
             .Where(c => c != null && c.LevelToBeLoaded != string.Empty);
-        var list = temp.ToList();
+        var list = levelButtonQuery.ToList();
 
         var intermissionLevelInfo = LevelSetup.GetLevelInfoByUniqueSHName(intermissionLevelName);
 
