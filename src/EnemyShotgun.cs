@@ -30,22 +30,22 @@ public class EnemyShotgun : EnemyGunBase
 			// Each pellet deviates by a random offset up to 1/7 of a unit. That is a large spread
 			// when shotVector is unit length and a smaller one when it is longer, because the
 			// offset is not normalized with the direction.
-			Vector3 vector = shotVector + Random.insideUnitSphere / 7f;
-			GameObject gameObject = Object.Instantiate(BulletPrefab, MuzzlePosition, rotation);
-			gameObject.transform.forward = vector;
-			gameObject.name = "EnemyBullet - Shotgun";
-			gameObject.tag = "EnemyBullet";
-			gameObject.transform.SetParent(Folders.Bullets);
+			Vector3 pelletDirection = shotVector + Random.insideUnitSphere / 7f;
+			GameObject bullet = Object.Instantiate(BulletPrefab, MuzzlePosition, rotation);
+			bullet.transform.forward = pelletDirection;
+			bullet.name = "EnemyBullet - Shotgun";
+			bullet.tag = "EnemyBullet";
+			bullet.transform.SetParent(Folders.Bullets);
 			// The impulse is applied and then the velocity is overwritten, so the final velocity
-			// is exactly vector * BulletSpeed whatever the mass.
-			gameObject.GetComponent<Rigidbody>().AddForce(vector * BulletSpeed, ForceMode.Impulse);
-			gameObject.GetComponent<Rigidbody>().velocity = vector * BulletSpeed;
+			// is exactly pelletDirection * BulletSpeed whatever the mass.
+			bullet.GetComponent<Rigidbody>().AddForce(pelletDirection * BulletSpeed, ForceMode.Impulse);
+			bullet.GetComponent<Rigidbody>().velocity = pelletDirection * BulletSpeed;
 			// The bullet is tagged with the firing weapon so it can tell its own shooter apart.
-			gameObject.GetComponent<Bullet>().SetParentWeaponId(base.gameObject);
+			bullet.GetComponent<Bullet>().SetParentWeaponId(base.gameObject);
 		}
 		// One sound and one muzzle flash are played per shot, not per pellet.
 		MonoBehaviourSingleton<AudioManager>.Instance.PlaySound(GunShotSound, base.transform.position, 0f, 128, false);
-		GameObject gameObject2 = Object.Instantiate(MuzzleFlashPrefab, MuzzlePosition, MuzzleRotation);
-		gameObject2.transform.parent = BulletFolder;
+		GameObject muzzleFlash = Object.Instantiate(MuzzleFlashPrefab, MuzzlePosition, MuzzleRotation);
+		muzzleFlash.transform.parent = BulletFolder;
 	}
 }
