@@ -30,20 +30,20 @@ public class GodModePower : MonoBehaviour
 
     protected void AsciiArtLineByLine(APPscrollconsole console, string artname, float lineDelay, char color, bool centered)
     {
-        string[] temp = MonoBehaviourSingleton<SHGUI>.Instance.GetASCIIartByName(artname).Split('\n');
+        string[] artLines = MonoBehaviourSingleton<SHGUI>.Instance.GetASCIIartByName(artname).Split('\n');
         // Centring shift based on the first line's width. A resolution of 80 and a width of 20
         // give 30.
-        int neededShift = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - temp[0].Length / 2;
+        int neededShift = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - artLines[0].Length / 2;
 
-        for (int i = 0; i < temp.Length; ++i)
+        for (int i = 0; i < artLines.Length; ++i)
         {
             if(centered)
             {
-                console.AddTextToQueue(temp[i], lineDelay, color, neededShift);
+                console.AddTextToQueue(artLines[i], lineDelay, color, neededShift);
             }
             else
             {
-                console.AddTextToQueue(temp[i], lineDelay, color);
+                console.AddTextToQueue(artLines[i], lineDelay, color);
             }
         }
     }
