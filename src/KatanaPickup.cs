@@ -90,13 +90,13 @@ public class KatanaPickup : GunPickup
 
 	public void DisablePhysics(bool isKinematic = true, bool disableInterpolation = true)
 	{
-		Rigidbody component = base.gameObject.GetComponent<Rigidbody>();
-		component.velocity = Vector3.zero;
-		component.angularVelocity = Vector3.zero;
-		component.isKinematic = isKinematic;
+		Rigidbody body = base.gameObject.GetComponent<Rigidbody>();
+		body.velocity = Vector3.zero;
+		body.angularVelocity = Vector3.zero;
+		body.isKinematic = isKinematic;
 		if (disableInterpolation)
 		{
-			component.interpolation = RigidbodyInterpolation.None;
+			body.interpolation = RigidbodyInterpolation.None;
 		}
 	}
 
@@ -104,8 +104,8 @@ public class KatanaPickup : GunPickup
 	{
 		// The body part shatters 0.3 s later and the joint holding it is removed only when pickup
 		// succeeded; the ground flag resets either way.
-		bool flag = base.Pickup();
-		if (flag)
+		bool pickedUp = base.Pickup();
+		if (pickedUp)
 		{
 			MonoBehaviourSingleton<Assets.Scripts.Utilities.DelayedInvokeMarshal>.Instance.Enqueue(new Action(this.ShatterBodyPart), 0.3f, true);
 			if (this.FixedJoint != null)
@@ -115,7 +115,7 @@ public class KatanaPickup : GunPickup
 			}
 		}
 		onTheGround = false;
-		return flag;
+		return pickedUp;
 	}
 
 	public override void OnEnemyPickup()
@@ -132,26 +132,26 @@ public class KatanaPickup : GunPickup
 	{
 		if (this.BodyPart != null)
 		{
-			BriraroAiBodyPart component = this.BodyPart.GetComponent<BriraroAiBodyPart>();
-			if (component != null)
+			BriraroAiBodyPart aiBodyPart = this.BodyPart.GetComponent<BriraroAiBodyPart>();
+			if (aiBodyPart != null)
 			{
-				Rigidbody component2 = this.BodyPart.GetComponent<Rigidbody>();
-				List<GameObject> list = new List<GameObject>();
-				if (component.BodyPartMeshCutter.IsArmored)
+				Rigidbody bodyPartRigidbody = this.BodyPart.GetComponent<Rigidbody>();
+				List<GameObject> armorFragments = new List<GameObject>();
+				if (aiBodyPart.BodyPartMeshCutter.IsArmored)
 				{
-					list = component.BodyPartMeshCutter.RemoveBodyPart(BodyPartMeshCutter.CutMode.BreakArmor, false, true, 0f);
+					armorFragments = aiBodyPart.BodyPartMeshCutter.RemoveBodyPart(BodyPartMeshCutter.CutMode.BreakArmor, false, true, 0f);
 				}
 
-				List<GameObject> list2 = component.BodyPartMeshCutter.RemoveBodyPart(BodyPartMeshCutter.CutMode.Shatter, false, true, 0f);
+				List<GameObject> fragments = aiBodyPart.BodyPartMeshCutter.RemoveBodyPart(BodyPartMeshCutter.CutMode.Shatter, false, true, 0f);
 				// Armour pieces, if any, are shattered too and get the same velocity as the body
 				// part so all fragments keep its motion.
-				list2.AddRange(list);
-				for (int i = 0; i < list2.Count; i++)
+				fragments.AddRange(armorFragments);
+				for (int i = 0; i < fragments.Count; i++)
 				{
-					GameObject gameObject = list2[i];
-					Rigidbody component3 = gameObject.GetComponent<Rigidbody>();
-					component3.velocity = component2.velocity;
-					component3.angularVelocity = component2.angularVelocity;
+					GameObject fragment = fragments[i];
+					Rigidbody fragmentBody = fragment.GetComponent<Rigidbody>();
+					fragmentBody.velocity = bodyPartRigidbody.velocity;
+					fragmentBody.angularVelocity = bodyPartRigidbody.angularVelocity;
 				}
 			}
 		}
@@ -161,9 +161,9 @@ public class KatanaPickup : GunPickup
 	{
 		base.DetachFromEnemy();
 		base.gameObject.SetLayerRecursively(LayerMask.NameToLayer("KatanaPickup"));
-		KatanaThrow componentInChildren = base.GetComponentInChildren<KatanaThrow>();
+		KatanaThrow katanaThrow = base.GetComponentInChildren<KatanaThrow>();
 		// The whole hierarchy moves to the katana pickup layer, then the KatanaThrow child alone
 		// is put on the general pickups layer.
-		componentInChildren.gameObject.layer = LayerMask.NameToLayer("Pickups");
+		katanaThrow.gameObject.layer = LayerMask.NameToLayer("Pickups");
 	}
 }
