@@ -26,8 +26,8 @@ public class LevelFlowBlackBoardTrigger : MonoBehaviour
 		// CollidableLayers.
 		if (((int)CollidableLayers & (1 << col.gameObject.layer)) != 0)
 		{
-			Blackboard component = flow.GetComponent<Blackboard>();
-			component.SetValue(VariableName, Value);
+			Blackboard blackboard = flow.GetComponent<Blackboard>();
+			blackboard.SetValue(VariableName, Value);
 			// Destroying the whole object makes the flag fire once.
 			Object.Destroy(base.gameObject);
 		}
