@@ -292,7 +292,7 @@ public class DorbebexVR_HelipadFlowControl : LevelTimeline
             });
 
             // The returned text object is not used afterwards.
-            var c = SpawnVRTextInWorld("grab", FinalPyramidChallenge.transform);
+            var grabText = SpawnVRTextInWorld("grab", FinalPyramidChallenge.transform);
             
             Deactivate(ZwischenObjects);
             // In a challenge the level loads only when the challenge pyramid's GunPickup is
