@@ -157,8 +157,8 @@ public class SimpleMeleeWeapon : ThrowableItemWeapon
         // break off more chunks.
         if (!exploded)
         {
-            MeshRenderer mr = gameObject.GetComponentInChildren<MeshRenderer>();
-            mr.enabled = false;
+            MeshRenderer meshRenderer = gameObject.GetComponentInChildren<MeshRenderer>();
+            meshRenderer.enabled = false;
             shatteredInstance.SetActive(true);
             exploded = true;
         }
@@ -208,8 +208,8 @@ public class SimpleMeleeWeapon : ThrowableItemWeapon
 
         if (forceHideOriginalMesh)
         {
-            MeshRenderer mr = gameObject.GetComponentInChildren<MeshRenderer>();
-            mr.enabled = false;
+            MeshRenderer meshRenderer = gameObject.GetComponentInChildren<MeshRenderer>();
+            meshRenderer.enabled = false;
 
             forceHideOriginalMesh = false;
         }
@@ -309,7 +309,7 @@ public class SimpleMeleeWeapon : ThrowableItemWeapon
             if (breakGlass && !test)
             {
                 breakGlass.Break();
-                ((Component)breakGlass).GetComponent<BreakGlass>().InitRadialScattering(raycastHit.point, PushDirection * 10f);
+                breakGlass.GetComponent<BreakGlass>().InitRadialScattering(raycastHit.point, PushDirection * 10f);
             }
 
             return true;
@@ -418,13 +418,13 @@ public class SimpleMeleeWeapon : ThrowableItemWeapon
 
             // Used chunks came off the front of the list, so the same number of leading chunks is
             // hidden and dropped on the pickup.
-            var diff = meleeWeaponPickup.ShardsChunks.Count - ShardsChunks.Count;
-            for (int i = 0; i < diff; i++)
+            var usedChunkCount = meleeWeaponPickup.ShardsChunks.Count - ShardsChunks.Count;
+            for (int i = 0; i < usedChunkCount; i++)
             {
                 meleeWeaponPickup.ShardsChunks[i].gameObject.SetActive(false);
             }
 
-            meleeWeaponPickup.ShardsChunks.RemoveRange(0, diff);
+            meleeWeaponPickup.ShardsChunks.RemoveRange(0, usedChunkCount);
 
             for (int i = 0; i < meleeWeaponPickup.ShardsChunks.Count; i++)
             {
