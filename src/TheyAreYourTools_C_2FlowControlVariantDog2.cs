@@ -134,13 +134,13 @@ public class TheyAreYourTools_C_2FlowControlVariantDog2 : LevelTimeline {
     /// </summary>
     void DisableAllEnemyControllersButNotMelvelin()
     {
-        foreach (var c in FindObjectsOfType<BriraroAiController>()) {
-            if (c.name != "Melvelin") {
+        foreach (var controller in FindObjectsOfType<BriraroAiController>()) {
+            if (controller.name != "Melvelin") {
 
-                c.enabled = false;
+                controller.enabled = false;
                 // The first character of each enemy name must be a digit; otherwise int.Parse
                 // throws and the step fails.
-                float nameIndex = int.Parse(c.name[0].ToString());
+                float nameIndex = int.Parse(controller.name[0].ToString());
                 // The queued action is empty; it is only queued with a delay equal to the name's
                 // digit.
                 MonoBehaviourSingleton<Assets.Scripts.Utilities.DelayedInvokeMarshal>.Instance.Enqueue(() => {}, nameIndex);
@@ -162,13 +162,13 @@ public class TheyAreYourTools_C_2FlowControlVariantDog2 : LevelTimeline {
         // "Melvelin" is removed up front, so the name check inside the loop always passes.
         enemiesSorted.RemoveAll(e => e.name == "Melvelin");
         for (int i = 0; i< enemiesSorted.Count; i ++) {
-            var c = enemiesSorted[i];
-            if (c.name != "Melvelin") {
+            var controller = enemiesSorted[i];
+            if (controller.name != "Melvelin") {
 
-                c.enabled = false;
-                float nameIndex = int.Parse(c.name[0].ToString());
-                // c is declared inside the loop, so each queued lambda keeps its own controller.
-                MonoBehaviourSingleton<Assets.Scripts.Utilities.DelayedInvokeMarshal>.Instance.Enqueue(() => c.enabled = true, nameIndex);
+                controller.enabled = false;
+                float nameIndex = int.Parse(controller.name[0].ToString());
+                // controller is declared inside the loop, so each queued lambda keeps its own controller.
+                MonoBehaviourSingleton<Assets.Scripts.Utilities.DelayedInvokeMarshal>.Instance.Enqueue(() => controller.enabled = true, nameIndex);
             }
         };
 
