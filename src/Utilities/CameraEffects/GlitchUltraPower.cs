@@ -231,9 +231,9 @@ namespace Utilities.CameraEffects
                 UltraKillSound = MonoBehaviourSingleton<AudioManager>.Instance.PlayClip(AudioManager.AudioClips["UltraKill"], null, 0.3f,
                     MonoBehaviourSingleton<AudioManager>.Instance.mixerInterfaceSFX, 128, false, false);
 
-                var comp = UltraKillSound.gameObject.AddComponent<RandomizePitchOnStart>();
+                var pitchRandomizer = UltraKillSound.gameObject.AddComponent<RandomizePitchOnStart>();
 
-                comp.PitchRandomization = 0.7f;
+                pitchRandomizer.PitchRandomization = 0.7f;
 
                 body.Explode(true);
 
@@ -336,24 +336,24 @@ namespace Utilities.CameraEffects
         {
             BriraroAiBody target = null;
 
-            LayerMask lm = 1 << LayerMask.NameToLayer("Enemies");
+            LayerMask layerMask = 1 << LayerMask.NameToLayer("Enemies");
 
             if (!HoverMode)
             {
-                lm |= 1 << LayerMask.NameToLayer("Environment");
+                layerMask |= 1 << LayerMask.NameToLayer("Environment");
             }
 
             RaycastHit raycastHit = default(RaycastHit);
 
-            if (Physics.Raycast(CameraManager.Instance.CurrentCameraTransform.position, CameraManager.Instance.CurrentCameraTransform.forward, out raycastHit, 40f, lm))
+            if (Physics.Raycast(CameraManager.Instance.CurrentCameraTransform.position, CameraManager.Instance.CurrentCameraTransform.forward, out raycastHit, 40f, layerMask))
             {
                 if (raycastHit.collider.transform.gameObject.layer == LayerMask.NameToLayer("Enemies"))
                 {
-                    var obj = raycastHit.collider.gameObject.GetComponent<BriraroAiBodyPart>();
+                    var bodyPart = raycastHit.collider.gameObject.GetComponent<BriraroAiBodyPart>();
 
-                    if (obj != null)
+                    if (bodyPart != null)
                     {
-                        target = obj.GetBody();
+                        target = bodyPart.GetBody();
                     }
                 }
             }
