@@ -26,9 +26,9 @@ public class crashOnCollision : MonoBehaviour
 		// colliders hit anything.
 		if (animatedPrefab != null) 
 		{
-			foreach (Collider c in animatedPrefab.GetComponentsInChildren<MeshCollider>()) 
+			foreach (Collider meshCollider in animatedPrefab.GetComponentsInChildren<MeshCollider>()) 
 			{
-				c.enabled = false;
+				meshCollider.enabled = false;
 			}
 		}
 
@@ -80,9 +80,9 @@ public class crashOnCollision : MonoBehaviour
 			}
 			if ((rB.velocity.magnitude > 0) && (CrashEnemies)) {
 				//ENEMY DESTROY
-				GameObject G = collision.gameObject;
-				if ((G.GetComponentInParent<BriraroAiBodyPart> () != null))        {
-					G.GetComponentInParent<BriraroAiBodyPart> ().ExplodeParent ();
+				GameObject hitObject = collision.gameObject;
+				if ((hitObject.GetComponentInParent<BriraroAiBodyPart> () != null))        {
+					hitObject.GetComponentInParent<BriraroAiBodyPart> ().ExplodeParent ();
 				}
 
 			}
