@@ -77,8 +77,7 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 	{
 		if (controllerSide == Controller.LeftController)
 		{
-			float r = VrTrackingSystem.Avatar.LeftController.CurrentController.GetTrigger();
-			return r;
+			return VrTrackingSystem.Avatar.LeftController.CurrentController.GetTrigger();
 		}
 		if (controllerSide == Controller.RightController)
 		{
