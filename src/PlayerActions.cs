@@ -3,7 +3,6 @@ using Assets.Scripts;
 using Assets.Scripts.Utilities;
 using InControl;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityStandardAssets.ImageEffects;
 using UnityEngine.UI;
 using DG.Tweening;
