@@ -7,18 +7,18 @@ public class APPSoftReset : SHGUIview
 	public APPSoftReset()
 	{
 		this.dontDrawViewsBelow = false;
-		int width = 32;
-		int padding = 1;
+		int frameWidth = 32;
+		int textIndent = 1;
 		SHGUIview panel = base.AddSubView(new SHGUIview());
-		panel.x = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - width / 2;
+		panel.x = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - frameWidth / 2;
 		panel.y = MonoBehaviourSingleton<SHGUI>.Instance.resolutionY / 2 - 4;
-		panel.AddSubView(new SHGUIrect(0, 0, width, 4, '0', ' ', 2));
-		panel.AddSubView(new SHGUIframe(0, 0, width, 4, 'w', null));
-		this.infoText = new SHGUItext("RESETTING STORY IN PROGRESS", 1 + padding, 2, 'w', false);
+		panel.AddSubView(new SHGUIrect(0, 0, frameWidth, 4, '0', ' ', 2));
+		panel.AddSubView(new SHGUIframe(0, 0, frameWidth, 4, 'w', null));
+		this.infoText = new SHGUItext("RESETTING STORY IN PROGRESS", 1 + textIndent, 2, 'w', false);
 		panel.AddSubView(this.infoText);
-		this.indicator = new SHGUILoadingIndicator(29 + padding, 2, 0.05f, 'w');
+		this.indicator = new SHGUILoadingIndicator(29 + textIndent, 2, 0.05f, 'w');
 		panel.AddSubView(this.indicator);
-		panel.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), width - 3, 4, 'w', false).GoFromRight());
+		panel.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), frameWidth - 3, 4, 'w', false).GoFromRight());
 	}
 
 	public override void Update()

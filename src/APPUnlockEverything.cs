@@ -9,16 +9,16 @@ public class APPUnlockEverything : SHGUIview
 		this.dontDrawViewsBelow = false;
 		int frameWidth = 32;
 		int textIndent = 1;
-		SHGUIview shguiview = base.AddSubView(new SHGUIview());
-		shguiview.x = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - frameWidth / 2;
-		shguiview.y = MonoBehaviourSingleton<SHGUI>.Instance.resolutionY / 2 - 4;
-		shguiview.AddSubView(new SHGUIrect(0, 0, frameWidth, 4, '0', ' ', 2));
-		shguiview.AddSubView(new SHGUIframe(0, 0, frameWidth, 4, 'w', null));
+		SHGUIview panel = base.AddSubView(new SHGUIview());
+		panel.x = MonoBehaviourSingleton<SHGUI>.Instance.resolutionX / 2 - frameWidth / 2;
+		panel.y = MonoBehaviourSingleton<SHGUI>.Instance.resolutionY / 2 - 4;
+		panel.AddSubView(new SHGUIrect(0, 0, frameWidth, 4, '0', ' ', 2));
+		panel.AddSubView(new SHGUIframe(0, 0, frameWidth, 4, 'w', null));
 		this.infoText = new SHGUItext("UNLOCKING IN PROGRESS", 1 + textIndent, 2, 'w', false);
-		shguiview.AddSubView(this.infoText);
+		panel.AddSubView(this.infoText);
 		this.indicator = new SHGUILoadingIndicator(29 + textIndent, 2, 0.05f, 'w');
-		shguiview.AddSubView(this.indicator);
-		shguiview.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), frameWidth - 3, 4, 'w', false).GoFromRight());
+		panel.AddSubView(this.indicator);
+		panel.AddSubView(new SHGUItext(LocalizationManager.Instance.GetLocalized("CANCEL_INPUT"), frameWidth - 3, 4, 'w', false).GoFromRight());
 	}
 
 	public override void Update()
