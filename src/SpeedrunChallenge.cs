@@ -207,14 +207,11 @@ public class SpeedrunChallenge : Challenge
         CurrentLevelID = 0;
         foreach (LevelSetupVR.LevelInfoVR levelInfoVR in Levels)
         {
-            if (levelInfoVR.ChallengeReady)
-            {
-                // Same rule as the constructor, counted over this challenge's challenge-ready levels.
-                bool levelDone = !VRModifiers.Instance.SpeedrunGT
-                ? levelInfoVR.BestRT != 0 && levelInfoVR.BestRT < levelInfoVR.RealTime
-                : levelInfoVR.BestGT != 0 && levelInfoVR.BestGT < levelInfoVR.GameTime;
-                CurrentLevelID += levelDone ? 1 : 0;
-            }
+            // Same rule as the constructor, over the same levels (only challenge-ready ones are in the list).
+            bool levelDone = !VRModifiers.Instance.SpeedrunGT
+            ? levelInfoVR.BestRT != 0 && levelInfoVR.BestRT < levelInfoVR.RealTime
+            : levelInfoVR.BestGT != 0 && levelInfoVR.BestGT < levelInfoVR.GameTime;
+            CurrentLevelID += levelDone ? 1 : 0;
         }
     }
 }
