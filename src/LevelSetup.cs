@@ -1060,7 +1060,7 @@ public class LevelSetup : MonoBehaviour
             if (GameplayModifiers.ChallengeProgressData.ContainsKey(GameplayModifiers.CurrentChallenge.ID))
                 highestFinishedName = GameplayModifiers.ChallengeProgressData[GameplayModifiers.CurrentChallenge.ID]
                     .HighestFinishedLevelName;
-            LevelInfo currentLevel = GetNextLevelInfo();
+            LevelInfo currentLevel = CurrentLevelInfo;
             LevelInfo highestFinishedLevel = GetLevelInfoByUniqueSHName(highestFinishedName);
             int levelIndex = GetLevelIndexByID(highestFinishedLevel.ID);
             if (currentLevel.ID >= levelIndex)
@@ -1101,7 +1101,7 @@ public class LevelSetup : MonoBehaviour
 
             SaveManager.Instance.SetValue("WasPlayedBefore", true);
 
-            if (index >= highest)
+            if (index > highest)
             {
                 SaveManager.Instance.SaveData["highestfinishedLevel"] =
                     Levels[GetLevelIndexByID(CurrentLevelInfo.ID)].UniqueSHName;
@@ -1121,7 +1121,7 @@ public class LevelSetup : MonoBehaviour
                 AnalProbe.CurrentPlaythrough.AttemptGametime = Time.time - GameTimeStartTime;
                 AnalProbe.CurrentPlaythrough.AttemptRealtime = Time.realtimeSinceStartup - RealTimeStartTime;
                 AnalProbe.CurrentPlaythrough.AttemptSuccessful = true;
-                AnalProbe.CurrentPlaythrough.FinishedBefore = index < highest;
+                AnalProbe.CurrentPlaythrough.FinishedBefore = index <= highest;
                 AnalProbe.PushProbeAsync(AnalProbe.CurrentPlaythrough);
             }
         }

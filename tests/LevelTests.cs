@@ -145,6 +145,32 @@ public class LevelTests
     }
 
     [Fact]
+    public void FinishingALevelBeforeTheHighestFinishedKeepsTheHighestInAndOutOfAChallenge()
+    {
+        Run.Start("Nothing");
+        LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("BeltatixDarkAlley_P");
+        SaveManager.Instance.SetValue("highestfinishedLevel", "BeltatixDesperadosBar_P");
+        LevelSetup.UnlockNextLevel();
+        Assert.Equal("BeltatixDesperadosBar_P", SaveManager.Instance.GetValue("highestfinishedLevel"));
+
+        GameplayModifiers.CurrentChallenge = GameplayModifiers.AllChallenges.Find(c => c.ID == 1);
+        try
+        {
+            GameplayModifiers.ChallengeProgressData[1] = new ChallengeProgressInfo("BeltatixDesperadosBar_P");
+            LevelSetup.UnlockNextLevel();
+            Assert.Equal("BeltatixDesperadosBar_P", GameplayModifiers.ChallengeProgressData[1].HighestFinishedLevelName);
+            LevelSetup.CurrentLevelInfo = LevelSetup.GetLevelInfoBySceneFileName("BeltatixDonutAlley");
+            LevelSetup.UnlockNextLevel();
+            Assert.Equal("BeltatixDonutAlley", GameplayModifiers.ChallengeProgressData[1].HighestFinishedLevelName);
+        }
+        finally
+        {
+            GameplayModifiers.CurrentChallenge = null;
+            GameplayModifiers.ChallengeProgressData.Clear();
+        }
+    }
+
+    [Fact]
     public void TheElevatorLeavesThroughAMemoryDumpThenTheNextLevelLoads()
     {
         Run.Start("BeltatixTraitorElevator_P");
