@@ -127,24 +127,23 @@ public class LevelSetup : MonoBehaviour
 
         if (element.Attribute("rt") != null)
         {
-            // float.Parse uses the current culture. A value like "12.5" depends on the machine's
-            // decimal separator.
-            li.realTimePar = float.Parse(element.Attribute("rt").Value.ToString());
+            // Pars are written with a dot, e.g. "12.5", whatever the machine's decimal separator.
+            li.realTimePar = float.Parse(element.Attribute("rt").Value.ToString(), CultureInfo.InvariantCulture);
         }
 
         if (element.Attribute("gt") != null)
         {
-            li.gameTimePar = float.Parse(element.Attribute("gt").Value.ToString());
+            li.gameTimePar = float.Parse(element.Attribute("gt").Value.ToString(), CultureInfo.InvariantCulture);
         }
 
         if (element.Attribute("ht") != null)
         {
-            li.hotswitchTimePar = float.Parse(element.Attribute("ht").Value.ToString());
+            li.hotswitchTimePar = float.Parse(element.Attribute("ht").Value.ToString(), CultureInfo.InvariantCulture);
         }
 
         if (element.Attribute("mt") != null)
         {
-            li.modTimePar = float.Parse(element.Attribute("mt").Value.ToString());
+            li.modTimePar = float.Parse(element.Attribute("mt").Value.ToString(), CultureInfo.InvariantCulture);
         }
 
         li.Tags = element.Value.T().Split(',');
@@ -182,7 +181,7 @@ public class LevelSetup : MonoBehaviour
             if (element.Attribute("challenge_" + challenge.ID) != null)
             {
                 li.ChallengesTimesPars.Add(challenge.ID,
-                    float.Parse(element.Attribute("challenge_" + challenge.ID).Value));
+                    float.Parse(element.Attribute("challenge_" + challenge.ID).Value, CultureInfo.InvariantCulture));
             }
         }
 

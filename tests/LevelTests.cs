@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -167,6 +169,26 @@ public class LevelTests
         {
             GameplayModifiers.CurrentChallenge = null;
             GameplayModifiers.ChallengeProgressData.Clear();
+        }
+    }
+
+    [Fact]
+    public void ParsWithADecimalPointReadTheSameWhateverTheMachinesCulture()
+    {
+        Run.Start("Nothing");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            LevelSetup.AddLevelInfo(XElement.Parse("<Level scene=\"Par\" name=\"Par\" gt=\"12.5\" challenge_1=\"0.5\"/>"));
+            LevelInfo level = LevelSetup.Levels[LevelSetup.Levels.Count - 1];
+            Assert.Equal(12.5f, level.gameTimePar);
+            Assert.Equal(0.5f, level.ChallengesTimesPars[1]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            LevelSetup.Levels.RemoveAt(LevelSetup.Levels.Count - 1);
         }
     }
 
