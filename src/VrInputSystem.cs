@@ -21,15 +21,15 @@ public class VrInputSystem : PlayerSystem<VrInputSystem>
 
 	/// <summary>
 	/// Clears a latched edge flag once the input leaves that state, so the next press or release
-	/// can fire again. Pressed flags clear below 1, released flags at the 0.75 threshold.
+	/// can fire again. Pressed flags clear below the 0.75 threshold, released flags at it.
 	/// </summary>
 	private void UpdateEventFlags(VrHandController controller)
 	{
-		if (controller.gripPressed && GetGrip(controller.Controller) < 1)
+		if (controller.gripPressed && GetGrip(controller.Controller) < TriggersPrecisionTreshold)
 		{
 			controller.gripPressed = false;
 		}
-		if (controller.triggerPressed && GetTrigger(controller.Controller) < 1)
+		if (controller.triggerPressed && GetTrigger(controller.Controller) < TriggersPrecisionTreshold)
 		{
 			controller.triggerPressed = false;
 		}

@@ -175,7 +175,7 @@ public class VrTests
     [Fact]
     public void OculusTriggerHeldGivesOneDownAndOneUp()
     {
-        StartVr();
+        VrPlayerAvatar avatar = StartVr();
         Edges edges = new GameObject("Edges").AddComponent<Edges>();
         Run.Seconds(0.2f);
         int ups = edges.triggerUps;
@@ -183,6 +183,24 @@ public class VrTests
         Run.Seconds(0.3f);
         Assert.Equal(1, edges.triggerDowns);
         Assert.Equal(ups + 1, edges.triggerUps);
+
+        // A trigger held partly, past the threshold: one down as well.
+        PartialTouch touch = avatar.RightController.OculusRightTouch.gameObject.AddComponent<PartialTouch>();
+        avatar.RightController.OculusRightTouch = touch;
+        touch.trigger = 0.8f;
+        Run.Seconds(0.3f);
+        Assert.Equal(2, edges.triggerDowns);
+    }
+
+    private class PartialTouch : TouchController
+    {
+        public float trigger;
+
+        public override float GetGrip() { return 0f; }
+
+        public override float GetTrigger() { return trigger; }
+
+        public override bool GetButton(int buttonId) { return false; }
     }
 
     [Fact]
