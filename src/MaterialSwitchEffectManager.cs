@@ -90,9 +90,8 @@ public class MaterialSwitchEffectManager : MonoBehaviour
         for (int i = 0; i < MaterialSwitchEffects.Count; i++)
         {
 			var effect = MaterialSwitchEffects[i];
-			// Progress is clamped and never drops back to 0, so once any effect has started, this
-			// stays true until Reset.
-			if ( effect.Progress > 0  || effect.HDRProgress > 0) 
+			// An effect switches from its Reset until its clamped progress reaches 1.
+			if ((effect.Progress > 0  || effect.HDRProgress > 0) && effect.Progress < 1) 
 			{
 				isSwitchingEffect = true;
 				break;

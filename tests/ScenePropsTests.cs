@@ -86,6 +86,7 @@ public class ScenePropsTests
         Assert.True(manager.MaterialSwitchEffects[0].BlackFocusProgress > manager.MaterialSwitchEffects[2].BlackFocusProgress);
         Run.Seconds(1f);
         Assert.All(manager.MaterialSwitchEffects, e => Assert.Equal(1f, e.Renderer.material.GetFloat("_BlackFocus")));
+        Assert.False(manager.IsSwitchingEffect);
 
         manager.StopSwitchEffect();
         Run.Seconds(8.5f);
@@ -93,6 +94,7 @@ public class ScenePropsTests
         Assert.Equal(1f, manager.MaterialSwitchEffects[0].Renderer.material.GetFloat("_BlackFocus"));
         Run.Seconds(4f);
         Assert.All(manager.MaterialSwitchEffects, e => Assert.Equal(0f, e.Renderer.material.GetFloat("_BlackFocus")));
+        Assert.False(manager.IsSwitchingEffect);
     }
 
     [Fact]
