@@ -74,10 +74,10 @@ public class ImageTrigger : MonoBehaviour
                     rect.height = Mathf.Round(Screen.width / AspectTex);
                 break;
             case ImageScreenMode.Stretch:
-                rect.x = Mathf.Round((Screen.width - rect.width) / 2f);
-                rect.y = Mathf.Round((Screen.height - rect.height) / 2f);
                 break;
         }
+        rect.x = Mathf.Round((Screen.width - rect.width) / 2f);
+        rect.y = Mathf.Round((Screen.height - rect.height) / 2f);
 
         Event currentEvent = Event.current;
         // OnGUI runs several times per frame; drawing only on Repaint keeps the image from being
